@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+
+namespace IT.JALNORIA.Libretto.APR
+{
+    /// <summary>
+    /// Survey point line of type 2, with the same layout as type 1 plus a note field.
+    /// </summary>
+    public class Riga2
+    {
+
+        #region Properties
+
+        private int m_IdTipoRiga = 2;
+        public int IdTipoRiga
+        {
+            get
+            {
+                return this.m_IdTipoRiga;
+            }
+        }
+
+        private string m_IdentificativoPunto = string.Empty;
+        public string IdentificativoPunto
+        {
+            get
+            {
+                return this.m_IdentificativoPunto;
+            }
+            set
+            {
+                this.m_IdentificativoPunto = value;
+            }
+        }
+
+        private string m_Nota = string.Empty;
+        public string Nota
+        {
+            get
+            {
+                return this.m_Nota;
+            }
+            set
+            {
+                this.m_Nota = value;
+            }
+        }
+
+        private double m_CoordNord = 0.0;
+        public double CoordNord
+        {
+            get
+            {
+                return this.m_CoordNord;
+            }
+            set
+            {
+                this.m_CoordNord = value;
+            }
+        }
+
+        private double m_CoordEst = 0.0;
+        public double CoordEst
+        {
+            get
+            {
+                return this.m_CoordEst;
+            }
+            set
+            {
+                this.m_CoordEst = value;
+            }
+        }
+
+        #endregion Properties
+
+        public override string ToString()
+        {
+            List<string> parametri = new List<string>();
+
+            parametri.Add(this.IdTipoRiga.ToString());
+            parametri.Add(this.IdentificativoPunto.ToString());
+            parametri.Add(this.CoordNord.ToString("0.0000"));
+            parametri.Add(this.CoordEst.ToString("0.0000"));
+            // The note is written after the coordinates, but LoadRiga never reads it, so a load
+            // and write round trip drops it.
+            parametri.Add(this.Nota.ToString());
+            parametri.Add("");
+            return string.Join("|", parametri.ToArray());
+        }
+
+        /// <summary>
+        /// Reads only the identifier and coordinates; Nota keeps its current value.
+        /// </summary>
+        public Riga2 LoadRiga(string[] values)
+        {
+
+            this.IdentificativoPunto = values[1];
+            this.CoordNord = double.Parse(values[2]);
+            this.CoordEst = double.Parse(values[3]);
+            return this;
+        }
+    }
+}

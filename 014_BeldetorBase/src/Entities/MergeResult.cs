@@ -1,0 +1,19 @@
+namespace Beldetor.Base.Entities
+{
+    using System;
+
+    /// <summary>
+    /// Returns a flag that identifies whether a merge was performed, and, if
+    /// not, what caused the merge to not be performed or to return a warning.
+    /// </summary>
+    [Flags]
+    public enum MergeResult : byte
+    {
+        /// <summary>
+        /// Zero, so success means no flag is set; the other values can combine.
+        /// </summary>
+        OK = 0x00,
+        RecordTypesDoNotMatch = 0x01,
+        RecordStatusConflicts = 0x02
+    }
+}
