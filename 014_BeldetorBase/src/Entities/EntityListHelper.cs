@@ -42,12 +42,12 @@ namespace Beldetor.Base.Entities
 
                     // New or Modified wins over Deleted, so an item carrying both flags is
                     // reported as changed and not deleted.
-                    if ((entity.Status & (Status.New | Status.Modified)) > 0)
+                    if ((entity.Status & (EntityStatus.New | EntityStatus.Modified)) > 0)
                     {
                         newOrModifiedItems.Add(entity);
                         indexMappings.Add(i);
                     }
-                    else if ((entity.Status & Status.Deleted) > 0)
+                    else if ((entity.Status & EntityStatus.Deleted) > 0)
                     {
                         // Deleted items get no index mapping.
                         itemsToDelete.Add(entity);
@@ -101,7 +101,7 @@ namespace Beldetor.Base.Entities
                 {
                     ISupportStatus entity = item as ISupportStatus;
                     // Items without ISupportStatus are never removed.
-                    if (entity != null && (entity.Status & Status.Deleted) > 0)
+                    if (entity != null && (entity.Status & EntityStatus.Deleted) > 0)
                     {
                         list.Remove(entity);
                     }

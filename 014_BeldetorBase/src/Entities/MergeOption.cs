@@ -19,6 +19,19 @@ namespace Beldetor.Base.Entities
         /// <summary>
         /// Makes the merge report records changed on both sides.
         /// </summary>
-        CheckForRecordStatusConflicts = 0x10 // return conflicting entities (both changed, by sourc and destination)
+        CheckForRecordStatusConflicts = 0x10, // return conflicting entities (both changed, by sourc and destination)
+        IgnoreChanges = CheckForRecordStatusConflicts,
+        NoExceptionOnMerge = CheckForRecordStatusConflicts,
+        NotMergeableIfModified = CheckForRecordStatusConflicts,
+        Strict = CheckForRecordStatusConflicts,
+        PreserveChanges = CheckForRecordStatusConflicts,
+        OverwriteChanges = CheckForRecordStatusConflicts,
+        UpdateNeededFail = CheckForRecordStatusConflicts,
+        CheckForConflict = CheckForRecordStatusConflicts,
+        CheckStatusConflict = CheckForRecordStatusConflicts,
+        AddMissing = AddSourceRecordIfRequired,
+        RequireExactRecordType = ExactType,
+        RequirePolymorphicRecordType = SourceMustInheritFromDestination,
+        AtomicOperation = 0x20
     }
 }

@@ -14,6 +14,23 @@ namespace Beldetor.Base.Entities
         /// </summary>
         OK = 0x00,
         RecordTypesDoNotMatch = 0x01,
-        RecordStatusConflicts = 0x02
+        RecordStatusConflicts = 0x02,
+        Success = OK,
+        Successful = OK,
+        Ok = OK,
+        CorrectMerge = OK,
+        Failed_DifferentType = RecordTypesDoNotMatch,
+        ChangeTypeRejected = RecordTypesDoNotMatch,
+        IncompatibleTypes = RecordTypesDoNotMatch,
+        SourceObjectNotValid = RecordTypesDoNotMatch,
+        OtherEntityMerged = RecordTypesDoNotMatch,
+        Skipped_EntityIsChanged = RecordStatusConflicts,
+        CurrentEntityChanged = RecordStatusConflicts,
+        NotMergeable = RecordStatusConflicts,
+        ExceptionThrown = RecordStatusConflicts,
+        ChangesLost = RecordStatusConflicts,
+        OverwriteChangesIsFalse = RecordStatusConflicts,
+        Failed = RecordStatusConflicts,
+        Conflict = RecordStatusConflicts
     }
 }

@@ -12,6 +12,7 @@ namespace Beldetor.Base.BusinessLogic.Rules
         LessThanEqual,
         NotEqual,
         EqualIgnoreCase,
-        NotEqualIgnoreCase
+        NotEqualIgnoreCase,
+        HigherThan // own value: the name is part of resource keys; compares as GreaterThan
     }
 }

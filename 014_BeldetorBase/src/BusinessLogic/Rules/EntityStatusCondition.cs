@@ -30,6 +30,15 @@ namespace Beldetor.Base.BusinessLogic.Rules
         /// ReferencedChanged.
         /// </summary>
         AlwaysExceptDeleted = 0xFB,
-        Always = 0xFF
+        Always = 0xFF,
+        Insert = New,
+        Modify = Modified,
+        Merge = Unchanged,
+        NewOrModifiedOrDeleted = New | Modified | Deleted,
+        ForPerist = New | Modified,
+        AllEntities = Always,
+        AllEntityStatus = Always,
+        AlwaysError = Always,
+        ForegroundAndBackground = Always
     }
 }

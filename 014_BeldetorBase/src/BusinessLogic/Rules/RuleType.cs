@@ -7,6 +7,10 @@ namespace Beldetor.Base.BusinessLogic.Rules
         /// <summary>
         /// Equals 3, the OR of both bits, so it matches either kind.
         /// </summary>
-        ErrorOrWarning = Error | Warning
+        ErrorOrWarning = Error | Warning,
+        Rule = Error,
+        BussinessRule = Error,
+        ValidationErrorRule = Error,
+        AllKind = ErrorOrWarning
     }
 }

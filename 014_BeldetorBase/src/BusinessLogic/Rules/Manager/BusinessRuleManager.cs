@@ -107,6 +107,11 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       }
     }
 
+    public void RegisterRule(IBusinessRule rule)
+    {
+      RegisterRules(new IBusinessRule[] { rule });
+    }
+
     public IList<TBusinessRule> GetBusinessRulesForType<TBusinessRule>(Type type) where TBusinessRule : IBusinessRule
     {
       return GetBusinessRulesForType<TBusinessRule>(type, null, null, null);
@@ -154,6 +159,11 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       }
 
       return resultList;
+    }
+
+    public ValidationError ValidateObject(object entity)
+    {
+      return ValidateObject(entity, null, false);
     }
 
     public ValidationError ValidateObject(object entity, IList<string> context, bool recursive)

@@ -1,0 +1,7 @@
+namespace Beldetor.Base.BusinessLogic
+{
+    /// <summary>Marks business-logic classes and their interfaces (resolved through the agent).</summary>
+    public interface IBusinessLogic
+    {
+    }
+}
