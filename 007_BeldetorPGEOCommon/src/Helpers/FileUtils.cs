@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Security;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -77,6 +78,26 @@ namespace Beldetor.PGEO.Common.Helpers
             return infoString;
         }
 
-
+        /// <summary>
+        /// Clears the flags of every file named by a *MSAccess connection string ({0} = startup folder)
+        /// and of the UserMSAccessPath copy when set. The settings class lives in Beldetor.PGEO, which
+        /// references this assembly, so it is read by name.
+        /// </summary>
+        public static string RemoveReadOnlyFlagAccessFile()
+        {
+            string infoString = string.Empty;
+            string startupPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+            foreach (ConnectionStringSettings cs in ConfigurationManager.ConnectionStrings)
+            {
+                if (cs.Name.EndsWith("MSAccess"))
+                    infoString += RemoveReadOnlyFlagFromConnectionStringFile(string.Format(cs.ConnectionString, startupPath)) + "\n";
+            }
+            Type settingsType = Type.GetType("Beldetor.PGEO.Transversal.Properties.Settings, Beldetor.PGEO", true);
+            object settings = settingsType.GetProperty("Default").GetValue(null, null);
+            Func<string, string> read = name => (string)settingsType.GetProperty(name).GetValue(settings, null);
+            if (!string.IsNullOrEmpty(read("UserMSAccessPath")))
+                infoString += RemoveReadOnlyFlagFromConnectionStringFile("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(read("UserMSAccessPath"), read("MSAccessFileName")));
+            return infoString;
+        }
     }
 }

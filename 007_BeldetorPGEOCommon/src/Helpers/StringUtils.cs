@@ -230,7 +230,7 @@ namespace Beldetor.PGEO.Common.Helpers
         /// <param name="value"></param>
         /// <param name="valueToSearch"></param>
         /// <returns></returns>
-        public static int ContainsCount(string value, string valueToSearch)
+        public static int ContainsCount(this string value, string valueToSearch)
         {
             int counter = 0;
             // The search restarts at index + 1, so overlapping matches count: "aaa" holds "aa"

@@ -67,6 +67,15 @@ namespace Beldetor.PGEO.Common.Properties {
         }
         
         /// <summary>
+        ///   Cerca una stringa localizzata simile a 8 - Altra operazione catasto.
+        /// </summary>
+        public static string AltraOperazioneCatasto {
+            get {
+                return ResourceManager.GetString("AltraOperazioneCatasto", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Cerca una stringa localizzata simile a BLACK.
         /// </summary>
         public static string Black {
@@ -94,12 +103,10 @@ namespace Beldetor.PGEO.Common.Properties {
         }
         
         /// <summary>
-        ///   Cerca una stringa localizzata simile a Il campo {0} non può essere interpretato come una data. Valore: {1}.
+        ///   Cerca una stringa localizzata simile a Il campo non può essere interpretato come una data. Valore: {0}.
         /// </summary>
         public static string DateTimeValidationFailed {
             get {
-                // The format has two placeholders, {0} and {1}. ToDateTimeFromStringDat and
-                // ToDateFromStringDat pass only one argument.
                 return ResourceManager.GetString("DateTimeValidationFailed", resourceCulture);
             }
         }

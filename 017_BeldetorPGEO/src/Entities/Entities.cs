@@ -9,8 +9,6 @@ namespace Beldetor.PGEO.Entities
 	using System.Xml.Serialization;
 	using Beldetor.Base.DataAccess;
 	using Beldetor.Base.Entities;
-	using Beldetor.Base.Entities.Json;
-	using Beldetor.Base.Serializer;
 	using Beldetor.PGEO.Entities;
 
 	[System.Serializable()]

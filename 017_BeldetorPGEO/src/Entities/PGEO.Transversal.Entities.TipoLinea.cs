@@ -11,7 +11,6 @@ using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using Beldetor.Base.Entities;
-using Beldetor.Base.Entities.ComponentModel;
 
 
 namespace Beldetor.PGEO.Entities

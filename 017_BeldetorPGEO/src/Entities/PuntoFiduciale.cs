@@ -24,7 +24,14 @@ namespace Beldetor.PGEO.Entities {
             /// <summary>
             /// Dato inserito da utente. Dati Virtuali
             /// </summary>
-            Virtual
+            Virtual,
+            TAVOLARIO = TAF,
+            UfficioLocale = Personal,
+            UTERapportoPostel = Personal,
+            Libretto = Personal,
+            Digitalizzazione = Personal,
+            Virtuale = Virtual,
+            Ipotetico = Virtual
         }
         /// <summary>
         /// Tipo di origine del dato

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Beldetor.PGEO.Entities;
-using Beldetor.Base.Criteria.Expressions;
 using Beldetor.Base.Entities;
 
 namespace Beldetor.PGEO.Transversal.Printing
