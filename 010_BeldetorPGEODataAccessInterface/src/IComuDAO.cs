@@ -15,7 +15,8 @@ namespace Beldetor.PGEO.DataAccessInterface
         // IT
         SortingSetIT = 0,
         // DE
-        SortingSetDE = 1    
+        SortingSetDE = 1,
+        COMU_COMUNE_DE = SortingSetIT
     }
 
     /// <summary>
@@ -27,7 +28,8 @@ namespace Beldetor.PGEO.DataAccessInterface
         // IT
         SortingSetIT = 0,
         // DE
-        SortingSetDE = 1
+        SortingSetDE = 1,
+        COMU_COMUNE_DE = SortingSetIT
     }
 
     public interface IComuDAO : IDataAccess

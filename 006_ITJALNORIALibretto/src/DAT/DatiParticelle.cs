@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using IT.JALNORIA.Libretto.Classes;
 using Beldetor.PGEO.Common;
 using Beldetor.PGEO.Common.Helpers;
 using IT.JALNORIA.Libretto.Properties;

@@ -798,9 +798,9 @@ namespace IT.JALNORIA.Libretto.DAT
             // rows and both fields. Example: a first row with new "N0" and old "N0" gets N1 and
             // N2, and the next row's "N0" becomes N3.
             int indexDatiPart = 1;
-            foreach (RigaLibretto riga in this.ProspettoDivisione.DatiParticelle)
+            foreach (RigaLibretto rigaPart in this.ProspettoDivisione.DatiParticelle)
             {
-                DatiParticelle datiPart = riga as DatiParticelle;
+                DatiParticelle datiPart = rigaPart as DatiParticelle;
                 if (datiPart != null)
                 {
                     ReplaceNZeroWithRowNumer(datiPart, ref indexDatiPart);

@@ -254,7 +254,7 @@ namespace IT.JALNORIA.Libretto.DAT
             // Without the linked base row there is no origin to add the components to.
             if (_Riga1GPS == null)
                 throw new FormatException(Resources.LoadRowRiga2GPSRiga1NotExistsError);
-            CoordinateSystem.UTM coords = GPSConverter.GeocentricToUTM(new CoordinateSystem.Geocentric(
+            Beldetor.PGEO.Common.Helpers.CoordinateSystem.UTM coords = GPSConverter.GeocentricToUTM(new Beldetor.PGEO.Common.Helpers.CoordinateSystem.Geocentric(
                 Convert.ToDouble(Componenti0 + _Riga1GPS.CoordinataX),
                 Convert.ToDouble(Componenti1 + _Riga1GPS.CoordinataY),
                 Convert.ToDouble(Componenti2 + _Riga1GPS.CoordinataZ)));

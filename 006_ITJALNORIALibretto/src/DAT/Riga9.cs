@@ -112,7 +112,7 @@ namespace IT.JALNORIA.Libretto.DAT
         public Riga9()
         {
             m_IdTipoRiga = 9;
-            assHelper = new AssemblyInfoHelper(Assembly.GetEntryAssembly());
+            assHelper = new AssemblyInfoHelper(Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly());
             string versione = assHelper.AssemblyVersion.Substring(0, assHelper.AssemblyVersion.LastIndexOf('.'));
             m_Versione = String.Format("{0}-RTAA", versione);
         }

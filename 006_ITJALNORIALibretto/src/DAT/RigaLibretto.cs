@@ -15,6 +15,8 @@ namespace IT.JALNORIA.Libretto.DAT
     /// </summary>
     public class RigaLibretto : IExtendedDataErrorInfo, IDataErrorInfo, IRigaLibretto, Beldetor.PGEO.Common.IRowIndex, INotifyPropertyChanged, IEditableObject
     {
+        public const string DELIMITER = "|";
+        public const char DELIMITERCHAR = '|';
 
         /// <summary>
         /// Maps a property name to its error message. SetPropertyError never leaves an empty
@@ -347,7 +349,7 @@ namespace IT.JALNORIA.Libretto.DAT
                         object value = EntityHelper.GetPropertyValue(this, fi.Name);
                         // ICloneable values are cloned, so changes made to a mutable value during
                         // the edit do not reach the snapshot.
-                        ICloneable c = value as ICloneable;
+                        System.ICloneable c = value as System.ICloneable;
                         if (c != null)
                             value = c.Clone();
                         backup[fi.Name] = value;

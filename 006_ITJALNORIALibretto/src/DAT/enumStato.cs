@@ -11,7 +11,17 @@ namespace IT.JALNORIA.Libretto.DAT
         ElaboratedWithErrors,
         Validated,
         Cancelled,
-        Suspended
+        Suspended,
+        Validato = Validated,
+        Sospeso = Suspended,
+        Annullato = Cancelled,
+        Digitalizzato = Inserted,
+        InElaborazione = Inserted,
+        Completato = Elaborated,
+        Respinto = ElaboratedWithErrors,
+        Aggiornata = Inserted,
+        Modificata = Inserted,
+        ST_PRESENTATO = Inserted
     }
 
 }

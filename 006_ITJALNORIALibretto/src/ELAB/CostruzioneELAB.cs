@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IT.JALNORIA.Libretto.Parse;
 using System.Data;
 using System.Xml.Serialization;
 using System.Xml;
@@ -8,11 +7,6 @@ using System.Text;
 using System.IO;
 using IT.JALNORIA.Libretto.Properties;
 using System.Linq;
-using Beldetor.Base.Logger;
-using IT.JALNORIA.Libretto.DataBase.Tables;
-using IT.JALNORIA.Libretto.Costruisci;
-using IT.JALNORIA.Libretto.Convert.Format;
-using IT.JALNORIA.Libretto.Convert;
 
 namespace IT.JALNORIA.Libretto.ELAB
 {
@@ -493,6 +487,13 @@ namespace IT.JALNORIA.Libretto.ELAB
             Standard = 0,
             Utente = 1,
             GPS = 2,
+            PF3D = 3,
+            PF2P5D = 4,
+            PuntoStazioneGPS = 5,
+            PuntoUtente = 6,
+            Nebbia = 7,
+            TAF = 8,
+            Rilevato = 9,
         }
         private string m_Nome = string.Empty;
         private int m_Identificativo;

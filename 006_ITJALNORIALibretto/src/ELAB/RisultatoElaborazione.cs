@@ -7,6 +7,10 @@ namespace IT.JALNORIA.Libretto.ELAB
     {
         Elaborato = 0,
         ElaboratoConErrore = 1,
-        InDeroga = 2
+        InDeroga = 2,
+        Fallimento = 3,
+        NonElaborabile = 4,
+        Corretto = 5,
+        Errori = 6
     }
 }

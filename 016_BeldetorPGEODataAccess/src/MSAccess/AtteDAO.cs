@@ -11,11 +11,9 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Beldetor.Base.DataAccess;
 using Beldetor.Base.DataAccess.Exceptions;
 using Beldetor.Base.Entities;
-using Beldetor.Base.Exceptions;
 using Beldetor.Base.Utils;
 using Beldetor.PGEO.DataAccessInterface;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Entities.Exceptions;
 using Beldetor.PGEO.Transversal;
 
 #endregion

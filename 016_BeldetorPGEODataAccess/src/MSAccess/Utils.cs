@@ -8,7 +8,6 @@ using Beldetor.PGEO.Transversal;
 using Beldetor.Base.Configuration.Exceptions;
 using System.IO;
 using Beldetor.PGEO.DataAccess.Properties;
-using Beldetor.Base.Utils.ReflectionExtensions;
 using Beldetor.PGEO.Entities;
 
 namespace Beldetor.PGEO.DataAccess.MSAccess

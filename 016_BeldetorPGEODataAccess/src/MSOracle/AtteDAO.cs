@@ -7,7 +7,6 @@ using Beldetor.Base.ExceptionHandling;
 using Beldetor.Base.Utils;
 using Beldetor.PGEO.DataAccessInterface;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Exceptions;
 using Beldetor.PGEO.Transversal;
 using System.Data.OracleClient;
 

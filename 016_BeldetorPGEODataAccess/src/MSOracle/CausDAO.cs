@@ -7,13 +7,11 @@ using System.Collections.Generic;
 using Beldetor.PGEO.Entities;
 using Beldetor.Base.DataAccess;
 using Beldetor.PGEO.DataAccessInterface;
-using Beldetor.Base.DataAccess.Utils;
 using System.Data;
 using System.Data.OracleClient;
 using Beldetor.PGEO.Transversal;
 using Beldetor.Base.Entities;
 
-using Beldetor.PGEO.DataAccess.Utils.Exceptions;
 using System.Transactions;
 using Beldetor.Base.ExceptionHandling;
 

@@ -25,6 +25,30 @@ namespace Beldetor.PGEO.DataAccess.MSOracle
 	/// </summary>
 	public class LibrDAO : ILibrDAO, IDataAccess
 	{
+		public TItem PersistLibretto<TItem>(TItem toPersist, bool checkversion, ConnectionString connectionString, char? operation) where TItem : Libretto, new()
+		{
+			throw new NotSupportedException();
+		}
+		public void DeleteMsAccessDbLock(ConnectionString connectionString, string username)
+		{
+			throw new NotSupportedException();
+		}
+		public string LockMsAccessDb(ConnectionString connectionString, string username, out string lockFileFullPath)
+		{
+			throw new NotSupportedException();
+		}
+		public void UnlockMsAccessDb(string lockFileFullPath)
+		{
+			throw new NotSupportedException();
+		}
+		public string CheckIfMsAccessDbLocked(ConnectionString connectionString, string username)
+		{
+			throw new NotSupportedException();
+		}
+		public void UnlockAll(ConnectionString connectionString)
+		{
+			throw new NotSupportedException();
+		}
 		
 		/// <summary>
 		/// Wrapper kept for ExistsLibretto and DeleteLibretto. It opens the connection the same way

@@ -11,9 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 using Beldetor.Base;
 using Beldetor.Base.Entities;
-using Beldetor.Base.Data;
 using Beldetor.Base.DataAccess;
-using Beldetor.Base.DataAccess.Common;
 using Beldetor.Base.DataAccess.Configuration;
 using Beldetor.Base.DataAccess.Exceptions;
 using Beldetor.Base.Logging;

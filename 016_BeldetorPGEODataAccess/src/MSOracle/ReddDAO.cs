@@ -10,7 +10,6 @@ namespace Beldetor.PGEO.DataAccess.MSOracle
 	using Beldetor.PGEO.Transversal;
 	using Beldetor.PGEO.Entities;
 	using Beldetor.Base.Entities;
-	using Beldetor.PGEO.Entities.Filters;
 	using Beldetor.Base.ExceptionHandling;
 
 	/// <summary>

@@ -7,8 +7,6 @@ using System.Data.OracleClient;
 using System.Text;
 
 using Beldetor.Base;
-using Beldetor.Base.ConfigurationHandling;
-using Beldetor.Base.ConfigurationHandling.ConfigurationManagement;
 using Beldetor.Base.Configuration;
 using Beldetor.Base.DataAccess;
 using Beldetor.Base.DataAccess.Configuration;
@@ -16,7 +14,6 @@ using Beldetor.Base.DataAccess.Exceptions;
 using Beldetor.Base.Entities;
 using Beldetor.Base.ExceptionHandling;
 using Beldetor.Base.Logging;
-using Beldetor.Base.Strings;
 
 using Beldetor.PGEO.Entities;
 using Beldetor.PGEO.Transversal;

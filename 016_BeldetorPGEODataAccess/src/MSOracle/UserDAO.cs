@@ -3,7 +3,6 @@ using Beldetor.Base.DataAccess;
 using Beldetor.Base.DataAccess.Configuration;
 using Beldetor.Base.DataAccess.Exceptions;
 using Beldetor.Base.ExceptionHandling;
-using Beldetor.Base.Collections;
 using Beldetor.PGEO.Entities;
 using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.DataAccessInterface;

@@ -15,7 +15,6 @@ using Beldetor.Base.Utils;
 using Beldetor.Base.ExceptionHandling;
 using Beldetor.PGEO.Entities;
 using Beldetor.Base.Entities;
-using Beldetor.Base.Persistency;
 using Beldetor.PGEO.Transversal;
 
 namespace Beldetor.PGEO.DataAccess.ODP

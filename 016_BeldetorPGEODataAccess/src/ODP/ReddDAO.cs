@@ -15,7 +15,6 @@ using Beldetor.PGEO.Transversal;
 using Beldetor.Base.Entities;
 using Beldetor.Base.ExceptionHandling;
 using Beldetor.Base.DataAccess.Exceptions;
-using Beldetor.Base.Data;
 using System.Transactions;
 using Beldetor.Base.Utils;
 
