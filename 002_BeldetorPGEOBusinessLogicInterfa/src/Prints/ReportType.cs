@@ -83,6 +83,22 @@ namespace Beldetor.PGEO.BusinessLogicInterface.Prints
 
         /// <summary> carica tipi validati </summary>
         [System.ComponentModel.Description("ArchivioAttiValidati.doc")]
-        ArchivioAttiValidati
+        ArchivioAttiValidati,
+
+        ProspettoDellaDivisione = ProspettoDivisione,
+        ListaDeiPuntiFiduciali = PuntiFiduciali,
+        LibrettoDiCampagna = LibrettoCampagna,
+        SuperficiEContorni = SuperficiContorni,
+        StampaGraficaA4 = GraficaA4,
+        StampaGraficaA3 = GraficaA3Vert,
+        AttoValidato = DettaglioAttoValidato,
+        Pregeo10Pdf = GraficaA3Vert,
+        Libretto = ExportPdf,
+        Monografia = ExportMonografia,
+        ProduzioniCampagna = LibrettoCampagna,
+        LibrettoEnum = LibrettoNumerato,
+        LibrettoProspetto = LibrettoOriginale,
+        LibrettoMappingPdf = GraficaA4,
+        LibrettoMappingA3Pdf = GraficaA3Vert
     }
 }
