@@ -8,6 +8,7 @@ using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.Common.Helpers.CoordinateSystem;
 using Beldetor.PGEO.Entities;
 using ResourceManager = IT.JALNORIA.ResourceManager;
+using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 namespace Beldetor.PGEO.BusinessLogic {
     /// <summary>
     /// Prepares the rows of a field book (Libretto) for computation: it merges GPS and

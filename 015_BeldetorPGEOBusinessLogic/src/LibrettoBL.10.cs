@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using IT.JALNORIA.Elab;
 using IT.JALNORIA.Libretto;
-using IT.JALNORIA.Libretto.Helpers;
-using IT.JALNORIA.Libretto.ELAB.Helpers;
 using IT.JALNORIA.Libretto.ELAB;
 using IT.JALNORIA.Libretto.DAT;
 
@@ -15,23 +13,16 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 using Beldetor.Base.Agent;
 using Beldetor.Base.BusinessLogic;
-using Beldetor.Base.BusinessLogic.ChekingList;
-using Beldetor.Base.BusinessLogic.Paging;
-using Beldetor.Base.BusinessLogic.Reporting;
 using Beldetor.Base.BusinessLogic.Rules;
-using Beldetor.Base.BusinessLogic.Rules.Cartography;
 using Beldetor.Base.BusinessLogic.Rules.Manager;
-using Beldetor.Base.BusinessLogic.Rules.NormalizationEngine;
 
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.BusinessLogic.Properties;
 using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.DataAccessInterface;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Entities.View;
 using Beldetor.PGEO.Transversal;
 
-using ResManager = IT.JALNORIA.ResourceManager.ReportGenerator.ReportManager;
 
 namespace Beldetor.PGEO.BusinessLogic
 {
@@ -328,7 +319,8 @@ namespace Beldetor.PGEO.BusinessLogic
                 // librettoOut is used here without a null check, so a null result throws once the
                 // booklet has been found.
                 binary.Out = librettoOut.SerializeAsByteArray();
-                PersistBinary(binary, true, out validationError);
+                PersistBinary(binary, true, out ValidationError binaryError);
+                validationError = validationError ?? binaryError;
             }
 
             StringUtils.LogViolatedRules("SaveProcessed", validationError, Resources.ResourceManager);

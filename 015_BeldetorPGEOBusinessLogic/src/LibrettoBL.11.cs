@@ -7,10 +7,7 @@ using IT.JALNORIA.Libretto.ELAB;
 using System.Data;
 using Beldetor.PGEO.Common;
 using IT.JALNORIA.Libretto.DAT;
-using IT.JALNORIA.Libretto.XML;
-using IT.JALNORIA.Libretto.ELAB.FUNCTIONS;
 using Aspose.Words;
-using Aspose.Pdf.DataAccess;
 using System.Windows.Forms;
 using System.Diagnostics;
 

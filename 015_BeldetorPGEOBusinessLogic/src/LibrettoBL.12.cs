@@ -442,16 +442,11 @@ namespace Beldetor.PGEO.BusinessLogic
             DaoAgent.Get<ILibrDAO>().UnlockAll(ConnectionString.Default);
         }
 
-        public bool IsNuovaGestione(Libretto librettoDat)
-        {
-            return DaoAgent.Get<ILibrDAO>().IsNuovaGestione(ConnectionString.Default, librettoDat.ComuId);
-        }
-
         public IList<Colture> ReadColtureFullList()
         {
-            IList<Colture> all = ReadAllColtures();
+            IList<Colture> all = new List<Colture>(ReadAllColtures());
             // Adds an entry with Id -1, named in both German and Italian whatever the current
-            // culture, to the list returned by ReadAllColtures.
+            // culture, to a copy of the list returned by ReadAllColtures.
             Entities.Colture dead = new Entities.Colture();
             dead.Id = -1;
             dead.DenominazioneDe = Beldetor.PGEO.Common.Properties.Resources.ResourceManager.GetString("DeadPARTICELLA", new System.Globalization.CultureInfo("de-DE"));
@@ -541,6 +536,7 @@ namespace Beldetor.PGEO.BusinessLogic
                 if (p != null)
                 {
                     province = p.Id;
+                    textToFind = p.Id.ToUpper();
                 }
             }
 

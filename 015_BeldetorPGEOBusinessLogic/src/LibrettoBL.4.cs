@@ -12,10 +12,8 @@ using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Entities;
 using Beldetor.PGEO.DataAccess;
 using Beldetor.PGEO.Transversal;
-using Beldetor.PGEO.Entities.QO;
 using Beldetor.PGEO.DataAccessInterface;
 using Beldetor.PGEO.Common;
-using Beldetor.PGEO.Common.Mapping;
 
 using Beldetor.Base.DataAccess;
 using Beldetor.Base.Utils;

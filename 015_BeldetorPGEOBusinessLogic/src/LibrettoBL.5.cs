@@ -9,19 +9,16 @@ using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.DataAccess;
 using Beldetor.PGEO.DataAccessInterface;
 using Beldetor.PGEO.Entities;
-using IT.JALNORIA.Libretto.Utility;
 using Beldetor.PGEO.Transversal;
 using Beldetor.Authentication.Entities;
 using Beldetor.Base.Agent;
 using Beldetor.Base.DataAccess;
-using Beldetor.PGEO.Utils;
 using System.Threading;
 using System.Security.Principal;
 using System.Security;
 using IT.JALNORIA.Elab;
 using System.IO;
 using Beldetor.PGEO.Common;
-using Beldetor.PGEO.Utils.BusinessRules;
 
 
 namespace Beldetor.PGEO.BusinessLogic
@@ -46,7 +43,7 @@ namespace Beldetor.PGEO.BusinessLogic
         public TItem PersistBinary<TItem>(TItem toPersist, bool checkversion, out ValidationError validationError, ConnectionString connectionString) where TItem : Binary, new()
         {
             IList<ValidationError> errors;
-            IList<TItem> persisted = this.PersistBinaries<TItem>(new TItem[] { toPersist }, checkversion, null, out errors);
+            IList<TItem> persisted = this.PersistBinaries<TItem>(new TItem[] { toPersist }, checkversion, null, out errors, connectionString);
             validationError = (errors != null && errors.Count > 0) ? errors[0] : null;
             return (persisted != null && persisted.Count > 0) ? persisted[0] : default(TItem);
         }

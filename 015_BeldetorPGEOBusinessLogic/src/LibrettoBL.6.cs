@@ -10,6 +10,7 @@ using Beldetor.Base.Utils;
 using Beldetor.PGEO.Common.Helpers;
 using IT.JALNORIA.Libretto.DAT;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 
 namespace Beldetor.PGEO.BusinessLogic
 {
@@ -76,18 +77,16 @@ namespace Beldetor.PGEO.BusinessLogic
                 case PuntoFiduciale.Origine.TAVOLARIO:
                     IList<PuntoFiduciale> list = new List<PuntoFiduciale>() { toPersist };
                     IList<ValidationError> validationErrors = new List<ValidationError>();
-                    // Index 0 is read before the errors are checked, so the list persist must
-                    // return a list here even when validation fails.
-                    PuntoFiduciale pf = this.PersistPuntiFiduciali(list, checkversion, null, out validationErrors, ConnectionString.CentralLocal)[0];
+                    IList<PuntoFiduciale> persisted = this.PersistPuntiFiduciali(list, checkversion, null, out validationErrors, ConnectionString.CentralLocal);
                     // Only the first validation error is surfaced; with a single item at most one
                     // is expected.
                     if (validationErrors != null && validationErrors.Count > 0)
                     {
                         validationError = validationErrors[0];
-                        return pf;
+                        return null;
                     }
                     validationError = null;
-                    return pf;
+                    return persisted[0];
                 case PuntoFiduciale.Origine.UfficioLocale:
                 default:
                     // Duplicate check applies only to new points; changed points skip it and are

@@ -12,6 +12,7 @@ namespace Beldetor.PGEO.BusinessLogic
     using Beldetor.PGEO.BusinessLogicInterface;
     using Beldetor.PGEO.Common.Helpers;
     using Beldetor.PGEO.Entities;
+    using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 
     #endregion
 
@@ -299,15 +300,15 @@ namespace Beldetor.PGEO.BusinessLogic
                             // ids count as equal here.
                             if (!checkOldBlock && rigaLibretto.ParticellaStatoVecchioIdentificativo == oldRow.ParticellaStatoVecchioIdentificativo && oldRow.ParticellaStatoVecchioIdentificativo != "")
                             {
-                                violatedRules.AddViolatedRule(new ParticellaInProspettoDellaDivisioneRule("ParcelOldInManyBlocks", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
-                                                    Resources.ResourceManager, "" + oldRow.NumeroBlocco));
+                                violatedRules.AddViolatedRule(new DoubleParticellaOldNewInMovimentoSuperficieRule("ParcelOldInManyBlocks", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
+                                                    Resources.ResourceManager, rigaLibretto.ParticellaStatoVecchioIdentificativo, "" + oldRow.NumeroBlocco));
                                 checkOldBlock = true;
                             }
 
                             if (!checkNewBlock && rigaLibretto.ParticellaStatoNuovoIdentificativo == oldRow.ParticellaStatoNuovoIdentificativo && oldRow.ParticellaStatoNuovoIdentificativo != "")
                             {
-                                violatedRules.AddViolatedRule(new ParticellaInProspettoDellaDivisioneRule("ParcelNewInManyBlocks", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
-                                                     Resources.ResourceManager, "" + oldRow.NumeroBlocco));
+                                violatedRules.AddViolatedRule(new DoubleParticellaOldNewInMovimentoSuperficieRule("ParcelNewInManyBlocks", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
+                                                     Resources.ResourceManager, rigaLibretto.ParticellaStatoNuovoIdentificativo, "" + oldRow.NumeroBlocco));
                                 checkNewBlock = true;
                             }
                         }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using IT.JALNORIA.ResourceManager;
-using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Beldetor.Base.BusinessLogic;
 using Beldetor.Base.BusinessLogic.Rules;
@@ -16,8 +15,6 @@ using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.Entities;
 using Beldetor.PGEO.DataAccessInterface;
 using System.Diagnostics;
-using Beldetor.PGEO.Datasets;
-using Beldetor.PGEO.BusinessLogic.Helpers;
 using IT.JALNORIA.Libretto.DAT;
 using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 

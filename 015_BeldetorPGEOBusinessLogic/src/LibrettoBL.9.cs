@@ -2,21 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using Beldetor.PGEO.BusinessLogicInterface;
-using Beldetor.PGEO.Transversal.Actions;
 using Beldetor.PGEO.Transversal.Additional;
-using Beldetor.PGEO.Transversal.Collections;
-using Beldetor.PGEO.Transversal.Entities;
 using Beldetor.PGEO.DataAccessInterface;
-using Beldetor.PGEO.DataAccessInterface.Parameters;
-using Beldetor.PGEO.Transversal.Parameters;
 using Beldetor.PGEO.Entities;
 
 using Beldetor.Base.BusinessLogic;
-using Beldetor.Base.Entities.Query;
 using Beldetor.Base.BusinessLogic.Rules;
 using Beldetor.Base.BusinessLogic.Rules.Manager;
 
-using IT.JALNORIA.Libretto.BLL;
 using IT.JALNORIA.Libretto.DAT;
 using DAT = IT.JALNORIA.Libretto.DAT;
 

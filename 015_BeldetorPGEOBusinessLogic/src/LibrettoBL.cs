@@ -8,27 +8,18 @@ namespace Beldetor.PGEO.BusinessLogic
     using Base.Agent.Configuration;
     using System.Windows.Forms;
     using System.Windows;
-    using Base.Logger;
     using System.Resources;
 
     using Base.BusinessLogic;
-    using Beldetor.PGEO.Entities.Extensible;
 
     using Beldetor.Base.BusinessLogic.Rules.Manager;
     using Beldetor.Base.BusinessLogic.Rules;
-    using Beldetor.Base.BusinessLogic.Rules.Filters;
-    using Beldetor.Base.BusinessLogic.Rules.Configuration;
-    using Beldetor.Base.BusinessLogic.Rules.Providers;
 
     using Beldetor.PGEO.Common;
-    using Beldetor.PGEO.Common.ExceptionBlock;
     using Beldetor.PGEO.Transversal;
-    using Beldetor.PGEO.BusinessLogic.Excel;
-    using Beldetor.PGEO.BusinessLogic.Pdf;
     using Aspose.Words;
 
     using Aspose.Pdf;
-    using Aspose.Pdf.Generator;
     using System.Xml.Serialization;
     using System.Collections;
 
@@ -375,7 +366,7 @@ namespace Beldetor.PGEO.BusinessLogic
 
         public IList<TItem> ReadAllComuniCatastali<TItem>(BlSortingSetReadAllComuniCatastali sortingSet, long? fromIndex, long? toIndex, IList<TItem> result, out long count, ConnectionString connectionString) where TItem : ComuneCatastale, new()
         {
-            return DaoAgent.Get<IComuDAO>().ReadAllComuniCatastali<TItem>(sortingSet, fromIndex, toIndex, result, out count, connectionString);
+            return DaoAgent.Get<IComuDAO>().ReadAllComuniCatastali<TItem>((DaoSortingSetReadAllComuniCatastali)sortingSet, fromIndex, toIndex, result, out count, connectionString);
         }
 
 
@@ -404,7 +395,7 @@ namespace Beldetor.PGEO.BusinessLogic
         {         
             // The two name filters are passed as separate arguments, so each can be matched on its
             // own.
-            return DaoAgent.Get<IComuDAO>().ReadComuniCatastaliByFilter<TItem>(denominazioneDe, denominazioneIt, codiceDistrettoEstimo, provinceId, sortingSet, fromIndex, toIndex, result, out count, connectionString);
+            return DaoAgent.Get<IComuDAO>().ReadComuniCatastaliByFilter<TItem>(denominazioneDe, denominazioneIt, codiceDistrettoEstimo, provinceId, (DaoSortingSetReadComuniCatastaliByFilter)sortingSet, fromIndex, toIndex, result, out count, connectionString);
         }
 
 

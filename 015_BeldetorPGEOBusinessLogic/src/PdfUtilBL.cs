@@ -4,25 +4,19 @@ using System.IO;
 
 using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.Transversal.Printing;
-using Beldetor.PGEO.Transversal.Files;
 using Beldetor.PGEO.Transversal.Additional;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.BusinessLogic.Utilities;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.BusinessLogicInterface.Prints;
 
 using Aspose.Pdf.Kit;
 using Aspose.Pdf;
 using IT.JALNORIA.Libretto.DAT;
+using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 using IT.JALNORIA.Libretto.OUT;
 using IT.JALNORIA.ResourceManager;
 using Beldetor.Base.BusinessLogic.Rules;
-using Beldetor.Base.Security.AccessControl;
-using Beldetor.PGEO.BusinessLogic.Utilities.Aspose;
 using Beldetor.Base.Agent.Configuration;
-using Beldetor.PGEO.Entities.Base;
-using Beldetor.PGEO.Common.Services.Interfaces;
-using Beldetor.PGEO.BusinessLogic.Printing;
 
 namespace Beldetor.PGEO.BusinessLogic
 {

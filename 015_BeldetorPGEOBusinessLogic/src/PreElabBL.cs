@@ -427,7 +427,7 @@ namespace Beldetor.PGEO.BusinessLogic
             if (lOut.Count > 0)
             {
                 // Iterates over a copy because new 8 rows are inserted into the booklet itself.
-                List<RigaLibretto> rows = libretto.Clone().RigheLibrettoWithoutRow0andRow9;
+                List<RigaLibretto> rows = libretto.Clone().RigheLibrettoWithoutRow0andRow9.ToList();
                 foreach (RigaLibretto r in rows)
                 {
                     short match = 0, matchingPF = 0;

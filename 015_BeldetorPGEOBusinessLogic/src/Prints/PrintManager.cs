@@ -55,10 +55,10 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
                     }
 
                     // The stamp goes between the name and the extension, so "Libretto.pdf" becomes
-                    // "Libretto_ddMMyyyy_hhmmss.pdf" with the current time filled in.
+                    // "Libretto_ddMMyyyy_HHmmss.pdf" with the current time filled in.
                     if (addTimeStamp)
                     {
-                        outputFileName = string.Format("{0}_{1}{2}", Path.GetFileNameWithoutExtension(outputFileName), DateTime.Now.ToString("ddMMyyyy_hhmmss"), Path.GetExtension(outputFileName));
+                        outputFileName = string.Format("{0}_{1}{2}", Path.GetFileNameWithoutExtension(outputFileName), DateTime.Now.ToString("ddMMyyyy_HHmmss"), Path.GetExtension(outputFileName));
                     }
                     SaveToPdf(outputFileName, document);
                     ret = Path.Combine(this.folder, outputFileName);
@@ -171,7 +171,9 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
         {
             Aspose.Pdf.Kit.License license = new Aspose.Pdf.Kit.License();
             // The license path is relative to the current working directory.
-            license.SetLicense("Templates\\Aspose.Total.lic");
+            string licensePath = Path.Combine("Templates", "Aspose.Total.lic");
+            if (File.Exists(licensePath))
+                license.SetLicense(licensePath);
             PdfContentEditor pdfContentEditor = new PdfContentEditor();
 
             byte[] bytes = null;
@@ -208,7 +210,9 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
         public void ConcatenatePdfDocuments(string destinationFilePath, string sourceFilePath)
         {
             Aspose.Pdf.License license = new Aspose.Pdf.License();
-            license.SetLicense("Templates\\Aspose.Total.lic");
+            string licensePath = Path.Combine("Templates", "Aspose.Total.lic");
+            if (File.Exists(licensePath))
+                license.SetLicense(licensePath);
 
             Aspose.Pdf.Document destinationPdfDocument = new Aspose.Pdf.Document(destinationFilePath);
             Aspose.Pdf.Document sourcePdfDocument = new Aspose.Pdf.Document(sourceFilePath);

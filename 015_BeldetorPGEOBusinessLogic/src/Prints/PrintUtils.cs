@@ -70,7 +70,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints {
 				if(!wordsLicenceSet) {
 					// Relative path, so it resolves against the process working directory, not the
 					// assembly folder.
-					string templatesPath = "Templates\\Aspose.Total.lic";
+					string templatesPath = Path.Combine("Templates", "Aspose.Total.lic");
 					if(File.Exists(templatesPath)) {
 						License license = new License();
 						license.SetLicense(templatesPath);
@@ -90,7 +90,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints {
 				// Font sources are global to the library, so every call appends another copy of
 				// the Templates\Fonts folder to the list.
 				ArrayList fontSources = new ArrayList(FontSettings.GetFontsSources());
-				FolderFontSource folderFontSource = new FolderFontSource("Templates\\Fonts", true);
+				FolderFontSource folderFontSource = new FolderFontSource(Path.Combine("Templates", "Fonts"), true);
 				fontSources.Add(folderFontSource);
 				FontSettings.SetFontsSources((FontSourceBase[])fontSources.ToArray(typeof(FontSourceBase)));
 

@@ -21,7 +21,6 @@ using Beldetor.PGEO.BusinessLogic.Prints.Models.SuperficiContorniModel;
 using Beldetor.PGEO.BusinessLogicInterface.Prints;
 using Beldetor.PGEO.Common.Exceptions;
 using Beldetor.PGEO.Transversal.Printing;
-using Beldetor.PGEO.Transversal.Models;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models {
 	public class ModelFactory {
@@ -268,7 +267,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models {
 			}
 			// Resolved against the folder of this assembly; an unlisted report type leaves the
 			// name empty and returns the folder itself.
-			return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), templateName);
+			return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.Combine(templateName.Split('\\')));
 		}
 	}
 }

@@ -4,7 +4,6 @@ using Aspose.Words.Reporting;
 using Beldetor.PGEO.BusinessLogicInterface.Prints;
 using Beldetor.PGEO.Common.Exceptions;
 using Beldetor.PGEO.Transversal.Printing;
-using Beldetor.PGEO.Transversal.Models;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models {
 	/// <summary>

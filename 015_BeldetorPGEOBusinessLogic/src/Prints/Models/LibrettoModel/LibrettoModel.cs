@@ -1,17 +1,13 @@
 using Beldetor.Authentication;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Common.Helpers;
-using Beldetor.PGEO.DataAccessInterface.Repositories;
 using Beldetor.PGEO.Entities;
 using IT.JALNORIA.Libretto.DAT;
+using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 using System;
 using System.Collections.Generic;
 using Aspose.Words;
 using Aspose.Words.Reporting;
-using Beldetor.PGEO.Common.Authorization.ClaimManager;
-using Beldetor.PGEO.Common.Helpers.AttachmentIdsManager;
-using Beldetor.PGEO.Common.Models;
-using Beldetor.PGEO.Transversal.Message;
 using Beldetor.PGEO.Transversal.Printing;
 using System.Drawing.Imaging;
 using System.Transactions;

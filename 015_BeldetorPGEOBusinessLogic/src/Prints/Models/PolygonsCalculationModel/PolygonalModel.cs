@@ -1,7 +1,3 @@
-using Beldetor.PGEO.Common.Authorization.ClaimManager;
-using Beldetor.PGEO.Common.Helpers.AttachmentIdsManager;
-using Beldetor.PGEO.Common.Models;
-using Beldetor.PGEO.Transversal.Message;
 using Beldetor.PGEO.Transversal.Printing;
 using Aspose.Words;
 using Aspose.Words.Reporting;

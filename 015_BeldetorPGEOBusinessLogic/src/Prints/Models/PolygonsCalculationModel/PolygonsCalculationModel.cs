@@ -1,7 +1,6 @@
 using Beldetor.Authentication;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Common.Helpers;
-using Beldetor.PGEO.DataAccessInterface.Repositories;
 using Beldetor.PGEO.Entities;
 using IT.JALNORIA.Libretto.ELAB;
 using Beldetor.PGEO.Transversal.Printing;
@@ -9,15 +8,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Aspose.Words;
-using Beldetor.PGEO.Common.Authorization.ClaimManager;
 using Beldetor.Base.Agent.Configuration;
 using Aspose.Words.Reporting;
-using Beldetor.PGEO.Common.Models;
 using System.Transactions;
-using Beldetor.PGEO.Transversal.Message;
 using System.Drawing.Imaging;
 using System.Collections.Concurrent;
-using Beldetor.PGEO.Common.Helpers.AttachmentIdsManager;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.Errors;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PolygonsCalculationModel

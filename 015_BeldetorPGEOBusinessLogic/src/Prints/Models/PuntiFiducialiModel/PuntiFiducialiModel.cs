@@ -7,12 +7,10 @@ using System.Resources;
 using System.Collections;
 using Beldetor.PGEO.Entities;
 using Beldetor.PGEO.Common;
-using Beldetor.PGEO.Common.Search;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.Base.Agent.Configuration;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiParzialiModel;
 using IT.JALNORIA.Libretto.ELAB;
-using Beldetor.PGEO.Transversal.Session;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PuntiFiducialiModel
 {

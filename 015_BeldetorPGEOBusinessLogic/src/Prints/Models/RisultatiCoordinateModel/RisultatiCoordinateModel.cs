@@ -6,7 +6,6 @@ using Aspose.Words;
 using IT.JALNORIA.Libretto.ELAB;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.Errors;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiParzialiModel;
-using Beldetor.PGEO.BusinessLogic.Helpers;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.SuperficiContorniModel;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiCoordinateModel

@@ -7,7 +7,6 @@ using System.Resources;
 using IT.JALNORIA.Libretto.ELAB;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiCoordinateModel;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.Errors;
-using Beldetor.PGEO.BusinessLogic.Helpers;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.SuperficiContorniModel;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiParzialiModel

@@ -8,7 +8,6 @@ using IT.JALNORIA.Libretto.ELAB;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiCoordinateModel;
 using System.Globalization;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.Errors;
-using Beldetor.PGEO.BusinessLogic.Helpers;
 using Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiParzialiModel;
 
 namespace Beldetor.PGEO.BusinessLogic.Prints.Models.SuperficiContorniModel
