@@ -453,8 +453,8 @@ namespace Beldetor.PGEO.BusinessLogic
 		#region Interface methods
 
 		/// <summary>
-		/// Prints the control-point report to fileName and then attaches up to three images; the
-		/// images are looked for at fileName as given, not joined to folder.
+		/// Prints the control-point report to fileName and then attaches up to three images to the
+		/// printed file.
 		/// </summary>
 		public string CreateMonografiaPdf(string fileName, FiducialPointAdditionalInfo fiducialPointInfo, string province, string folder = null)
 		{
@@ -462,10 +462,10 @@ namespace Beldetor.PGEO.BusinessLogic
 			IPrintManager printManager = BlAgentConfigurationSection.GetAgent("blSection").Get<IPrintManager>();
 
 			//creo il pdf
-			printManager.Print(ReportType.Monografia, fiducialPointInfo, null, province, out xmlOut, fileName, folder, false);
+			string pdfFile = printManager.Print(ReportType.Monografia, fiducialPointInfo, null, province, out xmlOut, fileName, folder, false);
 
 			//aggiungo tutte le immagini da un file pdf
-			AddImageFileAttachments(fileName, printManager, fiducialPointInfo);
+			AddImageFileAttachments(pdfFile, printManager, fiducialPointInfo);
 
 			return xmlOut;
 		}
@@ -485,19 +485,19 @@ namespace Beldetor.PGEO.BusinessLogic
 			if (!string.IsNullOrEmpty(fiducialPointInfo.ImageSketchFilename))
 			{
 				imagePath = GetMonografiaSketchImageFileName(fiducialPointInfo.ImageSketchFilename, out description);
-				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageSketchFilename, imagePath, description);
+				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageSketchFilename, Path.GetFileName(imagePath), description);
 			}
 
 			if (!string.IsNullOrEmpty(fiducialPointInfo.ImageMainFilename))
 			{
 				imagePath = GetMonografiaMainImageFileName(fiducialPointInfo.ImageMainFilename, out description);
-				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageMainFilename, imagePath, description);
+				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageMainFilename, Path.GetFileName(imagePath), description);
 			}
 
 			if (!string.IsNullOrEmpty(fiducialPointInfo.ImageGeneralFilename))
 			{
 				imagePath = GetMonografiaGeneralImageFileName(fiducialPointInfo.ImageGeneralFilename, out description);
-				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageGeneralFilename, imagePath, description);
+				printManager.AddAttachmentToPdf(filePath, fiducialPointInfo.ImageGeneralFilename, Path.GetFileName(imagePath), description);
 			}
 		}
 

@@ -171,9 +171,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
         {
             Aspose.Pdf.Kit.License license = new Aspose.Pdf.Kit.License();
             // The license path is relative to the current working directory.
-            string licensePath = Path.Combine("Templates", "Aspose.Total.lic");
-            if (File.Exists(licensePath))
-                license.SetLicense(licensePath);
+            license.SetLicense(Path.Combine("Templates", "Aspose.Total.lic"));
             PdfContentEditor pdfContentEditor = new PdfContentEditor();
 
             byte[] bytes = null;
@@ -210,9 +208,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
         public void ConcatenatePdfDocuments(string destinationFilePath, string sourceFilePath)
         {
             Aspose.Pdf.License license = new Aspose.Pdf.License();
-            string licensePath = Path.Combine("Templates", "Aspose.Total.lic");
-            if (File.Exists(licensePath))
-                license.SetLicense(licensePath);
+            license.SetLicense(Path.Combine("Templates", "Aspose.Total.lic"));
 
             Aspose.Pdf.Document destinationPdfDocument = new Aspose.Pdf.Document(destinationFilePath);
             Aspose.Pdf.Document sourcePdfDocument = new Aspose.Pdf.Document(sourceFilePath);

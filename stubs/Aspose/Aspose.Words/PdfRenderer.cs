@@ -75,7 +75,7 @@ namespace Aspose.Words
             var pp = p.ParagraphProperties;
             if (brk && pp?.PageBreakBefore is W.PageBreakBefore pb && (pb.Val == null || pb.Val.Value) && y > mt) y = NewPage();
             y += Twips(pp?.SpacingBetweenLines?.Before?.Value);
-            string jc = pp?.Justification?.Val?.Value.ToString() ?? "";
+            string jc = pp?.Justification?.Val?.InnerText ?? "";
             var line = new List<Tok>();
             double lw = 0;
             var mark = Font(p, null);
