@@ -16,7 +16,7 @@ namespace Beldetor.Tests
 {
     public class CentralDataAccessTests : DbTestBase
     {
-        public CentralDataAccessTests() : base("ufficio.config", "pregeo_central.db")
+        public CentralDataAccessTests() : base(Path.Combine("016_DataAccess", "central.config"), "pregeo_central.db")
         {
             AuthConnectionString.ConnectionString = "Data Source=" + Path.Combine(Folder, "pregeo_central.db");
         }
@@ -111,7 +111,7 @@ namespace Beldetor.Tests
         [Fact]
         public void ConnectionProcessorOfTheConfigSetsTheSchema()
         {
-            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ufficio.config") };
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "016_DataAccess", "central.config") };
             var section = (ConnectionProcessorConfigurationSection)ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("connectionProcessorSection");
             var processor = (IConnectionProcessor)Activator.CreateInstance(Type.GetType(section.ConnectionProcessorType));
             using (var connection = new OracleConnection(AuthConnectionString.ConnectionString))
