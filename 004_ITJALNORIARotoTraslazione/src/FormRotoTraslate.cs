@@ -304,6 +304,8 @@ namespace IT.JALNORIA.RotoTraslazione
         
         private void dgvReferncePoints_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
+            // Mono also binds the designer's empty source before the survey's points: no verdict on that one.
+            if (dgvReferncePoints.DataSource == rotoTraslationPointBindingSource) return;
             int pfin = 0;
             foreach (DataGridViewRow r in dgvReferncePoints.Rows)
             {

@@ -218,7 +218,7 @@ namespace IT.JALNORIA.RotoTraslazione
         /// <param name="nordTaf"></param>
         /// <param name="modulo"></param>
         /// <param name="vettore"></param>
-        public void GetVettoreModuloPF(PuntoFiducialeRilevato punto, double estTaf, double nordTaf, ref double modulo, ref double vettore)
+        public void GetVettoreModuloPF(PuntoFiducialeRilevato punto, double estTaf, double nordTaf, out double modulo, out double vettore)
         {
             double Cx = 0;
             double Sx = 0;

@@ -1,20 +1,11 @@
 using System;
 using System.Text;
-using WW;
-using WW.Cad;
 using WW.Cad.IO;
-using WW.Cad.Base;
-using WW.Cad.Interchange;
 using WW.Cad.Model;
-using WW.Cad.Drawing;
-using WW.Cad.Drawing.GDI;
 using WW.Cad.Model.Entities;
-using WW.Cad.Model.Shading;
 using WW.Cad.Model.Tables;
-using WW.Cad.Model.Objects;
 using System.Drawing;
 using WW.Math;
-using WW.Collections.Generic;
 using IT.JALNORIA.Libretto.ELAB;
 
 namespace ZALROVEX

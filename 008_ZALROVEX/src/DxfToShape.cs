@@ -6,6 +6,7 @@ using WW.Cad.IO;
 
 using MapWinGIS;
 using MapWinGisIT;
+using Point = MapWinGIS.Point;
 
 namespace ZALROVEX
 {

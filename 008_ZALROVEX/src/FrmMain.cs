@@ -301,7 +301,7 @@ namespace ZALROVEX
 			if (index != -1 & Mappa.Snap.Layer == 0)
 			{
 				dgrViewPunti.Rows[index].Selected = true;
-				dgrViewPunti.CurrentCell = dgrViewPunti.Rows[index].Cells[dgrViewPunti.FirstDisplayedCell.ColumnIndex];
+				dgrViewPunti.CurrentCell = dgrViewPunti.Rows[index].Cells[dgrViewPunti.FirstDisplayedScrollingColumnIndex];
 			}
 			else
 			{
@@ -2326,9 +2326,9 @@ namespace ZALROVEX
 			resources.ApplyResources(this.trwTOC, "trwTOC");
 			this.trwTOC.Name = "trwTOC";
 			this.trwTOC.Nodes.AddRange(new System.Windows.Forms.TreeNode[] {
-            ((System.Windows.Forms.TreeNode)(resources.GetObject("trwTOC.Nodes"))),
-            ((System.Windows.Forms.TreeNode)(resources.GetObject("trwTOC.Nodes1"))),
-            ((System.Windows.Forms.TreeNode)(resources.GetObject("trwTOC.Nodes2")))});
+            new System.Windows.Forms.TreeNode(resources.GetString("trwTOC.Nodes")) { Name = "LibrettoPrincipale" },
+            new System.Windows.Forms.TreeNode(resources.GetString("trwTOC.Nodes1")) { Name = "Libretti" },
+            new System.Windows.Forms.TreeNode(resources.GetString("trwTOC.Nodes2")) { Name = "Sfondi" }});
 			this.trwTOC.ShowRootLines = false;
 			this.trwTOC.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this.trwTOC_AfterCheck);
 			this.trwTOC.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.trwTOC_AfterSelect);

@@ -4,7 +4,6 @@ using IT.JALNORIA.Libretto.ELAB;
 using IT.JALNORIA.ResourceManager;
 using MapWinGisIT;
 using MapWinGIS;
-using MapWinInterfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,12 +97,12 @@ namespace ZALROVEX
             try
             {
                 Logger.Init();
-                ShapePath = Path.GetTempPath() + "Shape\\";
+                ShapePath = Path.Combine(Path.GetTempPath(), "Shape") + Path.DirectorySeparatorChar;
                 Logger.WriteLine("valorizzazione variabile dati con classe Elaborazione");
                 dati  = datiout;
                 Logger.WriteLine("valorizzazione variabile libretto con classe Libretto");
                 libretto = datiLibretto;
-                ImagePath = AppDomain.CurrentDomain.BaseDirectory + "Images\\";
+                ImagePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images") + Path.DirectorySeparatorChar;
                 Logger.WriteLine("ImagePath impostata su " + ImagePath);
                 Logger.WriteLine("Crazione classe Punti ");
                 m_Punti = new Punti();
@@ -172,7 +171,7 @@ namespace ZALROVEX
         /// </summary>
         public static void ClearShape()
         {
-            string ShapePath = Path.GetTempPath() + "Shape\\";
+            string ShapePath = Path.Combine(Path.GetTempPath(), "Shape") + Path.DirectorySeparatorChar;
             try
             {
                 if (Directory.Exists(ShapePath))

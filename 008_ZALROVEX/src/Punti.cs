@@ -26,8 +26,11 @@ namespace ZALROVEX
             /// <summary>
             /// Punto di Squadro
             /// </summary>
-            Squadro
-
+            Squadro,
+            /// <summary>
+            /// Punto Noto (i punti fiduciali)
+            /// </summary>
+            Noto = Fiduciale
         }
 
         private TipoPunto m_Tipo;

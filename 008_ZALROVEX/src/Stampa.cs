@@ -43,7 +43,7 @@ namespace ZALROVEX
 		}
 
 		// Metodi pubblici
-		public string createMappa(bool stampaInScala, bool stampaA4, bool freccia, bool barra, IT.JALNORIA.Libretto.OUT.Geometry datiLibretto, out string error)
+		public string createMappa(bool stampaInScala, bool stampaA4, bool freccia, bool barra, Geometry datiLibretto, out string error)
 		{
 			// Creazione cartella temporanea
 			TempDir = Path.GetTempPath() + "PregeoGis";
@@ -61,9 +61,9 @@ namespace ZALROVEX
 			{
 			}
 
-			string filepath = TempDir + "\\Mappa.png";
-			string shpFilename = TempDir + "\\box.shp";
-			int currentScale = m_MapIT.GetScale();
+			string filepath = Path.Combine(TempDir, "Mappa.png");
+			string shpFilename = Path.Combine(TempDir, "box.shp");
+			int currentScale = m_MapIT.GetScale(false);
 			MapWinGIS.Extents currentExtents = new MapWinGIS.Extents();
 			currentExtents = (MapWinGIS.Extents)m_MapIT.MapMain.Extents;
 			widthOri = m_MapIT.MapMain.Width;
@@ -86,7 +86,7 @@ namespace ZALROVEX
 				// SnapShot2 uses width as the output pixel width.
 				width = widthMax;
 				// Scala prima della modifica dimensione del MapIt
-				m_MapIT.SetScale(currentScale);
+				m_MapIT.SetScale(currentScale, true);
 			}
 			else
 			{
@@ -104,7 +104,7 @@ namespace ZALROVEX
 			// Scala dopo la modifica dimensione del MapIt
 			MapWinGIS.Extents newExtents = new MapWinGIS.Extents();
 			newExtents = (MapWinGIS.Extents)m_MapIT.MapMain.Extents;
-			int printScale = m_MapIT.GetScale();
+			int printScale = m_MapIT.GetScale(true);
 
 			// Fa uno snapshot del mappit nel rettangolo dell'estensione della mappa
 			// Aggiunge il riquadro al MapIT
@@ -167,7 +167,7 @@ namespace ZALROVEX
 			if (freccia || barra)
 			{
 				// Aggiunge freccia e barra nord
-				string imageFilepath = TempDir + "\\MappaCopy.bmp";
+				string imageFilepath = Path.Combine(TempDir, "MappaCopy.bmp");
 				// Image.FromFile keeps its file open until disposed, so the picture is loaded from
 				// a copy and saved back to filepath.
 				File.Copy(filepath, imageFilepath);
@@ -178,7 +178,7 @@ namespace ZALROVEX
 
 				if(freccia)
 				{
-					string northArrowPath = AppDomain.CurrentDomain.BaseDirectory + @"Images\NorthArrow.bmp";
+					string northArrowPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images", "NorthArrow.bmp");
 					// The arrow's top-left corner sits 100 px from the right edge and 120 px from
 					// the bottom.
 					g.DrawImage(Image.FromFile(northArrowPath), new Point(myImage.Width - 100, myImage.Height - 120));
@@ -252,7 +252,7 @@ namespace ZALROVEX
                 Libretto = String.Format("{0}/{1}", dati.DatiElaborazione.Protocollo.ToString(), dati.DatiElaborazione.Anno.ToString()),
                 Particelle = Particelle,
                 ComCat = dati.DatiLibretto.DatiStatistici.CodiceComune,
-                Scala = m_MapIT.GetScale().ToString(),
+                Scala = m_MapIT.GetScale(true).ToString(),
                 RiquadroPuntoBassoSinistra = new PointF((float)e.xMin, (float)e.yMin),
                 RiquadroPuntoAltoDestra = new PointF((float)e.xMax, (float)e.yMax),
 				ImageFilePath = imageFilePath
@@ -275,15 +275,15 @@ namespace ZALROVEX
 		/// </summary>
 		private string CreateImage(Geometry dati, string imageFilePath, int dpi)
 		{
-			Bitmap point = new Bitmap(AppDomain.CurrentDomain.BaseDirectory + @"Images\Param.png");
+			Bitmap point = new Bitmap(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images", "Param.png"));
 			point.SetResolution(dpi, dpi);
-			Bitmap vertLine = new Bitmap(AppDomain.CurrentDomain.BaseDirectory + @"Images\VertLine.png");
+			Bitmap vertLine = new Bitmap(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images", "VertLine.png"));
 			vertLine.SetResolution(dpi, dpi);
-			Bitmap horLine = new Bitmap(AppDomain.CurrentDomain.BaseDirectory + @"Images\HorLine.png");
+			Bitmap horLine = new Bitmap(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images", "HorLine.png"));
 			horLine.SetResolution(dpi, dpi);
 
 			// Calcola le dimensioni del risultato e lo crea
-			int scale = m_MapIT.GetScale();
+			int scale = m_MapIT.GetScale(true);
 			MapWinGIS.Extents ext = (MapWinGIS.Extents)m_MapIT.MapMain.Extents;
 			// Largezza e altezza mappa nel mondo reale in metri
 			double mapWidthMt = ext.xMax - ext.xMin;
@@ -315,7 +315,7 @@ namespace ZALROVEX
 			g.Clear(Color.White);
 
 			// Carica l'immagine sorgente
-			string imageCopyFilepath = TempDir + "\\MappaCopy.bmp";
+			string imageCopyFilepath = Path.Combine(TempDir, "MappaCopy.bmp");
 			using (Image imgSource = Image.FromFile(imageFilePath))
 			{
 				// Disegna l'immagine all'interno del margine
@@ -330,7 +330,7 @@ namespace ZALROVEX
 				System.Drawing.Text.PrivateFontCollection myfonts = new System.Drawing.Text.PrivateFontCollection();
 				// This is a relative path, so it resolves against the working directory, not
 				// BaseDirectory.
-				myfonts.AddFontFile(@"Templates\Fonts\LiberationSans-Regular.ttf");
+				myfonts.AddFontFile(Path.Combine("Templates", "Fonts", "LiberationSans-Regular.ttf"));
 				Font myfont = new Font(myfonts.Families[0], 6);
 				SolidBrush myBrush = new SolidBrush(Color.Black);
 

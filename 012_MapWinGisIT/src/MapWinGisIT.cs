@@ -32,7 +32,15 @@ namespace MapWinGisIT
             ZoomPrev,
             ZoomNext,
             Ellissi,
-            Stampa
+            Stampa,
+            ToolsGISITNone = Nessuno,
+            ToolsGISITInZoom = ZoomIn,
+            ToolsGISITOutZoom = ZoomOut,
+            ToolsGISITZoomLayer = ZoomLayer,
+            ToolsGISITZoomAll = ZoomMax,
+            ToolsGISITPan = Pan,
+            ToolsGISITPrev = ZoomPrev,
+            ToolsGISITNext = ZoomNext
         }
 
         public enum ToolsIT
@@ -41,7 +49,9 @@ namespace MapWinGisIT
             MisuraDistanza,
             MisuraArea,
             MisuraAngolo,
-            Snap
+            Snap,
+            ToolsITVector,
+            ToolsITNone = Nessuno
         }
 
         /// <summary>

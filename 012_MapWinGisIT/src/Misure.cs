@@ -4,13 +4,10 @@ using AxMapWinGIS;
 using MapWinGIS;
 using System.Collections;
 using System.Drawing;
+using static MapWinGisIT.MapWinGisIT;
 
 namespace MapWinGisIT
 {
-    public delegate void AngleChangedEventHandler(object sender, AngleEventArgs e);
-    public delegate void DistanceChangedEventHandler(object sender, DistanceEventArgs e);
-    public delegate void AreaChangedEventHandler(object sender, AreaEventArgs e);
-
     public class Misure
     {
         #region FIELDS

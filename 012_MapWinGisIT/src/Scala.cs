@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Drawing;
 
 namespace MapWinGisIT
@@ -10,19 +9,6 @@ namespace MapWinGisIT
     internal class Scala
     {
         /// <summary>
-        /// GetDeviceCaps index for logical pixels per inch along the screen width; only the X value
-        /// is used below.
-        /// </summary>
-        private const int LOGPIXELSX = 88;
-        private const int LOGPIXELSY = 90;
-
-        [DllImport("user32.dll", EntryPoint = "GetWindowDC")]
-        public static extern int GetWindowDC(int ptr);
-
-        [DllImport("GDI32.dll", EntryPoint = "GetDeviceCaps")]
-        public static extern int GetDeviceCaps(int hdc, int nIndex);
-
-        /// <summary>
         /// Restituisce la scala
         /// </summary>
         /// <param name="Map"></param>
@@ -31,7 +17,6 @@ namespace MapWinGisIT
         internal static int GetScale(AxMapWinGIS.AxMap Map, bool stampa)
         {
             double wScreenPixels = Map.Width;  //-->Larghezza mappa in Pixel
-            int hdc = GetWindowDC(0);   //-->Ottiene l'handle del Display
             double dpi;
             if (stampa)
             {
@@ -40,7 +25,7 @@ namespace MapWinGisIT
                 dpi = 200;
             }
             else            
-                dpi = GetDeviceCaps(hdc, LOGPIXELSX);//-->Ottiene DPI del Display
+                dpi = Graphics.FromHwnd(IntPtr.Zero).DpiX;//-->Ottiene DPI del Display
             double wInches = wScreenPixels / dpi;      //-->Larghezza mappa in inches
             // 0.0254 metres per inch. Example: 960 px at 96 dpi is 10 inches, 0.254 m; a 2540-unit
             // extent then gives scale 10000.
@@ -62,14 +47,13 @@ namespace MapWinGisIT
         internal static void SetScale(int Scale, AxMapWinGIS.AxMap Map, bool stampa)
         {
             double wScreenPixels = Map.Width;  //-->Larghezza mappa in Pixel
-            int hdc = GetWindowDC(0);   //-->Ottiene l'handle del Display
             double dpi;
             if (stampa)
             {
                 dpi = 200;
             }
             else            
-                dpi = GetDeviceCaps(hdc, LOGPIXELSX);//-->Ottiene gli DPI del Display
+                dpi = Graphics.FromHwnd(IntPtr.Zero).DpiX;//-->Ottiene gli DPI del Display
             
             double wInches = wScreenPixels / dpi;      //-->Larghezza mappa in inches
             double wMeters = wInches * 0.0254;          //--->Larghezza mappa in metri

@@ -1,4 +1,5 @@
 using System;
+using static MapWinGisIT.MapWinGisIT;
 
 namespace MapWinGisIT
 {

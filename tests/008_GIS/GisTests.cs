@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IT.JALNORIA.Libretto.DAT;
+using IT.JALNORIA.Libretto.ELAB;
+using MapWinGIS;
+using Xunit;
+using ZALROVEX;
+using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
+
+namespace Beldetor.Tests
+{
+    /// <summary>
+    /// The GIS view (008 FrmMain over the 012 map wrapper) opened on a processed booklet, driven through its own handlers
+    /// and the map's mouse events as a user would.
+    /// </summary>
+    public class GisTests
+    {
+        public GisTests()
+        {
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
+            IT.JALNORIA.ResourceManager.ResourceManager.Culture = Thread.CurrentThread.CurrentCulture;
+        }
+
+        /// <summary>A processed survey: two stations, the 20 x 20 m parcel 1-2-3-4, one PF; traverse 100-200.</summary>
+        internal static Elaborazione Rilievo()
+        {
+            var e = new Elaborazione { Anno = 2024, Protocollo = 15 };
+            foreach (var p in new[] { ("100", 1000.0, 2000.0), ("200", 1040.0, 2000.0), ("1", 1010.0, 2010.0), ("2", 1030.0, 2010.0), ("3", 1030.0, 2030.0), ("4", 1010.0, 2030.0) })
+                e.CoordinatePunti.Add(new CoordinatePunto { NomePunto = p.Item1, CoordinataEst = p.Item2, CoordinataNord = p.Item3, SqmCoordinataEst = 0.02, SqmCoordinataNord = 0.01 });
+            e.PFRilevati.Add(new PuntoFiducialeRilevato { Nome = "PF01/0010/0322", CoordinataEst = 1020, CoordinataNord = 2050 });
+            e.Poligonali.Add(new Poligonale { Vertici = new List<Vertice> { new Vertice { Nome = "100", TipoLinea = "PV" }, new Vertice { Nome = "200", TipoLinea = "PV" } } });
+            e.SchemaRilievo.Add(new SchemaRilievo { Punti = new List<string> { "100", "1", "2" } });
+            e.CollegamentiStazioneStazione.Add(new SegmentoOsservazioni("100", "200"));
+            e.CollegamentiStazionePuntoNoto.Add(new SegmentoOsservazioni("100", "PF01/0010/0322"));
+            return e;
+        }
+
+        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+        static object Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+
+        static FrmMain Open(Elaborazione e, Libretto lib = null)
+        {
+            var f = new FrmMain(lib ?? new Libretto(), e) { Size = new System.Drawing.Size(1100, 900) };
+            f.Show();
+            Application.DoEvents();
+            return f;
+        }
+
+        static Shapefile Layer(FrmMain f, string key) =>
+            (Shapefile)f.Mappa.MapMain.get_GetObject(MapWinGisIT.Support.LayerKeyToLayerHandle(f.Mappa.MapMain, key));
+
+        /// <summary>A left click on the map where the point lies: the mouse moves there (snapping) and is released.</summary>
+        static void Click(FrmMain f, double x, double y, MouseButtons b = MouseButtons.Left)
+        {
+            double px = 0, py = 0;
+            f.Mappa.MapMain.ProjToPixel(x, y, ref px, ref py);
+            var a = new MouseEventArgs(b, 1, (int)px, (int)py, 0);
+            typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Mappa.MapMain, new object[] { new MouseEventArgs(MouseButtons.None, 0, a.X, a.Y, 0) });
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Mappa.MapMain, new object[] { a });
+        }
+
+        [Fact]
+        public void GisViewOpensTheProcessedBookletWithItsLayers()
+        {
+            using (var f = Open(Rilievo()))
+            {
+                Assert.Equal(6, f.Mappa.MapMain.NumLayers);
+                Assert.Equal(7, Layer(f, "2024_15Point").NumShapes);
+                Assert.Equal(2, Layer(f, "2024_15Vertex").NumShapes);
+                Assert.Equal(1, Layer(f, "2024_15Poly").NumShapes);
+                Assert.Equal(2, Layer(f, "2024_15Oss").NumShapes);
+                Assert.Equal("PF01/0010/0322", Layer(f, "2024_15Point").get_CellValue(0, 6));
+                TreeNode main = f.trwTOC.Nodes.Find("LibrettoPrincipale", false)[0];
+                Assert.EndsWith("15/2024", main.Text);
+                // the PF triangle layer is empty, so its legend node went
+                Assert.Equal(4, main.Nodes.Count);
+                Assert.Equal(7, Get<DataGridView>(f, "dgrViewPunti").Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void MeasuresADistanceAndAnAreaOnSnappedPoints()
+        {
+            using (var f = Open(Rilievo()))
+            {
+                Get<ToolStripButton>(f, "butMisuraLung").PerformClick();
+                Click(f, 1010, 2010); Click(f, 1030, 2010); Click(f, 1030, 2030, MouseButtons.Right);
+                Assert.Equal("Totale: 40 m", Get<Label>(f, "lblTotale").Text);
+                Get<ToolStripButton>(f, "butMisuraArea").PerformClick();
+                Click(f, 1010, 2010); Click(f, 1030, 2010); Click(f, 1030, 2030); Click(f, 1010, 2030, MouseButtons.Right);
+                Assert.Equal("Area: 400 m²", Get<Label>(f, "lblTotale").Text);
+                Assert.Equal("Perimetro: 80 m", Get<Label>(f, "lblSegmento").Text);
+            }
+        }
+
+        [Fact]
+        public void VectorisedContourAndAlignmentComeBackAsBookletRows()
+        {
+            using (var f = Open(Rilievo()))
+            {
+                List<RigaLibretto> righe = null;
+                f.SaveLibrettoEvent += (r, reload) => righe = r;
+                Call(f, "butNewVettorizzazione_Click", f, EventArgs.Empty);
+                Click(f, 1010, 2010); Click(f, 1030, 2010);
+                Get<RadioButton>(f, "rbtNero").Checked = true;
+                Click(f, 1030, 2030); Click(f, 1010, 2030); Click(f, 1010, 2010);
+                Call(f, "butAcceptPoligonale_Click", f, EventArgs.Empty);
+                // alignment 100 -> 200 (due east); point 10 at 5 m along it and 3 m to its right
+                Call(f, "btnAvviaAllineamento_Click", f, EventArgs.Empty);
+                Click(f, 1000, 2000); Click(f, 1040, 2000);
+                Call(f, "btnAccettaAllineamento_Click", f, EventArgs.Empty);
+                Get<TextBox>(f, "fldNomePunto").Text = "10";
+                Get<TextBox>(f, "fldProgressiva").Text = "5";
+                Get<TextBox>(f, "fldSquadro").Text = "3";
+                Call(f, "btnInsertPoint_Click", f, EventArgs.Empty);
+                Button fine = Get<Button>(f, "btnFineAllineamento");
+                Call(f, "btnFineAll", fine, EventArgs.Empty);
+                Shapefile punti = Layer(f, "2024_15Point");
+                Assert.Equal(8, punti.NumShapes);
+                Assert.Equal(1005, punti.get_Shape(7).get_Point(0).x, 6);
+                Assert.Equal(1997, punti.get_Shape(7).get_Point(0).y, 6);
+                Call(f, "menuItemSalva_Click", f, EventArgs.Empty);
+                Assert.Equal(4, righe.Count);
+                var r4 = Assert.IsType<Riga4>(righe[0]);
+                Assert.Equal(("100", "200", 0), (r4.IdentificativoOrigine, r4.IdentificativoOrientamento, r4.Angolo));
+                var r5 = Assert.IsType<Riga5>(righe[1]);
+                Assert.Equal(("10", 5m, 3m), (r5.NomePunto, r5.DistanzaProgressiva, r5.Squadro));
+                var c1 = Assert.IsType<Riga7_Contorno>(righe[2]);
+                var c2 = Assert.IsType<Riga7_Contorno>(righe[3]);
+                Assert.Equal(("RC", 5, "1 2"), (c1.ColoreTipoLinea, c1.NumeroVertici, string.Join(" ", c1.ListaVertici.Select(v => v.NomePunto))));
+                Assert.Equal(("NC", 0, "3 4 1"), (c2.ColoreTipoLinea, c2.NumeroVertici, string.Join(" ", c2.ListaVertici.Select(v => v.NomePunto))));
+            }
+        }
+
+        [Fact]
+        public void DxfExportWritesWhatTheDxfImportReadsBack()
+        {
+            using (var f = Open(Rilievo()))
+            {
+                var geo = Get<Geometry>(f, "geometrie");
+                string file = Path.Combine(geo.ShpPath, "rilievo.dxf");
+                Assert.Equal("", DxfExport.GeometryToDxf(geo, file));
+                object dxf = Activator.CreateInstance(typeof(FrmMain).Assembly.GetType("ZALROVEX.DxfToShape"), true);
+                Assert.Equal("", Call(dxf, "ConvertToShp", file, geo.ShpPath, "rilievo", true));
+                Assert.Equal("", Call(dxf, "Load", f.Mappa.MapMain));
+                Shapefile punti = Layer(f, "DxfPoint"), testi = Layer(f, "DxfFileText");
+                Assert.Equal(geo.Punti.Lista.Select(p => (p.x, p.y)), Enumerable.Range(0, punti.NumShapes).Select(i => (punti.get_Shape(i).get_Point(0).x, punti.get_Shape(i).get_Point(0).y)));
+                Assert.Equal(geo.Punti.Lista.Select(p => p.Nome), Enumerable.Range(0, testi.NumShapes).Select(i => testi.get_CellValue(1, i)));
+                // lines: the traverse segment, the survey scheme, two station links; closed: two vertex circles, three error ellipses
+                Assert.Equal(4, Layer(f, "DxfLine").NumShapes);
+                Assert.Equal(5, Layer(f, "DxfPoly").NumShapes);
+            }
+        }
+
+        [Fact]
+        public void MapPrintGivesAPdfOfTheView() => ConBL.Run(() =>
+        {
+            using (var f = Open(Rilievo(), ConBL.Booklet()))
+            {
+                string error, pdf = new Stampa(f.Mappa).createMappa(true, true, true, true, Get<Geometry>(f, "geometrie"), out error);
+                Assert.True(pdf != null && File.Exists(pdf), error);
+                using (var d = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                {
+                    string text = string.Join("\n", d.GetPages().Select(p => p.Text));
+                    Assert.Contains("15/2024", text);
+                    Assert.Contains("Scala: 1:", text);
+                    Assert.Equal(1, d.GetPages().Sum(p => p.GetImages().Count()));
+                }
+            }
+        });
+    }
+}
