@@ -1,30 +1,12 @@
 namespace Beldetor.PGEO.WinForms.Forms.Booklet
 {
     using IT.JALNORIA.Libretto.DAT;
-    using IT.JALNORIA.Libretto.DAT.Riga8;
     using Microsoft.Practices.EnterpriseLibrary.Logging;
     using Beldetor.Authentication;
-    using Beldetor.Base.Common;
-    using Beldetor.Base.Exceptions;
-    using Beldetor.Base.Repository;
-    using Beldetor.Base.Repository.Converter;
-    using Beldetor.Base.Repository.Filter;
-    using Beldetor.Base.Repository.FilterBuilder;
-    using Beldetor.Base.Transversal;
-    using Beldetor.Office.Entities;
-    using Beldetor.Office.Utilities;
     using Beldetor.PGEO.Authentication;
-    using Beldetor.PGEO.BusinessLogic.ConvertToStatus;
-    using Beldetor.PGEO.BusinessLogic.Libretto;
     using Beldetor.PGEO.BusinessLogicInterface;
     using Beldetor.PGEO.Common.Helpers;
-    using Beldetor.PGEO.Common.Reports.Global.Core;
-    using Beldetor.PGEO.Common.Reports.Global.Model;
-    using Beldetor.PGEO.Common.SchedaCatastale;
-    using Beldetor.PGEO.WinForms.Controls;
-    using Beldetor.PGEO.WinForms.Controls.Cartografia;
     using Beldetor.PGEO.WinForms.Forms.Booklet.Rows;
-    using Beldetor.PGEO.WinForms.Forms.Particella;
     using Beldetor.PGEO.WinForms.Utilities;
     using System;
     using System.Collections.Generic;
@@ -32,19 +14,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
     using System.Linq;
     using System.Windows.Forms;
     using Beldetor.PGEO.WinForms.Properties;
-    using Beldetor.PGEO.Common.Reports.Global;
-
-    using IT.JALNORIA.RotoTraslazione.Entity;
-    using IT.JALNORIA.RotoTraslazione.BusinessLogic;
-    using Beldetor.PGEO.Common.Helpers.Threading;
 
     using System.Xml.Serialization;
-
-    using Microsoft.SqlServer.Types;
-    using IT.JALNORIA.RotoTraslazione.SRID.DAO;
     using Beldetor.PGEO.Common;
-    using Beldetor.PGEO.Common.Models;
-    using IT.JALNORIA.RotoTraslazione.SRID.Model;
 
     public partial class FormBooklet
     {
@@ -827,6 +799,52 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         private void ShowFormAndAppendRow6()
         {
             this.ShowFormAndAppend<FormRow6>();
+        }
+
+        private void ShowFormAndAppendRow7()
+        {
+            FormRow7 newform = new FormRow7();
+            newform.ListOfPossibleStationsDataSource = ActualLoadedLibrettoDat.GetListOfStationsForRiga7();
+            if (newform.ShowDialog() == DialogResult.OK)
+            {
+                this.ActualLoadedLibrettoDat.AppendRows(newform.GetMultiCreatedRows(), CommonUtils.GetCurrentSelectedRowIndex(dataGridViewBooklet));
+                InitializeGridView();
+            }
+        }
+
+        private void ShowFormAndAppendRow8()
+        {
+            this.ShowFormAndAppend<FormRow8>();
+        }
+
+        private void OpenFormRow1GpsAndAppend()
+        {
+            OpenFormAndSubstituteBlock(new FormRow1GPS());
+        }
+
+        private void OpenFormRow3AndAppend()
+        {
+            FormRow3 form = new FormRow3();
+            form.ListOfPossibleStationsDataSource = ActualLoadedLibrettoDat.GetListOfStationsFromRiga1AndRiga2();
+            OpenFormAndSubstituteBlock(form);
+        }
+
+        private void OpenFormRow7AndAppend()
+        {
+            FormRow7 form = new FormRow7();
+            form.ListOfPossibleStationsDataSource = ActualLoadedLibrettoDat.GetListOfStationsForRiga7();
+            OpenFormAndSubstituteBlock(form);
+        }
+
+        /// <summary>Edits the selected block of rows (a row and its continuation rows) and puts the edited rows in its place.</summary>
+        private void OpenFormAndSubstituteBlock(FormRowBase form)
+        {
+            form.RowsToModify = currentSelectedRigasBooklet;
+            if (form.ShowDialog() == DialogResult.OK)
+            {
+                this.ActualLoadedLibrettoDat.AppendRows(form.GetMultiCreatedRows(), CommonUtils.GetCurrentSelectedRowIndex(dataGridViewBooklet));
+                this.ActualLoadedLibrettoDat.RemoveRows(currentSelectedRigasBooklet);
+            }
         }
 
         #endregion SaveBooklet

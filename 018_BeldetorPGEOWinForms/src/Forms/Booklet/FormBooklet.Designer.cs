@@ -7,9 +7,17 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet {
 	using IT.JALNORIA.Libretto.DAT;
 
 	using Beldetor.PGEO.WinForms.Forms.DivisionOverView;
-    using Beldetor.PGEO.WinForms.Resources.Strings;
     
 	partial class FormBooklet {
+		private System.ComponentModel.IContainer components = null;
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (components != null))
+				components.Dispose();
+			base.Dispose(disposing);
+		}
+
 		private void InitializeComponent() {
 			components = new global::System.ComponentModel.Container ();
 			global::System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager (typeof (Beldetor.PGEO.WinForms.Forms.Booklet.FormBooklet));
@@ -1554,5 +1562,25 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet {
 			((global::System.ComponentModel.ISupportInitialize)(this.bindingSourceColturaNuovoE)).EndInit ();
 			this.ResumeLayout (false);
 		}
+
+		private SplitContainer splitContainerDivAndMov;
+		private DataGridView dataGridViewDivisionOverview, dataGridViewMovimenti, dataGridViewBooklet;
+		private DataGridViewTextBoxColumn numeroBloccoDataGridViewTextBoxColumn, particellaStatoVecchioIdentificativoDataGridViewTextBoxColumn, particellaStatoVecchioClasseDataGridViewTextBoxColumn, particellaStatoVecchioSuperficieDataGridViewTextBoxColumn, annoTipoPrecedenteDataGridViewTextBoxColumn, numeroProtTipoPrecedenteDataGridViewTextBoxColumn, particellaStatoNuovoIdentificativoDataGridViewTextBoxColumn, particellaStatoNuovoClasseDataGridViewTextBoxColumn, particellaStatoNuovoSuperficieDataGridViewTextBoxColumn, particellaStatoNuovoRedditoDominicaleDataGridViewTextBoxColumn, particellaStatoNuovoRedditoAgrarioDataGridViewTextBoxColumn, particellaStatoVecchioDataGridViewTextBoxColumn, particellaStatoNuovoDataGridViewTextBoxColumn, sottoTipoRigaDataGridViewTextBoxColumn, dataGridViewTextBoxColumn3, dataGridViewTextBoxColumn7, dataGridViewTextBoxColumn8, dataGridViewTextBoxColumn6, dataGridViewTextBoxColumn2;
+		private DataGridViewComboBoxColumn particellaStatoVecchioColturaDataGridViewTextBoxColumn, particellaStatoNuovoColturaDataGridViewTextBoxColumn, dataGridViewComboBoxColumn1;
+		private BindingSource bindingSourceColtura, bindingSourceProspettoDivisione, bindingSourceTipo, bindingSourceMovement, bindingSourceLibretto, bindingSourceColturaVecchioE, bindingSourceColturaVecchioF, bindingSourceColturaNuovoF, bindingSourceColturaNuovoE;
+		private Panel panelDivHeader, panelDividerDivisionOverview, panelPreStatoDivisionOverview, panelNuovoStatoDivisionOverview, panelPreTipoDivisionOverview, panelPre7DivisionOverview, panelPre6DivisionOverview, panelPre2DivisionOverview, panelNuovo1DivisionOverview, panelNuovo4DivisionOverview, panelPre5DivisionOverview, panelNuovoRedditiDivisionOverview, panelNuovo6DivisionOverview, panelNuovo5DivisionOverview, panelNuovo3DivisionOverview, panelNuovo2DivisionOverview, panelPre4DivisionOverview, panelPre3DivisionOverview, panelPre1DivisionOverview, panel1, panelMovimentiHeader, panel2, panelPre2, panelPre4, panelPre3, panelPre6, panelPre1, panelBooklet, panelDebug;
+		private GroupBox gbxScavalco;
+		private Label lblProtocolYear, lblProtocolNumber, label18, label17, label14, label15, label16, label4, label5, label11, label6, label9, label7, label19, label20, label21, label22, label23, label24, label25, label3, label13, label12, label10, label8, label2, label1;
+		private TextBox txbProtocolYear, txbProtocolNumber;
+		private Button btnUpdate, buttonDebugDIV, buttonDebugMov, buttonDebug;
+		private MainMenu mainMenu1;
+		private MenuItem menuItemMainFile, menuItemSave, menuItemSaveAs, menuItem1, menuItemPrintOriginalBooklet, menuItemPrintLibrettoNumerato, menuItemPrintLibrCampa, menuItemPrintProspettoDivisione, menuItemCloseLibretto, menuItemInoltra, menuItemSetStateToCancelled, menuItemMainEdit, menuItemCut, menuItemCopy, menuItemPaste, menuItemDelete, menuItemSep, menuItemInsert, menuItemLine0, menuItemLine9, menuItemSep3OnInsertRow, menuItemLine1, menuItemLine1Gps, menuItemLine2, menuItemLine2GPS, menuItemLine3, menuItemLine4, menuItemLine5, menuItemLine6, menuItemLine7, menuItemLine8, menuItemInsertRow, menuItemSep2, menuItemModify, menuItemsComment, menuItemsUncomment, menuItemFind, menuItemFindNext, menuItemReplace, menuItemGotoRow, menuItemLastSeparator, menuItemCalcRiga, menuItemCalcModel;
+		private ToolStrip toolStripLibretto;
+		private ToolStripButton toolStripButtonRow0, toolStripButtonRow9, toolStripButtonRow1, toolStripButtonRow1GPS, toolStripButtonRow2, toolStripButtonRow2GPS, toolStripButtonRow3, toolStripButtonRow4, toolStripButtonRow5, toolStripButtonRow6, toolStripButtonRow7, toolStripButtonRow8;
+		private ToolStripSeparator toolStripSeparator1;
+		private TabControl tabControlMain;
+		private TabPage tabPage1, tabPage2;
+		private ContextMenuStrip contextMenu;
+		private ToolStripMenuItem menuItemToolStripCut, menuItemToolStripCopy, menuItemToolStripPaste, menuItemToolStripDelete;
 	}
 }

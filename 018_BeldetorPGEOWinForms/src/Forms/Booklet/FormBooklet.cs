@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Beldetor.Base.BusinessLogic.Entities;
 using Beldetor.PGEO.Entities;
 using Beldetor.Base.BusinessLogic.Rules;
 using Beldetor.PGEO.Common.Helpers;
@@ -17,12 +16,10 @@ using System.Diagnostics;
 using Aspose.Pdf.Kit;
 using IT.JALNORIA.Libretto.DAT;
 using Beldetor.PGEO.WinForms.Properties;
-using Beldetor.PGEO.WinForms.Forms.Utility;
 using Beldetor.PGEO.Common;
 using Beldetor.PGEO.WinForms.Forms.DivisionOverView;
-using Beldetor.PGEO.Common.Utility;
 using Beldetor.PGEO.BusinessLogicInterface;
-using Beldetor.PGEO.WinForms.Forms.Booklet.Movements;
+using Beldetor.Base.Agent.Configuration;
 using Loc = Beldetor.PGEO.Common.Properties.Resources;
 #endregion
 
@@ -39,12 +36,177 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
     public partial class FormBooklet : Form
     {
+        // Column indexes of the division-overview grid.
+        public const int CELLINDEXDivisionOverviewParticellaStatoVecchioColtura = 2;
+        public const int CELLINDEXDivisionOverviewParticellaStatoNuovoColtura = 8;
+        public const int CELLINDEXDivisionOverviewParticellaStatoNuovoSuperficie = 10;
+        public const int CELLINDEXDivisionOverviewParticellaStatoNuovoRedditoDominicale = 11;
+        public const int CELLINDEXDivisionOverviewParticellaStatoNuovoRedditoAgrario = 12;
+
+        private IT.JALNORIA.Libretto.DAT.Libretto actualLoadedLibrettoDat;
+        private ILibrettoBL librettoBL;
+        private string currentFileNameWithoutPath;
+        private List<RigaLibretto> currentSelectedRigasBooklet = new List<RigaLibretto>(), currentSelectedRigasMovimentoSuperficie = new List<RigaLibretto>(), currentSelectedRigasDivisionOverview = new List<RigaLibretto>();
+        private List<RigaLibretto> currentCopiedRigasBooklet = new List<RigaLibretto>(), currentCopiedRigasMovimentoSuperficie = new List<RigaLibretto>(), currentCopiedRigasDivisionOverview = new List<RigaLibretto>();
+        private bool isInSelectOtherRowsModeBooklet, movimentoSuperFiciEntered, initializationHasFinished;
+        private int selectionCountBooklet;
+        private string LastFindText;
+        private int LastPositionFound = -1;
+
+        public event EventHandler RecentBookletChanged;
+        public Form parentForm;
+        public int protocolYear, protocolNumber, officeCode;
+
+        public FormBooklet()
+        {
+            InitializeComponent();
+        }
+
+        public IT.JALNORIA.Libretto.DAT.Libretto ActualLoadedLibrettoDat
+        {
+            get { return actualLoadedLibrettoDat; }
+            set
+            {
+                if (actualLoadedLibrettoDat != null)
+                    actualLoadedLibrettoDat.PropertyChanged -= LibrettoDat_PropertyChanged;
+                actualLoadedLibrettoDat = value;
+                if (value != null)
+                {
+                    value.PropertyChanged += LibrettoDat_PropertyChanged;
+                    InitializeGridView();
+                }
+                else
+                    foreach (BindingSource source in new[] { bindingSourceLibretto, bindingSourceMovement, bindingSourceProspettoDivisione })
+                        Rebind(source, source.DataMember);
+                RefreshBindingSourceTipo();
+                CheckMenuItemsForLibretto();
+            }
+        }
+
+        protected ILibrettoBL LibrettoBL
+        {
+            get { return librettoBL ?? (librettoBL = BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>()); }
+        }
+
+        /// <summary>The first tab shows the booklet, the second the division overview and the surface movements.</summary>
+        public SelectionPart SelectionPart
+        {
+            get { return tabControlMain.SelectedTab == tabPage1 ? SelectionPart.Booklet : movimentoSuperFiciEntered ? SelectionPart.MovimentoSuperficie : SelectionPart.DivisionOverview; }
+            set
+            {
+                tabControlMain.SelectedTab = value == SelectionPart.Booklet ? tabPage1 : tabPage2;
+                movimentoSuperFiciEntered = value == SelectionPart.MovimentoSuperficie;
+                SetVisibleMenuItems(value);
+            }
+        }
+
+        public string CurrentFileNameWithoutPath
+        {
+            get { return currentFileNameWithoutPath; }
+            set { currentFileNameWithoutPath = Text = value; }
+        }
+
+        /// <summary>Row type of the first selected booklet row, -1 with none.</summary>
+        private int currentSelectedRigasIdBooklet
+        {
+            get { return currentSelectedRigasBooklet.Count > 0 ? currentSelectedRigasBooklet[0].IdTipoRiga : -1; }
+        }
+
+        private int CurrentSelectedRowsCount
+        {
+            get { return (SelectionPart == SelectionPart.Booklet ? currentSelectedRigasBooklet : SelectionPart == SelectionPart.MovimentoSuperficie ? currentSelectedRigasMovimentoSuperficie : currentSelectedRigasDivisionOverview).Count; }
+        }
+
+        private int CurrentCopiedRowsCount
+        {
+            get { return (SelectionPart == SelectionPart.Booklet ? currentCopiedRigasBooklet : SelectionPart == SelectionPart.MovimentoSuperficie ? currentCopiedRigasMovimentoSuperficie : currentCopiedRigasDivisionOverview).Count; }
+        }
+
+        /// <summary>True when a row of the booklet or of its division overview holds a field error.</summary>
+        public bool HasErrors
+        {
+            get
+            {
+                return ActualLoadedLibrettoDat != null && (ActualLoadedLibrettoDat.RigheLibretto.Exists(r => r.HasErrors())
+                    || ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Exists(r => r.HasErrors()) || ActualLoadedLibrettoDat.ProspettoDivisioneMovimentiSuperfici.Exists(r => r.HasErrors()));
+            }
+        }
+
+        private void SetVisibleMenuItems(SelectionPart part)
+        {
+            bool booklet = part == SelectionPart.Booklet;
+            foreach (MenuItem item in new MenuItem[] { menuItemInsert, menuItemModify, menuItemsComment, menuItemsUncomment, menuItemReplace, menuItemGotoRow })
+                item.Visible = booklet;
+            menuItemInsertRow.Visible = !booklet;
+            menuItemLastSeparator.Visible = menuItemCalcRiga.Visible = menuItemCalcModel.Visible = part == SelectionPart.DivisionOverview;
+            CheckMenuItemsForLibretto();
+        }
+
+        public void ShowDatiStatisticiNullError()
+        {
+            MessageBox.Show(Resources.DatiStatisticiNullError, Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>Selects the row with this index in the grid of the current part.</summary>
+        public void SelectRowWithIndex(int index)
+        {
+            CommonUtils.SelectRowWithIndex(SelectionPart == SelectionPart.Booklet ? dataGridViewBooklet : SelectionPart == SelectionPart.MovimentoSuperficie ? dataGridViewMovimenti : dataGridViewDivisionOverview, index);
+        }
+
+        private void setFunctionScavalco(bool isScavalco)
+        {
+            gbxScavalco.Visible = isScavalco;
+        }
+
+        private void btnUpdate_Click(object sender, EventArgs e)
+        {
+            string error;
+            if (BlAgentConfigurationSection.GetAgent("blSection").Get<IScavalchiBL>().UpdateDATStatoVecchio(protocolYear, protocolNumber, officeCode, int.Parse(txbProtocolYear.Text), int.Parse(txbProtocolNumber.Text), officeCode, out error))
+                LoadLibretto(ActualLoadedLibrettoDat.IdInDatabase);
+            else
+                MessageBox.Show(error, Resources.MessageBoxCaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        private void menuItemPrintOriginalBooklet_Click(object sender, EventArgs e)
+        {
+            PrintActualLoadedLibretto();
+        }
+
+        private void dataGridViewBooklet_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            CheckMenuItemsForLibretto();
+        }
+
+        private void dataGridViewBooklet_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+                contextMenu.Show(dataGridViewBooklet, e.Location);
+        }
+
+        private void tabControlMain_Selecting(object sender, TabControlCancelEventArgs e)
+        {
+            // The division overview needs the statistical data (row 0) of the booklet.
+            if (e.TabPage == tabPage2 && (ActualLoadedLibrettoDat == null || ActualLoadedLibrettoDat.DatiStatistici == null))
+            {
+                e.Cancel = true;
+                ShowDatiStatisticiNullError();
+            }
+        }
+
+        private void tabControlMain_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            dataGridViewBooklet.EndEdit();
+            dataGridViewDivisionOverview.EndEdit();
+            dataGridViewMovimenti.EndEdit();
+            SetVisibleMenuItems(SelectionPart);
+        }
+
         #region Events
         void FormBooklet_Load(object sender, EventArgs e)
         {
             // Must be set before anything reads the booklet, since it tells the DAT layer which
             // database mode is in use.
-            Libretto.DAT.Libretto.IsCentralDatabaseUsed = LibrettoBL.IsCentralOracleDatabaseUsed();
+            IT.JALNORIA.Libretto.DAT.Libretto.IsCentralDatabaseUsed = LibrettoBL.IsCentralOracleDatabaseUsed();
 
             this.SelectionPart = SelectionPart.Booklet;
             ResizePanelsMovimentoSuperficie();
@@ -221,7 +383,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         {
             // The Untitled name is set before Row 0 is shown, and the status is reset afterwards
             // because editing row 0 would mark the booklet dirty.
-            ActualLoadedLibrettoDat = new Libretto.DAT.Libretto();
+            ActualLoadedLibrettoDat = new IT.JALNORIA.Libretto.DAT.Libretto();
 
             CurrentFileNameWithoutPath = Resources.Untitled;
 
@@ -240,7 +402,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         public bool LoadLibretto(long id)
         {
             bool result = false;
-            Libretto.DAT.Libretto loadedLibretto = null;
+            IT.JALNORIA.Libretto.DAT.Libretto loadedLibretto = null;
 
             try
             {
@@ -299,7 +461,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                     // The edited text is turned back into bytes with ASCII, while the stored
                     // binary is read as UTF-8 when opened, so characters outside ASCII do not
                     // survive this round trip.
-                    Libretto.DAT.Libretto newLibretto = new Libretto.DAT.Libretto(new ASCIIEncoding().GetBytes(editBookletText.LibrettoText));
+                    IT.JALNORIA.Libretto.DAT.Libretto newLibretto = new IT.JALNORIA.Libretto.DAT.Libretto(new ASCIIEncoding().GetBytes(editBookletText.LibrettoText));
 
                     LibrettoBL.SaveBooklet(newLibretto, true, false);
 
@@ -374,9 +536,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
                 // Setting the data source to null first forces the grid to rebind even when the
                 // same booklet instance is assigned again.
-                bindingSourceLibretto.DataSource = null;
-                bindingSourceLibretto.DataSource = ActualLoadedLibrettoDat;
-                bindingSourceLibretto.DataMember = "RigheLibretto";
+                Rebind(bindingSourceLibretto, "RigheLibretto");
 
                 // A multi-row entry at the remembered index is stepped over so the selection lands
                 // on the next row.
@@ -408,9 +568,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 int firstRowIx = dataGridViewMovimenti.FirstDisplayedScrollingRowIndex;
                 int currRowIx = CommonUtils.GetCurrentSelectedRowIndex(dataGridViewMovimenti, false, true);
 
-                bindingSourceMovement.DataSource = null;
-                bindingSourceMovement.DataSource = ActualLoadedLibrettoDat;
-                bindingSourceMovement.DataMember = "ProspettoDivisioneMovimentiSuperfici";
+                Rebind(bindingSourceMovement, "ProspettoDivisioneMovimentiSuperfici");
                 // The selection moves back one row after the rebind; for example row 3 becomes row
                 // 2, while row 0 stays 0.
                 if (currRowIx > 0)
@@ -434,9 +592,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 int firstRowIx = dataGridViewDivisionOverview.FirstDisplayedScrollingRowIndex;
                 int currRowIx = CommonUtils.GetCurrentSelectedRowIndex(dataGridViewDivisionOverview, false, true);
 
-                bindingSourceProspettoDivisione.DataSource = null;
-                bindingSourceProspettoDivisione.DataSource = ActualLoadedLibrettoDat;
-                bindingSourceProspettoDivisione.DataMember = "ProspettoDivisioneDatiParticelle";
+                Rebind(bindingSourceProspettoDivisione, "ProspettoDivisioneDatiParticelle");
                 if (currRowIx > 0) 
                     currRowIx--;
 
@@ -450,6 +606,20 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Binds the source to the member of the booklet again (the member is a new copy of the list each time). The old copy
+        /// is emptied row by row first, and the member is set before the source: Mono keeps the position of a replaced list,
+        /// which fails on a shorter one.
+        /// </summary>
+        private void Rebind(BindingSource source, string member)
+        {
+            while (source.Count > 0)
+                source.RemoveAt(source.Count - 1);
+            source.DataSource = null;
+            source.DataMember = member;
+            source.DataSource = ActualLoadedLibrettoDat;
         }
 
         private void InitializeGridView()
@@ -815,5 +985,182 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         {
             PrintProspettoDivisione();
         }
+
+        #region Division overview and surface movements
+        private void ResizePanelsMovimentoSuperficie()
+        {
+            AlignHeaders(dataGridViewMovimenti, panelPre1, panelPre2, panelPre3, panelPre4, panelPre6);
+            SpanHeader(panel2, panelPre1, panelPre6);
+        }
+
+        private void ResizePanelsDivisionOverView()
+        {
+            AlignHeaders(dataGridViewDivisionOverview, panelPre1DivisionOverview, panelPre2DivisionOverview, panelPre3DivisionOverview, panelPre4DivisionOverview, panelPre5DivisionOverview, panelPre6DivisionOverview, panelPre7DivisionOverview,
+                panelNuovo1DivisionOverview, panelNuovo2DivisionOverview, panelNuovo3DivisionOverview, panelNuovo4DivisionOverview, panelNuovo5DivisionOverview, panelNuovo6DivisionOverview);
+            SpanHeader(panel1, panelPre1DivisionOverview, panelPre1DivisionOverview);
+            SpanHeader(panelPreStatoDivisionOverview, panelPre2DivisionOverview, panelPre5DivisionOverview);
+            SpanHeader(panelPreTipoDivisionOverview, panelPre6DivisionOverview, panelPre7DivisionOverview);
+            SpanHeader(panelNuovoStatoDivisionOverview, panelNuovo1DivisionOverview, panelNuovo4DivisionOverview);
+            SpanHeader(panelNuovoRedditiDivisionOverview, panelNuovo5DivisionOverview, panelNuovo6DivisionOverview);
+            panelDividerDivisionOverview.Left = panelNuovo1DivisionOverview.Left - panelDividerDivisionOverview.Width / 2;
+        }
+
+        /// <summary>Puts each header panel over the grid column of the same position.</summary>
+        private static void AlignHeaders(DataGridView grid, params Panel[] panels)
+        {
+            int x = grid.RowHeadersVisible ? grid.RowHeadersWidth : 0;
+            for (int i = 0; i < panels.Length; i++)
+            {
+                panels[i].Left = x;
+                panels[i].Width = grid.Columns[i].Width;
+                x += grid.Columns[i].Width;
+            }
+        }
+
+        private static void SpanHeader(Panel header, Panel first, Panel last)
+        {
+            header.Left = first.Left;
+            header.Width = last.Right - first.Left;
+        }
+
+        /// <summary>Second parcel and surface belong only to a movement of type 1.</summary>
+        private void SetMovimentiCells(int rowIndex)
+        {
+            MovimentiSuperfici movement = rowIndex >= 0 && rowIndex < dataGridViewMovimenti.Rows.Count ? dataGridViewMovimenti.Rows[rowIndex].DataBoundItem as MovimentiSuperfici : null;
+            if (movement != null)
+                dataGridViewMovimenti.Rows[rowIndex].Cells[3].ReadOnly = dataGridViewMovimenti.Rows[rowIndex].Cells[4].ReadOnly = movement.TipoOperazione != 1;
+        }
+
+        /// <summary>The crops offered for a parcel follow its type: building parcels (E, B) or land parcels (F, G).</summary>
+        private void SetDivisionOverviewCells(int rowIndex)
+        {
+            DatiParticelle dati = rowIndex >= 0 && rowIndex < dataGridViewDivisionOverview.Rows.Count ? dataGridViewDivisionOverview.Rows[rowIndex].DataBoundItem as DatiParticelle : null;
+            if (dati == null)
+                return;
+            DataGridViewRow row = dataGridViewDivisionOverview.Rows[rowIndex];
+            SetColturaCell(row.Cells[CELLINDEXDivisionOverviewParticellaStatoVecchioColtura], dati.ParticellaStatoVecchioIdentificativo, bindingSourceColturaVecchioE, bindingSourceColturaVecchioF);
+            SetColturaCell(row.Cells[CELLINDEXDivisionOverviewParticellaStatoNuovoColtura], dati.ParticellaStatoNuovoIdentificativo, bindingSourceColturaNuovoE, bindingSourceColturaNuovoF);
+        }
+
+        private void SetColturaCell(DataGridViewCell cell, string parcel, BindingSource building, BindingSource land)
+        {
+            string type = string.IsNullOrEmpty(parcel) ? string.Empty : parcel.Substring(0, 1).ToUpper();
+            ((DataGridViewComboBoxCell)cell).DataSource = type == "E" || type == "B" ? building : type == "F" || type == "G" ? land : bindingSourceColtura;
+        }
+
+        private void MarkEdited()
+        {
+            if (ActualLoadedLibrettoDat != null)
+                ActualLoadedLibrettoDat.Status = EntityStatus.Updated;
+        }
+
+        void dataGridViewMovimenti_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            MarkEdited();
+            SetMovimentiCells(e.RowIndex);
+        }
+
+        void dataGridViewMovimenti_CellValidated(object sender, DataGridViewCellEventArgs e)
+        {
+            dataGridViewMovimenti.InvalidateRow(e.RowIndex);
+        }
+
+        void dataGridViewMovimenti_DefaultValuesNeeded(object sender, DataGridViewRowEventArgs e)
+        {
+            e.Row.Cells[0].Value = e.Row.Index > 0 ? dataGridViewMovimenti.Rows[e.Row.Index - 1].Cells[0].Value : 1;
+        }
+
+        void dataGridViewMoviments_SelectionChanged(object sender, EventArgs e)
+        {
+            SetCurrentSelectedRows(SelectionPart.MovimentoSuperficie);
+            CheckMenuItemsForLibretto();
+        }
+
+        void dataGridViewMovimenti_KeyDown(object sender, KeyEventArgs e)
+        {
+            GridKeyDown(e);
+        }
+
+        void dataGridViewMovimenti_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            GridDataError(dataGridViewMovimenti, e);
+        }
+
+        /// <summary>A row added in the grid goes into the booklet, since the grid shows a copy of its list.</summary>
+        void bindingSourceMovement_AddingNew(object sender, AddingNewEventArgs e)
+        {
+            MovimentiSuperfici movement = new MovimentiSuperfici();
+            ActualLoadedLibrettoDat.AppendRowToMovimentiSuperfici(movement);
+            e.NewObject = movement;
+        }
+
+        void DataGridViewDivisionOverview_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            SetDivisionOverviewCells(e.RowIndex);
+        }
+
+        void dataGridViewDivisionOverview_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            MarkEdited();
+            SetDivisionOverviewCells(e.RowIndex);
+        }
+
+        void dataGridViewDivisionOverview_CellValidated(object sender, DataGridViewCellEventArgs e)
+        {
+            dataGridViewDivisionOverview.InvalidateRow(e.RowIndex);
+        }
+
+        void dataGridViewDivisionOverview_DefaultValuesNeeded(object sender, DataGridViewRowEventArgs e)
+        {
+            e.Row.Cells[0].Value = e.Row.Index > 0 ? dataGridViewDivisionOverview.Rows[e.Row.Index - 1].Cells[0].Value : 1;
+        }
+
+        void dataGridViewDivisionOverview_SelectionChanged(object sender, EventArgs e)
+        {
+            SetCurrentSelectedRows(SelectionPart.DivisionOverview);
+            CheckMenuItemsForLibretto();
+        }
+
+        void dataGridViewDivisionOverview_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            GridDataError(dataGridViewDivisionOverview, e);
+        }
+
+        void dataGridViewDivisionOverview_KeyDown(object sender, KeyEventArgs e)
+        {
+            GridKeyDown(e);
+        }
+
+        void dataGridViewDivisionOverview_CellEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            SetDivisionOverviewCells(e.RowIndex);
+        }
+
+        void bindingSourceProspettoDivisione_AddingNew(object sender, AddingNewEventArgs e)
+        {
+            DatiParticelle dati = new DatiParticelle();
+            ActualLoadedLibrettoDat.AppendRowToDatiParticelle(dati);
+            e.NewObject = dati;
+        }
+
+        private void GridKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Delete)
+                ShowDeleteMessageBox();
+            else if (e.KeyCode == Keys.Insert)
+                InsertNewRow();
+            else
+                return;
+            e.Handled = true;
+        }
+
+        /// <summary>A value the cell cannot take is shown on the cell instead of an exception.</summary>
+        private static void GridDataError(DataGridView grid, DataGridViewDataErrorEventArgs e)
+        {
+            e.ThrowException = false;
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0)
+                grid.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = e.Exception.Message;
+        }
+        #endregion
     }
 }

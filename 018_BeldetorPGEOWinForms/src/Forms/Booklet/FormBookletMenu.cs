@@ -10,6 +10,9 @@ using Beldetor.PGEO.WinForms.Forms.Util;
 using Beldetor.PGEO.WinForms.Forms.Printing;
 using Beldetor.PGEO.WinForms.Utilities;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
+using System.IO;
+using Beldetor.Base.Agent.Configuration;
+using Beldetor.PGEO.BusinessLogicInterface;
 
 namespace Beldetor.PGEO.WinForms.Forms.Booklet
 {
@@ -629,6 +632,159 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             ReportPrintData reportPrintDataHeader = addHeader ? ObjectConverter.GetReportPrintDataHeader(ActualLoadedLibrettoDat) : null;
            
             PrintingUtils.Print(reportType, this.ActualLoadedLibrettoDat, reportPrintDataHeader, this.ActualLoadedLibrettoDat.ProvId, null);
+        }
+
+        /// <summary>Imports a DAT file, or the DAT attached to a booklet PDF, and stores it as a booklet.</summary>
+        public void Import()
+        {
+            if (CheckIfChangesThenSave() != DialogResult.OK)
+                return;
+            OpenFileDialog dialog = new OpenFileDialog { Filter = Properties.Resources.ImportDat + "|" + Properties.Resources.ImportPdf, Title = Properties.Resources.PleaseSelectDatOrPdfFiles };
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                ImportFile(dialog.FileName);
+        }
+
+        private bool ImportFile(string fileName)
+        {
+            IT.JALNORIA.Libretto.DAT.Libretto libretto;
+            try
+            {
+                byte[] dat = null, other;
+                if (fileName.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase))
+                    BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>().GetFilesFromPdf(fileName, out dat, out other, out other, out other, out other, out other, out other);
+                else
+                    dat = File.ReadAllBytes(fileName);
+                if (dat == null)
+                    throw new FormatException(Properties.Resources.FileIsEmpty);
+                libretto = new IT.JALNORIA.Libretto.DAT.Libretto(dat);
+            }
+            catch (FormatException ex)
+            {
+                Logger.Write(ex.ToString());
+                MultilineMessageBox.Show(string.Format(Properties.Resources.CouldNotOpenBookletFollowingExceptionOccured0, ex.Message), Properties.Resources.MessageBoxCaptionError);
+                return false;
+            }
+            if (libretto.DatiStatistici == null)
+            {
+                ShowDatiStatisticiNullError();
+                return false;
+            }
+            // A stored booklet with the same year and protocol is replaced only when the user agrees.
+            if (LibrettoBL.GetExistingLibretto(libretto.DatiStatistici.ProtocolloPresentazione, (short)libretto.DatiStatistici.DataPresentazione.Year) != null
+                && MessageBox.Show(string.Format(Properties.Resources.Libretto0ExistsAlreadyDoYouWantToImportAnsSubstitute, libretto.DatiStatistici.DataPresentazioneProtocolloDisplayString), Properties.Resources.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return false;
+            RemoveLockFromLibretto();
+            libretto.Stato = enumStato.ST_PRESENTATO;
+            ActualLoadedLibrettoDat = libretto;
+            SetNewCurrentFileNameWithoutPath();
+            if (!SaveBooklet())
+                return false;
+            SaveRecentlyOpenList(libretto.IdInDatabase);
+            return true;
+        }
+
+        /// <summary>Writes the booklet as DAT text, or as the booklet PDF with the DAT attached.</summary>
+        public void Export(bool pdf)
+        {
+            if (ActualLoadedLibrettoDat == null || ActualLoadedLibrettoDat.DatiStatistici == null)
+            {
+                ShowDatiStatisticiNullError();
+                return;
+            }
+            if (!CheckBooklet())
+                return;
+            SaveFileDialog dialog = new SaveFileDialog { Filter = pdf ? Properties.Resources.ImportPdf : Properties.Resources.ImportDat, FileName = ActualLoadedLibrettoDat.DatiStatistici.DataPresentazioneProtocolloDisplayString + (pdf ? ".pdf" : ".dat") };
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                ExportFile(dialog.FileName, pdf);
+        }
+
+        private bool ExportFile(string fileName, bool pdf)
+        {
+            while (true)
+            {
+                try
+                {
+                    if (pdf)
+                        BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>().CreateLibrettoPdf(Path.GetFileName(fileName), Path.GetDirectoryName(fileName), ActualLoadedLibrettoDat, null, null, null, new List<string>(), null);
+                    else
+                        File.WriteAllText(fileName, LibrettoBL.GetBookletText(ActualLoadedLibrettoDat), Encoding.Default);
+                    MessageBox.Show(string.Format(Properties.Resources.File0SavedIn1, Path.GetFileName(fileName), Path.GetDirectoryName(fileName)), Properties.Resources.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return true;
+                }
+                catch (IOException ex)
+                {
+                    Logger.Write(ex.ToString());
+                    if (MessageBox.Show(string.Format(Properties.Resources.ErrorOccuredInExportToFile0Retry, fileName) + Environment.NewLine + string.Format(Properties.Resources.CouldNotWriteToFileError0, ex.Message),
+                        Properties.Resources.MessageBoxCaptionError, MessageBoxButtons.RetryCancel, MessageBoxIcon.Error) != DialogResult.Retry)
+                        return false;
+                }
+            }
+        }
+
+        /// <summary>Opens a processed or dispensated booklet and, when confirmed, stores it as validated.</summary>
+        public void SetStateLibrettoToValid()
+        {
+            if (!OpenBooklet(AllowedStates.LibrettoAllowedValidationStates))
+                return;
+            if (!AllowedStates.LibrettoAllowedValidationStates.Contains(ActualLoadedLibrettoDat.Stato))
+                MessageBox.Show(Properties.Resources.BookletIsNotInValidStateOnlyElaboratedOrDispensatedBookletsAllowed, Properties.Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            else if (MessageBox.Show(Properties.Resources.WouldYouLikeToSetTheStatusOfTheCurrentLibrettoToValid, Properties.Resources.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                SaveState(LibrettoBL.SetStateToValid(ActualLoadedLibrettoDat));
+        }
+
+        private void SetStateLibrettoToCancelled()
+        {
+            if (ActualLoadedLibrettoDat == null || ActualLoadedLibrettoDat.DatiStatistici == null)
+                ShowDatiStatisticiNullError();
+            else if (MessageBox.Show(string.Format(Properties.Resources.AreYouSureToCancelTheBooklet0, ActualLoadedLibrettoDat.DatiStatistici.DataPresentazioneProtocolloDisplayString), Properties.Resources.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                SaveState(LibrettoBL.SetStateToCancelled(ActualLoadedLibrettoDat));
+        }
+
+        /// <summary>Stores the booklet with the state just set (SaveBooklet would set it back to modified).</summary>
+        private void SaveState(Beldetor.Base.BusinessLogic.Rules.ValidationError stateError)
+        {
+            List<Beldetor.Base.BusinessLogic.Rules.ValidationError> errors = new List<Beldetor.Base.BusinessLogic.Rules.ValidationError> { stateError };
+            if (!Beldetor.Base.BusinessLogic.Rules.ValidationError.HasViolatedRules(stateError, Beldetor.Base.BusinessLogic.Rules.RuleType.BussinessRule))
+                errors = LibrettoBL.SaveBooklet(ActualLoadedLibrettoDat, false, false);
+            StringBuilder errorMessage = new StringBuilder();
+            foreach (Beldetor.Base.BusinessLogic.Rules.ValidationError error in errors)
+                if (Beldetor.Base.BusinessLogic.Rules.ValidationError.HasViolatedRules(error, Beldetor.Base.BusinessLogic.Rules.RuleType.BussinessRule))
+                    errorMessage.Append(Beldetor.PGEO.Common.Helpers.StringUtils.GetFormatedString(string.Empty, error, Properties.Resources.ResourceManager));
+            if (errorMessage.Length > 0)
+                MultilineMessageBox.Show(Properties.Resources.ErrorsOnSavingBooklet + Environment.NewLine + errorMessage, Properties.Resources.MessageBoxCaptionError);
+            else
+            {
+                ActualLoadedLibrettoDat.Status = Beldetor.Base.Entities.EntityStatus.NotModified;
+                MessageBox.Show(Properties.Resources.OperationCorrectlyCompleted, Properties.Resources.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+
+        /// <summary>Computes the incomes of the selected division rows from the income table of the booklet's municipality.</summary>
+        private void CalculateRedditiForRiga()
+        {
+            dataGridViewDivisionOverview.EndEdit();
+            foreach (RigaLibretto row in currentSelectedRigasDivisionOverview)
+            {
+                DatiParticelle dati = row as DatiParticelle;
+                if (dati != null && (!dati.ParticellaStatoNuovoRedditoDominicale.HasValue && !dati.ParticellaStatoNuovoRedditoAgrario.HasValue
+                    || MessageBox.Show(Properties.Resources.ThereAlreadyExistentRedditiWouldYouLikeToOverwriteTheActualOne, Properties.Resources.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes))
+                {
+                    LibrettoBL.CalculateTheRedditi(dati, ActualLoadedLibrettoDat.DatiStatistici.CodiceComuneId);
+                    ActualLoadedLibrettoDat.Status = Beldetor.Base.Entities.EntityStatus.Updated;
+                }
+            }
+            dataGridViewDivisionOverview.Refresh();
+        }
+
+        /// <summary>Computes the incomes of every division row.</summary>
+        private void CalculateRedditiForModello()
+        {
+            dataGridViewDivisionOverview.EndEdit();
+            if (MessageBox.Show(Properties.Resources.AllRedditiWillBeOverwrittenAreYouSure, Properties.Resources.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                LibrettoBL.CalculateTheRedditi(ActualLoadedLibrettoDat);
+                dataGridViewDivisionOverview.Refresh();
+            }
         }
         private void ShowGotoRowForm()
         {

@@ -340,9 +340,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
             changedRecord.ProtocolUpdated = true;
 
             // The local list is refreshed first, so the renumbered booklet, now without a remote
-            // match, shows up as new; the conflicts list then drops it.
-            RefreshLibrettiLocali();
-            RefreshLibrettiInConflict();            
+            // match, shows up as new; the conflicts list then drops it. Both once the cell edit has
+            // ended: rebinding the grid inside its own commit fails under Mono.
+            BeginInvoke((MethodInvoker)delegate { RefreshLibrettiLocali(); RefreshLibrettiInConflict(); });
         }
 
         private void buttonExport_Click(object sender, EventArgs e)

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Beldetor.PGEO.Entities;
 using System.IO;
 using Beldetor.PGEO.WinForms.Utilities;
-using Beldetor.Base.Utility.Configuration;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.WinForms.Forms.Printing;
 using Beldetor.PGEO.BusinessLogicInterface.Prints;
@@ -347,6 +346,8 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             string result = printManager.Print(ReportType.PuntiFiduciali, dataSourceListPoints, reportHeaderInfo, reportHeaderInfo.Province, out error, null, null, true);
             if (!string.IsNullOrEmpty(result))
             {
+                // Mono opens no documents itself: on Unix the shell's opener is xdg-open.
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + result + "\""); else
                 Process.Start(result);
             }
             else
