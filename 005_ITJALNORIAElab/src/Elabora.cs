@@ -159,7 +159,8 @@ namespace IT.JALNORIA.Elab
 
         /// <summary>
         /// Tail of a computation, also of a merged one: stations, detail points and known points in this order
-        /// with their counts, the station links of the survey scheme, the PF triangles and the outcome.
+        /// with their counts, the station links of the survey scheme, the PF triangles (over the fixed PF, PF3D/PF2P5D),
+        /// the source of each fixed PF's reference (row 8: Rilevato, archive: TAF) and the outcome.
         /// </summary>
         public void CodaElaborazione(IT.JALNORIA.Libretto.DAT.Libretto lib, ref Elaborazione elab)
         {
@@ -188,6 +189,8 @@ namespace IT.JALNORIA.Elab
                 }
             }
             new Triangolarizzazione.Triangolarizzazione().Elabora(elab);
+            foreach (PuntoFiducialeRilevato pf in elab.PFRilevati.Where(p => p.TipoPuntoFiduciale != PuntoFiducialeRilevato.TipiPuntoFiduciale.Nebbia))
+                pf.TipoPuntoFiduciale = noti.Contains(pf.Nome) ? PuntoFiducialeRilevato.TipiPuntoFiduciale.Rilevato : PuntoFiducialeRilevato.TipiPuntoFiduciale.TAF;
             elab.NumeroPF = elab.PFRilevati.Count;
             elab.TipoElaborazione = Risultato(elab);
         }
@@ -654,7 +657,7 @@ namespace IT.JALNORIA.Elab
         }
 
         /// <summary>
-        /// Coordinates (stations, detail points, then the fixed ones with sqm -1), surveyed PF, PF distances
+        /// Coordinates (stations, detail points, then the fixed ones with sqm -1), surveyed PF (not fixed: Nebbia), PF distances
         /// measured from one setup against the archive ones, survey scheme.
         /// </summary>
         void Risultati()
@@ -668,7 +671,7 @@ namespace IT.JALNORIA.Elab
                 if (!approx[p].nome.StartsWith("PF"))
                     continue;
                 PuntoFiducialeRilevato pf = new PuntoFiducialeRilevato { Nome = approx[p].nome, Identificativo = p, CoordinataNord = c0[p][0], CoordinataEst = c0[p][1] };
-                pf.TipoPuntoFiduciale = !fisso ? PuntoFiducialeRilevato.TipiPuntoFiduciale.Rilevato : (approx[p].rec.Values.Any(b => (b & 2) != 0) ?
+                pf.TipoPuntoFiduciale = !fisso ? PuntoFiducialeRilevato.TipiPuntoFiduciale.Nebbia : (approx[p].rec.Values.Any(b => (b & 2) != 0) ?
                     PuntoFiducialeRilevato.TipiPuntoFiduciale.PF3D : PuntoFiducialeRilevato.TipiPuntoFiduciale.PF2P5D);
                 el.PFRilevati.Add(pf);
             }

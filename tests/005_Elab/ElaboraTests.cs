@@ -57,7 +57,7 @@ namespace Beldetor.Tests
             { "201", new[] { 650151.0, 5100107.5 } }, { "3", new[] { 650500.0, 5100500.0 } }, { "301", new[] { 650520.0, 5100530.0 } }
         };
 
-        static double Scala()
+        internal static double Scala()
         {
             double m = 1, dz = 0, cd = 0, sd = 0;
             Util.angdor(0, 0, 0, 1, ref dz, ref cd, ref sd, ref m, 'G', 0, 650000);
@@ -124,9 +124,18 @@ namespace Beldetor.Tests
             Assert.Equal(Vero["PF02"][0], double.Parse((string)ultimo["Y"]), 2);
             Assert.Equal(2, el.CoppiePF.Count);
             Assert.All(el.CoppiePF, c => Assert.True(Math.Abs(c.Differenza) < 0.005));
-            Assert.All(el.PFRilevati, p => Assert.Equal(PuntoFiducialeRilevato.TipiPuntoFiduciale.PF3D, p.TipoPuntoFiduciale));
+            Assert.All(el.PFRilevati, p => Assert.Equal(PuntoFiducialeRilevato.TipiPuntoFiduciale.TAF, p.TipoPuntoFiduciale));
             Assert.Equal(2, el.TriangolazioniPF.Count);
             Assert.Contains(el.CollegamentiStazioneStazione, s => s.PuntoInizio == "1" && s.PuntoFine == "2");
+        }
+
+        [Fact]
+        public void PfGivenByARow8IsFixedTriangulatedAndTypedAsSurveyed()
+        {
+            Elaborazione el = Elabora(Libretto(string.Format(CultureInfo.InvariantCulture, "8|PF04/0010/0021|{1:0.000}|{0:0.000}|1||\r\n", Vero["PF04"][0], Vero["PF04"][1])), 1, 2, 3);
+            Assert.Empty(el.Errori);
+            Assert.Equal(2, el.TriangolazioniPF.Count);
+            Assert.Equal(new[] { "TAF", "TAF", "TAF", "Rilevato" }, el.PFRilevati.OrderBy(p => p.Nome).Select(p => p.TipoPuntoFiduciale.ToString()));
         }
 
         [Fact]
@@ -136,6 +145,7 @@ namespace Beldetor.Tests
             ErroreElaborazione e = Assert.Single(el.Errori, x => x.LivelloErrore == EventLogEntryType.Error);
             Assert.Equal(string.Format(RM.GetString("PuntoNonTrovatoInTAF"), "PF04/0010/0021"), e.Errore);
             Assert.Equal(14, e.Riga);
+            Assert.Equal(PuntoFiducialeRilevato.TipiPuntoFiduciale.Nebbia, el.PFRilevati.Single(p => p.Nome == "PF04/0010/0021").TipoPuntoFiduciale);
             Assert.Equal(RisultatoElaborazione.Errori, el.TipoElaborazione);
         }
 

@@ -184,15 +184,15 @@ namespace Beldetor.Tests
         [Theory, InlineData("local"), InlineData("central")]
         public void ReferencePointsAreReadPersistedAndDeleted(string mode) => Run(mode, () =>
         {
-            // the archive point 1/1 of Trento, read from the archive and from the digitised points (one database here)
+            // the archive point 1/1 of Trento: once locally (archive in the TAF file); the central test reads one database as archive and as digitised points
             var te = BL.ReadPuntiFiducialiTE(100, 1, 1, null, null, null, out long count);
-            Assert.Equal(new[] { 664210.35, 664210.35 }, te.Select(p => p.XUtm));
-            Assert.Equal(PuntoFiduciale.Origine.Digitalizzazione, te[1].OrigineDato);
+            Assert.Equal(Local ? 1 : 2, te.Count(p => p.XUtm == 664210.35));
 
             var pf = new PuntoFiduciale { AtteId = 2, ComuId = 100, CentinaiaPf = 3, Numero = 5, ProgressivoPf = 1, DataInizio = new DateTime(2021, 5, 1), XUtm = 664500.5, YUtm = 5103900.25, OrigineDato = PuntoFiduciale.Origine.UfficioLocale };
             PuntoFiduciale stored = BL.PersistPuntoFiducialeTE(pf, false, out ValidationError error);
             Assert.Null(error);
             Assert.Equal(664500.5, BL.ReadPuntiFiducialiUFF(100, 5, 3, null, null, null, out count).Single().XUtm);
+            Assert.Equal(PuntoFiduciale.Origine.Digitalizzazione, BL.ReadPuntiFiducialiTE(100, 5, 3, null, null, null, out count).Last().OrigineDato);
 
             var again = new PuntoFiduciale { AtteId = 2, ComuId = 100, CentinaiaPf = 3, Numero = 5, ProgressivoPf = 2, DataInizio = new DateTime(2022, 1, 1), XUtm = 1, YUtm = 1, OrigineDato = PuntoFiduciale.Origine.UfficioLocale };
             Assert.Null(BL.PersistPuntoFiducialeTE(again, false, out error));

@@ -150,7 +150,7 @@ namespace Beldetor.Tests
 
             pf.ZUtm = 210.4;
             Assert.Equal(210.4, dao.PersistPuntoFiduciale(pf, false, ConnectionString.Taf).ZUtm);
-            Assert.Equal(3, dao.ReadPuntiFiducialiByFilter(null, 100, null, null, null, null, out count, ConnectionString.Taf).Count);
+            Assert.Equal(pf.Id, dao.ReadPuntiFiducialiByFilter(null, 150, null, null, null, null, out count, ConnectionString.Taf).Single().Id);
 
             var bulk = Dao.Get<IPfidDAOMsAccess>();
             Assert.True(bulk.DeleteAllPuntiFiducialiFromMsAccess(ConnectionString.Taf));

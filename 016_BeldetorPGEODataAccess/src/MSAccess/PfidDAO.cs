@@ -1092,9 +1092,9 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             var fullstr =
                 AuthConnectionString.GetConnectionString(ConfigurationManager.ConnectionStrings[ConnectionStringMsAccesskeyAppSetting].ConnectionString);
 
-            //se ConnectionString è uguale a TAF (o all'archivio TAF locale) allora bisognerà costruire la connection string
+            //se ConnectionString è uguale a TAF (o all'archivio TAF locale o all'archivio punti fiduciali) allora bisognerà costruire la connection string
             //con le credenziali del TAF
-            if (connectionString == ConnectionString.TAF || connectionString == ConnectionString.CentralLocal)
+            if (connectionString == ConnectionString.TAF || connectionString == ConnectionString.CentralLocal || connectionString == ConnectionString.BeldetorGIS)
             {
                 string connettionStringMsAccesTAF = AuthConnectionString.GetTAFConnectionString(
                     ConfigurationManager.ConnectionStrings[ConnectionStringMsAccesskeyAppSetting].ConnectionString); 
