@@ -11,6 +11,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Beldetor.Authentication;
 using Beldetor.Authentication.Configuration;
 using Beldetor.Authentication.Entities;
 using Beldetor.Base.Agent.Configuration;
@@ -280,7 +281,7 @@ namespace Beldetor.PGEO.WinForms
             var tmpConnStr = AuthConnectionString.GetConnectionString(e.ConnectionString);
             if (string.IsNullOrEmpty(tmpConnStr))
             {
-                throw new BeldetorConfigurationException(string.Format("No connection string '{0}' found in .config file!", tmpConnStr));
+                throw new BeldetorConfigurationException(string.Format("No connection string '{0}' found in .config file!", e.ConnectionString));
             }
             e.ConnectionString = tmpConnStr;
         }
@@ -375,9 +376,10 @@ namespace Beldetor.PGEO.WinForms
 
             //pass screenshot
             string fspng = "";
-            // Screenshot goes to the Trace folder under the startup path and is overwritten by
-            // each new error.
-            fspng = Application.StartupPath + @"\Trace\" + "image.gif";
+            // Screenshot goes to the Trace folder under the startup path (made when missing) and is
+            // overwritten by each new error.
+            fspng = System.IO.Path.Combine(Application.StartupPath, "Trace", "image.gif");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fspng));
             image.Save(fspng, ImageFormat.Gif);
             dialog.ScreenShotLocation = fspng;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.BusinessLogicInterface;
-using Beldetor.PGEO.Common.Entities;
 using Beldetor.PGEO.WinForms.Forms.Booklet;
 using Beldetor.PGEO.WinForms.Forms.ReferencePoints;
 using Beldetor.PGEO.WinForms.Forms.Processing;
@@ -22,7 +21,6 @@ using Beldetor.Base.Entities;
 using Beldetor.PGEO.WinForms.Forms.Interrogation;
 using IT.JALNORIA.RelazioneTecnica;
 using System.IO;
-using Beldetor.PGEO.Transversal.Classes;
 using IT.JALNORIA.Libretto.DAT;
 using Beldetor.PGEO.WinForms.Forms.Options;
 
@@ -890,16 +888,16 @@ namespace Beldetor.PGEO.WinForms
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 url = openFileDialog.FileName;
-                string[] targetSplit = url.Split('\\');
+                string[] targetSplit = url.Split(Path.DirectorySeparatorChar);
                 // The last four characters of the chosen file name are replaced to make the target
                 // folder. For example, "C:\docs\plan.pdf" becomes "C:\docs\plan_attachments\",
-                // always with a trailing backslash.
+                // always with a trailing separator.
                 targetSplit[targetSplit.Length - 1] = targetSplit[targetSplit.Length - 1].Substring(0, targetSplit[targetSplit.Length - 1].Length - 4) + "_attachments";
                 string returnValue = "";
 
                 for (int i = 0; i < targetSplit.Length; i++)
                 {
-                    returnValue += targetSplit[i] + @"\";
+                    returnValue += targetSplit[i] + Path.DirectorySeparatorChar;
                 }
                 bool close = true;
                 // An existing folder is reused, and File.WriteAllBytes overwrites any file of the
@@ -945,7 +943,8 @@ namespace Beldetor.PGEO.WinForms
                         byte[] arrayAttach = attachmentInfo.AttachmentStream.ToArray();
                         File.WriteAllBytes(attachmentPath, arrayAttach);
                     }
-                    System.Diagnostics.Process.Start("explorer.exe", returnValue);
+                    // The desktop's file manager shows the folder: Explorer on Windows, xdg-open on Unix.
+                    System.Diagnostics.Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? "xdg-open" : "explorer.exe", returnValue);
                 }
 
             }

@@ -1908,6 +1908,13 @@ namespace Beldetor.PGEO.WinForms.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap beldetor_inftn {
+            get {
+                object obj = ResourceManager.GetObject("beldetor_inftn", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static string SketchImageFiles {
             get {
                 return ResourceManager.GetString("SketchImageFiles", resourceCulture);

@@ -359,9 +359,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         public DialogResult CheckIfChangesThenSave()
         {
             DialogResult res = DialogResult.OK;
-            // Cached, New and NewWithoutCrossOracle booklets are not offered for saving, so they
-            // close silently.
-            if ((ActualLoadedLibrettoDat != null) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.Cached) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.New) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.NewWithoutCrossOracle))
+            // Cached, New, NewWithoutCrossOracle and deleted booklets are not offered for saving,
+            // so they close silently.
+            if ((ActualLoadedLibrettoDat != null) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.Cached) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.New) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.NewWithoutCrossOracle) && (ActualLoadedLibrettoDat.Status != Beldetor.Base.Entities.EntityStatus.Deleted))
             {
                 DialogResult saveChanges = MessageBox.Show(string.Format(Beldetor.PGEO.WinForms.Properties.Resources.SaveChangesToFilenameWithStatus, CurrentFileNameWithoutPath, (LibrettoBL.ReadStatoLibrettoByIdFromCache((int)ActualLoadedLibrettoDat.Stato))), Beldetor.PGEO.WinForms.Properties.Resources.Warning, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
                 if (saveChanges == DialogResult.No)

@@ -54,7 +54,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         private int LastPositionFound = -1;
 
         public event EventHandler RecentBookletChanged;
-        public Form parentForm;
+        public StartForm parentForm;
         public int protocolYear, protocolNumber, officeCode;
 
         public FormBooklet()
@@ -70,14 +70,12 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 if (actualLoadedLibrettoDat != null)
                     actualLoadedLibrettoDat.PropertyChanged -= LibrettoDat_PropertyChanged;
                 actualLoadedLibrettoDat = value;
+                // Null is set while the form closes: the grids keep what they show.
                 if (value != null)
                 {
                     value.PropertyChanged += LibrettoDat_PropertyChanged;
                     InitializeGridView();
                 }
-                else
-                    foreach (BindingSource source in new[] { bindingSourceLibretto, bindingSourceMovement, bindingSourceProspettoDivisione })
-                        Rebind(source, source.DataMember);
                 RefreshBindingSourceTipo();
                 CheckMenuItemsForLibretto();
             }

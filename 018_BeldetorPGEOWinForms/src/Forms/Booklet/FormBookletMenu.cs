@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using IT.JALNORIA.Libretto.DAT;
@@ -160,8 +161,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
             bool askForce = true;
             // askForce is always true here, so validation warnings can be overridden in the
-            // dialog. For the same reason the branch below that rejects the save on save errors
-            // never runs.
+            // dialog.
             if (CheckBooklet(askForce))
             {             
                 // An already updated (Aggiornata) booklet keeps its state; any other booklet is
@@ -183,6 +183,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 }
 
                 List<Beldetor.Base.BusinessLogic.Rules.ValidationError> saveErrors = null;
+                // The save returns the validation errors just accepted first, then those of storing.
+                int acceptedErrors = LibrettoBL.ValidateLibrettoCustom(ActualLoadedLibrettoDat).Count;
                 try
                 {                   
                     saveErrors = LibrettoBL.SaveBooklet(ActualLoadedLibrettoDat, askForce, lockLibretto);
@@ -205,7 +207,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 errorMessage.AppendLine(Properties.Resources.ErrorsOnSavingBooklet);
 
                 bool anErrorWasFound = false;
-                foreach (Beldetor.Base.BusinessLogic.Rules.ValidationError error in saveErrors)
+                foreach (Beldetor.Base.BusinessLogic.Rules.ValidationError error in saveErrors.Skip(acceptedErrors))
                 {
                     if (Beldetor.Base.BusinessLogic.Rules.ValidationError.HasViolatedRules(error, Beldetor.Base.BusinessLogic.Rules.RuleType.BussinessRule))
                     {
@@ -216,7 +218,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                     }
                 }
 
-                if (anErrorWasFound && !askForce)
+                if (anErrorWasFound)
                 {
                     Beldetor.PGEO.WinForms.Utilities.MultilineMessageBox.Show(errorMessage.ToString(), Properties.Resources.MessageBoxCaptionError);
                     saved = false;
@@ -707,11 +709,11 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                     if (pdf)
                         BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>().CreateLibrettoPdf(Path.GetFileName(fileName), Path.GetDirectoryName(fileName), ActualLoadedLibrettoDat, null, null, null, new List<string>(), null);
                     else
-                        File.WriteAllText(fileName, LibrettoBL.GetBookletText(ActualLoadedLibrettoDat), Encoding.Default);
+                        File.WriteAllBytes(fileName, ActualLoadedLibrettoDat.SerializeLibrettoAsByteArray());
                     MessageBox.Show(string.Format(Properties.Resources.File0SavedIn1, Path.GetFileName(fileName), Path.GetDirectoryName(fileName)), Properties.Resources.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return true;
                 }
-                catch (IOException ex)
+                catch (Exception ex)
                 {
                     Logger.Write(ex.ToString());
                     if (MessageBox.Show(string.Format(Properties.Resources.ErrorOccuredInExportToFile0Retry, fileName) + Environment.NewLine + string.Format(Properties.Resources.CouldNotWriteToFileError0, ex.Message),
@@ -740,12 +742,18 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 SaveState(LibrettoBL.SetStateToCancelled(ActualLoadedLibrettoDat));
         }
 
-        /// <summary>Stores the booklet with the state just set (SaveBooklet would set it back to modified).</summary>
+        /// <summary>
+        /// Stores the booklet with the state just set, whatever its rows hold (SaveBooklet would set the state back to
+        /// modified); only errors of storing are shown.
+        /// </summary>
         private void SaveState(Beldetor.Base.BusinessLogic.Rules.ValidationError stateError)
         {
-            List<Beldetor.Base.BusinessLogic.Rules.ValidationError> errors = new List<Beldetor.Base.BusinessLogic.Rules.ValidationError> { stateError };
+            IEnumerable<Beldetor.Base.BusinessLogic.Rules.ValidationError> errors = new[] { stateError };
             if (!Beldetor.Base.BusinessLogic.Rules.ValidationError.HasViolatedRules(stateError, Beldetor.Base.BusinessLogic.Rules.RuleType.BussinessRule))
-                errors = LibrettoBL.SaveBooklet(ActualLoadedLibrettoDat, false, false);
+            {
+                int validationErrors = LibrettoBL.ValidateLibrettoCustom(ActualLoadedLibrettoDat).Count;
+                errors = LibrettoBL.SaveBooklet(ActualLoadedLibrettoDat, true, false).Skip(validationErrors);
+            }
             StringBuilder errorMessage = new StringBuilder();
             foreach (Beldetor.Base.BusinessLogic.Rules.ValidationError error in errors)
                 if (Beldetor.Base.BusinessLogic.Rules.ValidationError.HasViolatedRules(error, Beldetor.Base.BusinessLogic.Rules.RuleType.BussinessRule))

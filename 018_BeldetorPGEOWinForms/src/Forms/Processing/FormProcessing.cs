@@ -182,6 +182,11 @@ namespace Beldetor.PGEO.WinForms.Forms.Processing
             libretto.Status = EntityStatus.Modified;
             if (OnUpdateLibretto != null)
                 OnUpdateLibretto(this, new BookletEventArgs(libretto));
+            // the main window hands the booklet to its booklet form as stored: the form stores it
+            if (MdiParent != null)
+                foreach (Form child in MdiParent.MdiChildren)
+                    if (child is FormBooklet && ((FormBooklet)child).ActualLoadedLibrettoDat == libretto)
+                        ((FormBooklet)child).SaveBooklet(false, false);
             toReprocess = true;
             if (reload)
             {

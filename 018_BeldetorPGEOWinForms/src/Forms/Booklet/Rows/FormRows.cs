@@ -70,7 +70,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
             AddField(Fields[2], Resources.Precisioneangolare, defaults.PrecisioneAngolare.ToString());
             AddField(Fields[3], Resources.EstMedia, "0");
             AddField(Fields[4], Resources.Version, defaults.Versione).ReadOnly = true;
-            AddChoice(Fields[5], Resources.TipoDocItemFR + "/" + Resources.TipoDocItemFN, Resources.TipoDocItemFR, Resources.TipoDocItemFN);
+            AddChoice(Fields[5], "Tipo aggiornamento", Resources.TipoDocItemFR, Resources.TipoDocItemFN);
             AddField(Fields[6], Resources.Note);
         }
 
@@ -225,10 +225,10 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
 
         protected FormRowVertices(Type rowType, string title) : base(rowType, title)
         {
-            Add("ListOfPossibleStations", Resources.CoordinatesOfPoints, possible);
+            Add("ListOfPossibleStations", "Punti", possible);
             Button add = Add("buttonAdd", string.Empty, new Button { Text = ">>" });
             add.Click += delegate { this["ListaVertici"] = string.Join(" ", new[] { this["ListaVertici"] }.Concat(possible.SelectedItems.Cast<object>().Select(o => o.ToString())).Where(v => v.Length > 0).ToArray()); };
-            AddField("ListaVertici", Resources.NewVerticesCount);
+            AddField("ListaVertici", "Vertici");
         }
 
         public List<string> ListOfPossibleStationsDataSource
