@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IT.JALNORIA.Libretto.DAT;
@@ -12,6 +11,7 @@ using MapWinGIS;
 using Xunit;
 using ZALROVEX;
 using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -41,10 +41,13 @@ namespace Beldetor.Tests
             return e;
         }
 
-        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-
-        static object Call(object o, string name, params object[] args) =>
-            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+        /// <summary>The sample booklet without its GPS rows, moved to municipality 100 (Trento), checked as the program does on opening it.</summary>
+        static Libretto Booklet()
+        {
+            Libretto lib = LibrettoTests.Load(LibrettoTests.Sample.Substring(0, LibrettoTests.Sample.IndexOf("1|1000|")).Replace("{V}", new Riga9().Versione).Replace("0021", "0100"));
+            BL.ValidateLibrettoCustom(lib);
+            return lib;
+        }
 
         static FrmMain Open(Elaborazione e, Libretto lib = null)
         {
@@ -56,16 +59,6 @@ namespace Beldetor.Tests
 
         static Shapefile Layer(FrmMain f, string key) =>
             (Shapefile)f.Mappa.MapMain.get_GetObject(MapWinGisIT.Support.LayerKeyToLayerHandle(f.Mappa.MapMain, key));
-
-        /// <summary>A left click on the map where the point lies: the mouse moves there (snapping) and is released.</summary>
-        static void Click(FrmMain f, double x, double y, MouseButtons b = MouseButtons.Left)
-        {
-            double px = 0, py = 0;
-            f.Mappa.MapMain.ProjToPixel(x, y, ref px, ref py);
-            var a = new MouseEventArgs(b, 1, (int)px, (int)py, 0);
-            typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Mappa.MapMain, new object[] { new MouseEventArgs(MouseButtons.None, 0, a.X, a.Y, 0) });
-            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Mappa.MapMain, new object[] { a });
-        }
 
         [Fact]
         public void GisViewOpensTheProcessedBookletWithItsLayers()
@@ -82,7 +75,7 @@ namespace Beldetor.Tests
                 Assert.EndsWith("15/2024", main.Text);
                 // the PF triangle layer is empty, so its legend node went
                 Assert.Equal(4, main.Nodes.Count);
-                Assert.Equal(7, Get<DataGridView>(f, "dgrViewPunti").Rows.Count);
+                Assert.Equal(7, Field<DataGridView>(f, "dgrViewPunti").Rows.Count);
             }
         }
 
@@ -91,13 +84,13 @@ namespace Beldetor.Tests
         {
             using (var f = Open(Rilievo()))
             {
-                Get<ToolStripButton>(f, "butMisuraLung").PerformClick();
+                Field<ToolStripButton>(f, "butMisuraLung").PerformClick();
                 Click(f, 1010, 2010); Click(f, 1030, 2010); Click(f, 1030, 2030, MouseButtons.Right);
-                Assert.Equal("Totale: 40 m", Get<Label>(f, "lblTotale").Text);
-                Get<ToolStripButton>(f, "butMisuraArea").PerformClick();
+                Assert.Equal("Totale: 40 m", Field<Label>(f, "lblTotale").Text);
+                Field<ToolStripButton>(f, "butMisuraArea").PerformClick();
                 Click(f, 1010, 2010); Click(f, 1030, 2010); Click(f, 1030, 2030); Click(f, 1010, 2030, MouseButtons.Right);
-                Assert.Equal("Area: 400 m²", Get<Label>(f, "lblTotale").Text);
-                Assert.Equal("Perimetro: 80 m", Get<Label>(f, "lblSegmento").Text);
+                Assert.Equal("Area: 400 m²", Field<Label>(f, "lblTotale").Text);
+                Assert.Equal("Perimetro: 80 m", Field<Label>(f, "lblSegmento").Text);
             }
         }
 
@@ -110,18 +103,18 @@ namespace Beldetor.Tests
                 f.SaveLibrettoEvent += (r, reload) => righe = r;
                 Call(f, "butNewVettorizzazione_Click", f, EventArgs.Empty);
                 Click(f, 1010, 2010); Click(f, 1030, 2010);
-                Get<RadioButton>(f, "rbtNero").Checked = true;
+                Field<RadioButton>(f, "rbtNero").Checked = true;
                 Click(f, 1030, 2030); Click(f, 1010, 2030); Click(f, 1010, 2010);
                 Call(f, "butAcceptPoligonale_Click", f, EventArgs.Empty);
                 // alignment 100 -> 200 (due east); point 10 at 5 m along it and 3 m to its right
                 Call(f, "btnAvviaAllineamento_Click", f, EventArgs.Empty);
                 Click(f, 1000, 2000); Click(f, 1040, 2000);
                 Call(f, "btnAccettaAllineamento_Click", f, EventArgs.Empty);
-                Get<TextBox>(f, "fldNomePunto").Text = "10";
-                Get<TextBox>(f, "fldProgressiva").Text = "5";
-                Get<TextBox>(f, "fldSquadro").Text = "3";
+                Field<TextBox>(f, "fldNomePunto").Text = "10";
+                Field<TextBox>(f, "fldProgressiva").Text = "5";
+                Field<TextBox>(f, "fldSquadro").Text = "3";
                 Call(f, "btnInsertPoint_Click", f, EventArgs.Empty);
-                Button fine = Get<Button>(f, "btnFineAllineamento");
+                Button fine = Field<Button>(f, "btnFineAllineamento");
                 Call(f, "btnFineAll", fine, EventArgs.Empty);
                 Shapefile punti = Layer(f, "2024_15Point");
                 Assert.Equal(8, punti.NumShapes);
@@ -145,7 +138,7 @@ namespace Beldetor.Tests
         {
             using (var f = Open(Rilievo()))
             {
-                var geo = Get<Geometry>(f, "geometrie");
+                var geo = Field<Geometry>(f, "geometrie");
                 string file = Path.Combine(geo.ShpPath, "rilievo.dxf");
                 Assert.Equal("", DxfExport.GeometryToDxf(geo, file));
                 object dxf = Activator.CreateInstance(typeof(FrmMain).Assembly.GetType("ZALROVEX.DxfToShape"), true);
@@ -161,11 +154,11 @@ namespace Beldetor.Tests
         }
 
         [Fact]
-        public void MapPrintGivesAPdfOfTheView() => ConBL.Run(() =>
+        public void MapPrintGivesAPdfOfTheView() => RotoTraslazioneTests.Run(() =>
         {
-            using (var f = Open(Rilievo(), ConBL.Booklet()))
+            using (var f = Open(Rilievo(), Booklet()))
             {
-                string error, pdf = new Stampa(f.Mappa).createMappa(true, true, true, true, Get<Geometry>(f, "geometrie"), out error);
+                string error, pdf = new Stampa(f.Mappa).createMappa(true, true, true, true, Field<Geometry>(f, "geometrie"), out error);
                 Assert.True(pdf != null && File.Exists(pdf), error);
                 using (var d = UglyToad.PdfPig.PdfDocument.Open(pdf))
                 {

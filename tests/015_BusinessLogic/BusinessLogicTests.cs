@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -12,10 +10,10 @@ using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.Common.Helpers.CoordinateSystem;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Transversal;
 using IT.JALNORIA.Libretto.DAT;
 using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
 using Xunit;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -25,91 +23,15 @@ namespace Beldetor.Tests
     /// </summary>
     public class BusinessLogicTests
     {
-        static void Run(string mode, CrossAppDomainDelegate body, params (string, string)[] data)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            var domain = AppDomain.CreateDomain(mode, null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "015_BusinessLogic", mode + ".config") });
-            try
-            {
-                domain.SetData("mode", mode);
-                domain.SetData("body", body);
-                foreach (var d in data)
-                    domain.SetData(d.Item1, d.Item2);
-                domain.DoCallBack(Invoke);
-                var error = (string)domain.GetData("error");
-                Assert.True(error == null, error);
-            }
-            finally { AppDomain.Unload(domain); }
-        }
+        static void Run(string mode, CrossAppDomainDelegate body, params (string, object)[] data) =>
+            TestDomain.Run("015_BusinessLogic/" + mode + ".config", body, central: mode == "central", data: data);
 
-        static void Invoke()
-        {
-            var domain = AppDomain.CurrentDomain;
-            bool local = (string)domain.GetData("mode") == "local";
-            string folder = Path.Combine(Path.GetTempPath(), "bl-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                foreach (string db in new[] { "pregeo.mdb", "taf.mdb", "pregeo_central.db" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                // Local mode: the connection strings the program sets at start; central: the same redirection to the copy.
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings[local ? "TestataLineaProfessionistaSqliteMSAccess" : "MasterOracle"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings[local ? "TAFMSAccess" : "TAFOracle"].ConnectionString, folder);
-                Thread.CurrentPrincipal = new BeldetorPrincipal(new BeldetorIdentity { Username = "mrossi" },
-                    new[] { new AssignedQualification { Organisation = new Organisation("101", "Katasteramt Trient", "Ufficio del catasto di Trento") } });
-                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
-                IT.JALNORIA.ResourceManager.ResourceManager.Culture = Thread.CurrentThread.CurrentCulture;
-                ((CrossAppDomainDelegate)domain.GetData("body"))();
-            }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally { Directory.Delete(folder, true); }
-        }
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
-
-        static bool Local => (string)AppDomain.CurrentDomain.GetData("mode") == "local";
-
-        // The survey booklet of the computation tests (005) in municipality 100, sheet 10, with a one-block parcel division.
-        const string Survey =
-            "0|15032023|123|0100|0010|F123|ROSSI MARIO|GEOMETRA|TN|1234|\r\n" +
-            "9|500|10|20|650000|1.0-RTAA|FR||\r\n" +
-            "1|1|\r\n" +
-            "2|PF01/0010/0100|212.87660|141.4388||\r\n" +
-            "2|PF03/0010/0100|370.79328|161.2650||\r\n" +
-            "2|2|42.39332|158.1334||\r\n" +
-            "2|101|112.87660|28.2878||\r\n" +
-            "2|102|36.25161|98.5007||\r\n" +
-            "2|103|397.28077|58.3167||\r\n" +
-            "2|104|69.22170|100.5111||\r\n" +
-            "1|2|\r\n" +
-            "2|1|367.01672|158.1334||\r\n" +
-            "2|PF02/0010/0100|257.98328|111.8172||\r\n" +
-            "2|PF04/0010/0100|132.96043|198.5188||\r\n" +
-            "2|101|356.05472|147.6664||\r\n" +
-            "2|102|376.98631|60.8351||\r\n" +
-            "2|103|387.50000|120.0148||\r\n" +
-            "2|104|331.72841|78.1121||\r\n" +
-            "4|1|2|0||\r\n" +
-            "5|201|50.7608|9.0136||\r\n" +
-            "3|4|PF01|1|2|PF02|\r\n" +
-            "7|5|101|104|102|103|101|RC|\r\n" +
-            "6|RILIEVO PARTICELLE / APPROSSIMATO|\r\n6|TNBZ_F|1| |\r\n";
-        const string Parcel = "6|1|  1|F123       |01|1| 1000000|    |      |F123       |01      |1| 1000000|      0.04|      0.03| |\r\n";
+        static bool Local => AppDomain.CurrentDomain.FriendlyName == "local.config";
 
         static Libretto Booklet(string text = Survey + Parcel) => new Libretto(Encoding.Default.GetBytes(text));
 
         static string[] Keys(System.Collections.Generic.IEnumerable<ValidationError> errors) =>
             errors.Where(e => e != null).SelectMany(e => e.GetViolatedRules(RuleType.Error)).Select(r => r.Key).ToArray();
-
-        static void AddSurveyPfs()
-        {
-            double[][] en = { new[] { 650000.0, 5100000.0 }, new[] { 650300.0, 5100050.0 }, new[] { 650120.0, 5100260.0 }, new[] { 650380.0, 5100300.0 } };
-            for (int n = 1; n <= 4; n++)
-            {
-                BL.PersistPuntoFiduciale(new PuntoFiduciale { AtteId = 3, ComuId = 100, CentinaiaPf = 10, Numero = n, ProgressivoPf = 1, DataInizio = new DateTime(2020, 1, 1), XUtm = en[n - 1][0], YUtm = en[n - 1][1] }, false, out ValidationError error);
-                Assert.Null(error);
-            }
-        }
 
         [Theory, InlineData("local"), InlineData("central")]
         public void StartupCheckConnectsAndModeFollowsTheMapping(string mode) => Run(mode, () =>

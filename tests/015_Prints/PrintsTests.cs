@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Beldetor.Authentication.Entities;
-using Beldetor.Base.Agent.Configuration;
 using Beldetor.PGEO.BusinessLogic.Prints.Models;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.BusinessLogicInterface.Prints;
 using Beldetor.PGEO.Common.Helpers;
-using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.Transversal.Additional;
 using Beldetor.PGEO.Transversal.Printing;
 using IT.JALNORIA.Libretto.APR;
@@ -21,6 +17,7 @@ using IT.JALNORIA.Libretto.ELAB;
 using IT.JALNORIA.Libretto.OUT;
 using UglyToad.PdfPig;
 using Xunit;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -38,46 +35,7 @@ namespace Beldetor.Tests
         // Trento set (its language does not count), Bolzano German, Bolzano Italian.
         static readonly string[][] Sets = { new[] { "TN", "de-DE", "Trento" }, new[] { "BZ", "de-DE", "Bozen" }, new[] { "BZ", "it-IT", "Bolzano" } };
 
-        static void Run(CrossAppDomainDelegate body)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            // Mono crashes (SIGSEGV in the .docx package's static constructor) when a second application domain opens the
-            // first document of that domain; a document opened in this domain beforehand avoids it.
-            Beldetor.PGEO.BusinessLogic.Prints.PrintUtils.CreateNewEmptyDocumemt(Aspose.Words.PaperSize.A4);
-            var domain = AppDomain.CreateDomain("prints", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "015_BusinessLogic", "local.config") });
-            try
-            {
-                domain.SetData("body", body);
-                domain.DoCallBack(Invoke);
-                Assert.True(domain.GetData("error") == null, (string)domain.GetData("error"));
-            }
-            finally { AppDomain.Unload(domain); }
-        }
-
-        static void Invoke()
-        {
-            var domain = AppDomain.CurrentDomain;
-            string folder = Path.Combine(Path.GetTempPath(), "prints-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            domain.SetData("folder", folder);
-            try
-            {
-                foreach (string db in new[] { "pregeo.mdb", "taf.mdb" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TestataLineaProfessionistaSqliteMSAccess"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TAFMSAccess"].ConnectionString, folder);
-                Thread.CurrentPrincipal = new BeldetorPrincipal(new BeldetorIdentity { Username = "mrossi" },
-                    new[] { new AssignedQualification { Organisation = new Organisation("101", "Katasteramt Trient", "Ufficio del catasto di Trento") } });
-                Culture("it-IT");
-                ((CrossAppDomainDelegate)domain.GetData("body"))();
-            }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally { Directory.Delete(folder, true); }
-        }
-
-        static string Folder => (string)AppDomain.CurrentDomain.GetData("folder");
-
-        static T Get<T>() => BlAgentConfigurationSection.GetAgent("blSection").Get<T>();
+        static void Run(CrossAppDomainDelegate body) => TestDomain.Run("015_BusinessLogic/local.config", body);
 
         static void Culture(string name)
         {
@@ -99,12 +57,6 @@ namespace Beldetor.Tests
         static ReportPrintData Header(Libretto lib) =>
             new ReportPrintData { Version = "9.8.7", Office = "UFFICIO DI PROVA", CRC = Get<ICrc32BL>().ComputeHash(lib.SerializeLibrettoAsByteArray()), Filter = "100" };
 
-        static string Text(string pdf)
-        {
-            using (var d = PdfDocument.Open(pdf))
-                return string.Join("\n", d.GetPages().Select(p => p.Text));
-        }
-
         /// <summary>Prints in each template set and checks the set's heading; gives the texts.</summary>
         static string[] Print(ReportType type, object data, ReportPrintData header = null)
         {
@@ -113,7 +65,7 @@ namespace Beldetor.Tests
                 Culture(s[1]);
                 string error, pdf = Get<IPrintManager>().Print(type, data, header, s[0], out error, null, Path.Combine(Folder, s[0] + s[1]), false);
                 Assert.True(pdf != null, type + ": " + error);
-                string text = Text(pdf);
+                string text = PdfText(pdf);
                 Assert.Contains(s[2], text.Substring(0, 40));
                 Assert.DoesNotContain("«", text);
                 return text;
@@ -229,9 +181,9 @@ namespace Beldetor.Tests
             using (var bmp = new Bitmap(200, 100)) bmp.Save(sketch, System.Drawing.Imaging.ImageFormat.Png);
             var pdfUtil = Get<IPdfUtilBL>();
             Assert.Throws<InvalidOperationException>(() => pdfUtil.CreateLibrettoPdf("libretto.pdf", Folder, lib, "", "", "", new List<string>(), ""));
-            Assert.Contains("ROSSI MARIO", Text(Path.Combine(Folder, "libretto.pdf")));
+            Assert.Contains("ROSSI MARIO", PdfText(Path.Combine(Folder, "libretto.pdf")));
             Assert.Throws<InvalidOperationException>(() => pdfUtil.CreateMonografiaPdf("monografia.pdf", new FiducialPointAdditionalInfo { PuntoFiduciale = "PF01/0001/0100", ImageSketchFilename = sketch }, "TN", Folder));
-            Assert.Contains("PF01", Text(Path.Combine(Folder, "monografia.pdf")));
+            Assert.Contains("PF01", PdfText(Path.Combine(Folder, "monografia.pdf")));
         });
     }
 }

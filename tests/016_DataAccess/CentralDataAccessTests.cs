@@ -16,9 +16,9 @@ namespace Beldetor.Tests
 {
     public class CentralDataAccessTests : DbTestBase
     {
-        public CentralDataAccessTests() : base(Path.Combine("016_DataAccess", "central.config"), "pregeo_central.db")
+        public CentralDataAccessTests() : base(Path.Combine("016_DataAccess", "central.config"), "central.db")
         {
-            AuthConnectionString.ConnectionString = "Data Source=" + Path.Combine(Folder, "pregeo_central.db");
+            AuthConnectionString.ConnectionString = "Data Source=" + Path.Combine(Folder, "central.db");
         }
 
         [Fact]

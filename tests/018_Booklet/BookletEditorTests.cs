@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,17 +7,15 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Beldetor.Authentication.Entities;
-using Beldetor.Base.Agent.Configuration;
 using Beldetor.Base.BusinessLogic.Rules;
 using Beldetor.Base.Entities;
-using Beldetor.PGEO.Authentication;
 using Beldetor.PGEO.BusinessLogicInterface;
-using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.WinForms.Forms.Booklet;
 using Beldetor.PGEO.WinForms.Forms.Booklet.Rows;
 using IT.JALNORIA.Libretto.DAT;
 using Xunit;
 using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -32,78 +28,36 @@ namespace Beldetor.Tests
     {
         static void Run(CrossAppDomainDelegate body) => Run("App.config", body);
 
-        static void Run(string config, CrossAppDomainDelegate body)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            // Open XML is set up here first: set up in a later application domain, after another was unloaded, Mono crashes.
-            Beldetor.PGEO.BusinessLogic.Prints.PrintUtils.CreateNewEmptyDocumemt(Aspose.Words.PaperSize.A4);
-            var domain = AppDomain.CreateDomain("booklet", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "018_WinForms", config) });
-            try
-            {
-                domain.SetData("body", body);
-                domain.DoCallBack(Invoke);
-                var error = (string)domain.GetData("error");
-                Assert.True(error == null, error);
-            }
-            finally { AppDomain.Unload(domain); }
-        }
+        static void Run(string config, CrossAppDomainDelegate body) =>
+            TestDomain.Run("018_WinForms/" + config, body, central: config == "ufficio.config", dummy: true, invariantNumbers: true, around: Watched, name: "booklet");
 
-        static void Invoke()
+        /// <summary>
+        /// The body with the stand-in opener and no recent booklets; a window that no step answers within three seconds is
+        /// cancelled and reported, as an exception of a handler is.
+        /// </summary>
+        static void Watched()
         {
-            var domain = AppDomain.CurrentDomain;
-            string folder = Path.Combine(Path.GetTempPath(), "booklet-" + Guid.NewGuid().ToString("N")), path = Environment.GetEnvironmentVariable("PATH");
-            bool local = !domain.SetupInformation.ConfigurationFile.EndsWith("ufficio.config");
-            Directory.CreateDirectory(folder);
-            domain.SetData("folder", folder);
-            try
+            Opener();
+            Beldetor.PGEO.WinForms.Properties.Settings.Default.LastOpenedLibrettiIds = Beldetor.PGEO.WinForms.Properties.Settings.Default.LastOpenedLibrettiDisplayValue = "";
+            var stray = new List<string>();
+            Application.ThreadException += (s, e) => stray.Add(e.Exception.ToString());
+            var seen = new Dictionary<Form, int>();
+            using (var watchdog = new System.Windows.Forms.Timer { Interval = 1000 })
             {
-                foreach (string db in new[] { "pregeo.mdb", "taf.mdb", "pregeo_central.db", "taf_central.db" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings[local ? "TestataLineaProfessionistaSqliteMSAccess" : "MasterOracle"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings[local ? "TAFMSAccess" : "TAFOracle"].ConnectionString, folder);
-                // Documents handed to the desktop go to a stand-in opener that notes them.
-                File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + Path.Combine(folder, "opened.txt") + "\n");
-                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
-                Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
-                Thread.CurrentPrincipal = AuthenticationProviderPGEO.GetDummyPrincipal();
-                // As the program starts: Italian with the invariant number format.
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT") { NumberFormat = CultureInfo.InvariantCulture.NumberFormat };
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
-                IT.JALNORIA.ResourceManager.ResourceManager.Culture = Thread.CurrentThread.CurrentCulture;
-                Beldetor.PGEO.WinForms.Properties.Settings.Default.LastOpenedLibrettiIds = Beldetor.PGEO.WinForms.Properties.Settings.Default.LastOpenedLibrettiDisplayValue = "";
-                // A window that no step answers within three seconds is cancelled and reported, as an exception of a handler is.
-                var stray = new List<string>();
-                Application.ThreadException += (s, e) => stray.Add(e.Exception.ToString());
-                var seen = new Dictionary<Form, int>();
-                using (var watchdog = new System.Windows.Forms.Timer { Interval = 1000 })
+                watchdog.Tick += delegate
                 {
-                    watchdog.Tick += delegate
-                    {
-                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
-                            if ((seen[form] = seen.TryGetValue(form, out int ticks) ? ticks + 1 : 1) == 3)
-                            {
-                                stray.Add(Texts(form));
-                                form.DialogResult = DialogResult.Cancel;
-                            }
-                    };
-                    watchdog.Start();
-                    ((CrossAppDomainDelegate)domain.GetData("body"))();
-                }
-                Assert.True(stray.Count == 0, string.Join("\n", stray));
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                        if ((seen[form] = seen.TryGetValue(form, out int ticks) ? ticks + 1 : 1) == 3)
+                        {
+                            stray.Add(Texts(form));
+                            form.DialogResult = DialogResult.Cancel;
+                        }
+                };
+                watchdog.Start();
+                Body();
             }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    form.Dispose();
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(folder, true);
-            }
+            Assert.True(stray.Count == 0, string.Join("\n", stray));
         }
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
-
-        static string Folder => (string)AppDomain.CurrentDomain.GetData("folder");
 
         /// <summary>FormBooklet made by the program's main window (an MDI child with an empty booklet marked Original).</summary>
         static FormBooklet NewEditor()
@@ -197,8 +151,6 @@ namespace Beldetor.Tests
             typeof(Beldetor.PGEO.WinForms.StartForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(booklet.MdiParent, new object[] { null, EventArgs.Empty });
             Application.DoEvents();
         }
-
-        static T Field<T>(FormBooklet booklet, string name) => (T)typeof(FormBooklet).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(booklet);
 
         static string[] Rows(Libretto libretto) => libretto.RigheLibretto.Select(r => r.ToString()).ToArray();
 
@@ -461,7 +413,7 @@ namespace Beldetor.Tests
                 Assert.False((bool)Call(booklet, "ExportFile", pdf, true));
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
             // The same PDF with the DAT attached as the export attaches it where the licence is granted.
-            var util = BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>();
+            var util = Get<IPdfUtilBL>();
             string name = util.GetDatFileName(booklet.ActualLoadedLibrettoDat.SerializeLibrettoAsByteArray(), Year % 100 + "127", out string description, out string datPath);
             var editor = new Aspose.Pdf.Kit.PdfContentEditor();
             editor.BindPdf(new MemoryStream(File.ReadAllBytes(pdf)));
@@ -502,28 +454,16 @@ namespace Beldetor.Tests
             var booklet = NewEditor();
             Build(booklet, 129);
             Click(booklet, "menuItemPrintLibrettoNumerato_Click");
-            string opened = Path.Combine(Folder, "opened.txt");
-            for (int i = 0; i < 50 && !File.Exists(opened); i++)
-                Thread.Sleep(100);
-            string pdf = File.ReadAllText(opened).Trim();
+            string pdf = Opened();
             Assert.EndsWith(".pdf", pdf);
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
         });
 
-        // The survey booklet of the computation tests (005) with its parcel division, and its reference points.
-        const string Survey = "0|15032023|123|0100|0010|F123|ROSSI MARIO|GEOMETRA|TN|1234|\r\n9|500|10|20|650000|1.0-RTAA|FR||\r\n1|1|\r\n2|PF01/0010/0100|212.87660|141.4388||\r\n" +
-            "2|PF03/0010/0100|370.79328|161.2650||\r\n2|2|42.39332|158.1334||\r\n2|101|112.87660|28.2878||\r\n2|102|36.25161|98.5007||\r\n2|103|397.28077|58.3167||\r\n2|104|69.22170|100.5111||\r\n" +
-            "1|2|\r\n2|1|367.01672|158.1334||\r\n2|PF02/0010/0100|257.98328|111.8172||\r\n2|PF04/0010/0100|132.96043|198.5188||\r\n2|101|356.05472|147.6664||\r\n2|102|376.98631|60.8351||\r\n" +
-            "2|103|387.50000|120.0148||\r\n2|104|331.72841|78.1121||\r\n4|1|2|0||\r\n5|201|50.7608|9.0136||\r\n3|4|PF01|1|2|PF02|\r\n7|5|101|104|102|103|101|RC|\r\n" +
-            "6|RILIEVO PARTICELLE / APPROSSIMATO|\r\n6|TNBZ_F|1| |\r\n6|1|  1|F123       |01|1| 1000000|    |      |F123       |01      |1| 1000000|      0.04|      0.03| |\r\n";
-
         [Fact]
         public void CentralProcessedBookletIsSetValidAndRestoredAndAnotherCancelled() => Run("ufficio.config", () =>
         {
-            double[][] en = { new[] { 650000.0, 5100000.0 }, new[] { 650300.0, 5100050.0 }, new[] { 650120.0, 5100260.0 }, new[] { 650380.0, 5100300.0 } };
-            for (int n = 1; n <= 4; n++)
-                BL.PersistPuntoFiduciale(new Beldetor.PGEO.Entities.PuntoFiduciale { AtteId = 3, ComuId = 100, CentinaiaPf = 10, Numero = n, ProgressivoPf = 1, DataInizio = new DateTime(2020, 1, 1), XUtm = en[n - 1][0], YUtm = en[n - 1][1] }, false, out ValidationError error);
-            var survey = new Libretto(Encoding.Default.GetBytes(Survey));
+            AddSurveyPfs();
+            var survey = new Libretto(Encoding.Default.GetBytes(Survey + Parcel));
             BL.SaveBooklet(survey, false);
             Assert.Null(BL.SaveProcessed(123, 2023, BL.ElaborazioneCompletaDat(survey, out Libretto processed)));
 

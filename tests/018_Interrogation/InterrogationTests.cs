@@ -1,27 +1,18 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Configuration;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
-using Aspose.Pdf.Kit;
-using Beldetor.Authentication.Entities;
 using Beldetor.Base.BusinessLogic.Rules;
-using Beldetor.Base.Agent.Configuration;
-using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.WinForms.Forms.Interrogation;
 using IT.JALNORIA.Libretto.DAT;
 using IT.JALNORIA.Libretto.ELAB;
 using IT.JALNORIA.RelazioneTecnica;
-using UglyToad.PdfPig;
 using Xunit;
 using Libretto = IT.JALNORIA.Libretto.DAT.Libretto;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -40,48 +31,8 @@ namespace Beldetor.Tests
         /// One application domain for both tests: under Mono a second domain that opens windows or report templates may fail
         /// to reach the display or crash in the OpenXml package set-up.
         /// </summary>
-        static readonly Lazy<AppDomain> Central = new Lazy<AppDomain>(() => AppDomain.CreateDomain("central", null, new AppDomainSetup
-            { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "015_BusinessLogic", "central.config") }));
-
-        static void Run(CrossAppDomainDelegate body)
-        {
-            AppDomain domain = Central.Value;
-            domain.SetData("error", null);
-            domain.SetData("body", body);
-            domain.DoCallBack(Invoke);
-            Assert.True(domain.GetData("error") == null, (string)domain.GetData("error"));
-        }
-
-        static void Invoke()
-        {
-            var domain = AppDomain.CurrentDomain;
-            string folder = Path.Combine(Path.GetTempPath(), "t19-" + Guid.NewGuid().ToString("N")), home = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Directory.CreateDirectory(folder);
-            domain.SetData("folder", folder);
-            try
-            {
-                foreach (string db in new[] { "pregeo_central.db", "taf_central.db" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings["MasterOracle"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TAFOracle"].ConnectionString, folder);
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
-                Thread.CurrentPrincipal = new BeldetorPrincipal(new BeldetorIdentity { Username = "mrossi" },
-                    new[] { new AssignedQualification { Organisation = new Organisation("101", "Katasteramt Trient", "Ufficio del catasto di Trento") } });
-                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
-                IT.JALNORIA.ResourceManager.ResourceManager.Culture = Thread.CurrentThread.CurrentCulture;
-                ((CrossAppDomainDelegate)domain.GetData("body"))();
-            }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-                Directory.Delete(folder, true);
-            }
-        }
-
-        static string Folder => (string)AppDomain.CurrentDomain.GetData("folder");
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
+        static void Run(CrossAppDomainDelegate body) => TestDomain.Run("015_BusinessLogic/central.config", body, central: true, keep: true,
+            around: () => { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder); Body(); });
 
         /// <summary>
         /// A booklet of Trento brought to a state as the office does (computed, then validated; or cancelled); its record is
@@ -108,8 +59,6 @@ namespace Beldetor.Tests
             Assert.Equal((long)state, BL.ReadLibrettoById(record.Id).StatId);
         }
 
-        static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
-
         static string[] Listed(Form form, string column = "Protocollo") =>
             Find<DataGridView>(form, "dataGridView").Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
 
@@ -127,21 +76,8 @@ namespace Beldetor.Tests
             try { Find<Button>(form, "buttonPrint").PerformClick(); }
             catch (Win32Exception) { }
             string pdf = Directory.GetFiles(Path.Combine(Folder, "Reports"), "*.pdf").Single();
-            try
-            {
-                using (var d = PdfDocument.Open(pdf))
-                    return string.Join("\n", d.GetPages().Select(p => p.Text));
-            }
+            try { return PdfText(pdf); }
             finally { File.Delete(pdf); }
-        }
-
-        /// <summary>Every tick, closes the top modal window with result.</summary>
-        static System.Windows.Forms.Timer Answer(DialogResult result)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 300 };
-            timer.Tick += (s, e) => { var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal); if (top != null) top.DialogResult = result; };
-            timer.Start();
-            return timer;
         }
 
         static T Open<T>() where T : Form, new()

@@ -1,23 +1,16 @@
 using System;
-using System.Configuration;
 using System.Drawing;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
-using Beldetor.Base.Agent.Configuration;
-using Beldetor.PGEO.Authentication;
-using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Entities;
-using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.WinForms.Forms.Options;
 using Beldetor.PGEO.WinForms.Forms.ReferencePoints;
 using Beldetor.PGEO.WinForms.Utilities;
-using UglyToad.PdfPig;
 using Xunit;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -28,79 +21,7 @@ namespace Beldetor.Tests
     /// </summary>
     public class ReferencePointsTests
     {
-        static void Run(CrossAppDomainDelegate body)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            // Open XML is first set up here: set up in a later application domain, after another was unloaded, Mono crashes.
-            Beldetor.PGEO.BusinessLogic.Prints.PrintUtils.CreateNewEmptyDocumemt(Aspose.Words.PaperSize.A4);
-            var domain = AppDomain.CreateDomain("t17", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "018_WinForms", "App.config") });
-            try
-            {
-                domain.SetData("body", body);
-                domain.DoCallBack(Invoke);
-                Assert.True(domain.GetData("error") == null, (string)domain.GetData("error"));
-            }
-            finally { AppDomain.Unload(domain); }
-        }
-
-        static void Invoke()
-        {
-            var domain = AppDomain.CurrentDomain;
-            string folder = Path.Combine(Path.GetTempPath(), "t17-" + Guid.NewGuid().ToString("N"));
-            var environment = new[] { "PATH", "XDG_CONFIG_HOME", "XDG_DATA_HOME" }.ToDictionary(v => v, Environment.GetEnvironmentVariable);
-            Directory.CreateDirectory(Path.Combine(folder, "shell"));
-            domain.SetData("folder", folder);
-            try
-            {
-                foreach (string db in new[] { "pregeo.mdb", "taf.mdb" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TestataLineaProfessionistaSqliteMSAccess"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TAFMSAccess"].ConnectionString, folder);
-                string opener = Path.Combine(folder, "shell", "xdg-open");
-                File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > " + Path.Combine(folder, "opened.txt") + "\n");
-                System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
-                Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(opener) + ":" + Environment.GetEnvironmentVariable("PATH"));
-                Thread.CurrentPrincipal = AuthenticationProviderPGEO.GetDummyPrincipal();
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT") { NumberFormat = CultureInfo.InvariantCulture.NumberFormat };
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
-                ((CrossAppDomainDelegate)domain.GetData("body"))();
-            }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Dispose();
-                foreach (var v in environment) Environment.SetEnvironmentVariable(v.Key, v.Value);
-                Directory.Delete(folder, true);
-            }
-        }
-
-        static string Folder => (string)AppDomain.CurrentDomain.GetData("folder");
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
-
-        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
-
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
-        /// <summary>Every tick, hands the top modal window to act; when act leaves it, closes it with result.</summary>
-        static System.Windows.Forms.Timer Answer(DialogResult result, Func<Form, bool> act = null)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                if (top != null && (act == null || !act(top)))
-                    top.DialogResult = result;
-            };
-            timer.Start();
-            return timer;
-        }
-
-        static string PdfText(string pdf)
-        {
-            using (var d = PdfDocument.Open(pdf))
-                return string.Join(" ", d.GetPages().Select(p => p.Text));
-        }
+        static void Run(CrossAppDomainDelegate body) => TestDomain.Run("018_WinForms/App.config", body, dummy: true, invariantNumbers: true, around: () => { Opener(); Body(); });
 
         static FormReferencePoints OpenOnComune(long comune)
         {
@@ -176,9 +97,7 @@ namespace Beldetor.Tests
         {
             var form = OpenOnComune(100);
             Field<MenuItem>(form, "menuItem4").PerformClick();
-            string opened = Path.Combine(Folder, "opened.txt");
-            for (int i = 0; i < 50 && !File.Exists(opened); i++) Thread.Sleep(100);
-            string pdf = File.ReadAllText(opened).Trim();
+            string pdf = Opened();
             Assert.EndsWith(".pdf", pdf);
             string text = PdfText(pdf);
             Assert.Contains("PF01/0001/0100", text);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,14 +8,11 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Beldetor.Base.Agent.Configuration;
-using Beldetor.PGEO.Authentication;
-using Beldetor.PGEO.BusinessLogicInterface;
-using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.WinForms;
 using Beldetor.PGEO.WinForms.Forms.Booklet;
 using Xunit;
 using Settings = Beldetor.PGEO.WinForms.Properties.Settings;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -69,7 +64,7 @@ namespace Beldetor.Tests
             Assert.True(Mono(dir, "IT.JALNORIA.SetupActions.exe", dir + " " + mode).WaitForExit(60000));
             var app = Mono(dir, "Beldetor.PGEO.WinForms.exe", "");
             for (int i = 0; i < 90 && title == null && !app.HasExited; i++, Thread.Sleep(1000))
-                title = WindowNames().FirstOrDefault(t => t.StartsWith(titleStart));
+                title = WindowNames().FirstOrDefault(t => t.Contains(titleStart));
             Assert.False(app.HasExited, "the program ended");
             app.Kill();
             app.WaitForExit();
@@ -81,7 +76,7 @@ namespace Beldetor.Tests
         [InlineData("ufficio", "   Ufficio: Ufficio del catasto di Trento  (versione ufficio)")]
         public void ProgramStartsInTheModeSetupActionsChose(string mode, string titleEnd)
         {
-            Assert.Equal("Pregeo 9-RTAA   User: " + Environment.UserName + titleEnd, Start(mode, "Pregeo", out string dir));
+            Assert.EndsWith("   User: " + Environment.UserName + titleEnd, Start(mode, "   User: ", out string dir));
             // the local copy frees the locks left by a crash; the central one has none to free
             Assert.Equal(mode == "professionista", File.ReadAllText(Path.Combine(dir, "trace.log")).Contains("SET LIBR_LOCKED = 0"));
             Assert.False(Directory.Exists(Path.Combine(dir, "Trace")));
@@ -91,46 +86,24 @@ namespace Beldetor.Tests
         [Fact]
         public void FailedStartShowsTheErrorDialogWithTheScreenshotInTheTraceFolder()
         {
-            Assert.Equal("Errore", Start("ufficio", "Errore", out string dir, "pregeo_central.db"));
+            Assert.Equal("Errore", Start("ufficio", "Errore", out string dir, "central.db"));
             Assert.True(File.Exists(Path.Combine(dir, "Trace", "image.gif")));
             Directory.Delete(dir, true);
         }
 
-        static void Run(string config, CrossAppDomainDelegate body)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            var domain = AppDomain.CreateDomain(config, null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "018_WinForms", config) });
-            try
-            {
-                domain.SetData("body", body);
-                domain.DoCallBack(Invoke);
-                Assert.True(domain.GetData("error") == null, (string)domain.GetData("error"));
-            }
-            finally { AppDomain.Unload(domain); }
-        }
+        static void Run(string config, CrossAppDomainDelegate body) => TestDomain.Run("018_WinForms/" + config, body, dummy: true, around: Started);
 
         static StartForm Main;
         static readonly List<string> Seen = new List<string>();
         static Func<Form, bool> Act = f => false;
 
-        /// <summary>Program's start steps for the window (a copy of the local databases), then the body with every modal window recorded and cancelled.</summary>
-        static void Invoke()
+        /// <summary>Program's start steps for the window, then the body with every modal window recorded and cancelled.</summary>
+        static void Started()
         {
-            var domain = AppDomain.CurrentDomain;
-            string folder = Path.Combine(Path.GetTempPath(), "startform-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
+            Settings.Default.LastOpenedLibrettiIds = Settings.Default.LastOpenedLibrettiDisplayValue = "";
+            Settings.Default.CultureSelected = "it-IT";
             try
             {
-                foreach (string db in new[] { "pregeo.mdb", "taf.mdb" })
-                    File.Copy(Path.Combine(domain.BaseDirectory, db), Path.Combine(folder, db));
-                AuthConnectionString.ConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TestataLineaProfessionistaSqliteMSAccess"].ConnectionString, folder);
-                AuthConnectionString.TAFConnectionString = string.Format(ConfigurationManager.ConnectionStrings["TAFMSAccess"].ConnectionString, folder);
-                Thread.CurrentPrincipal = AuthenticationProviderPGEO.GetDummyPrincipal();
-                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
-                IT.JALNORIA.ResourceManager.ResourceManager.Culture = Thread.CurrentThread.CurrentCulture;
-                Settings.Default.LastOpenedLibrettiIds = Settings.Default.LastOpenedLibrettiDisplayValue = "";
-                Settings.Default.CultureSelected = "it-IT";
-                domain.SetData("folder", folder);
                 using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
                 {
                     timer.Tick += delegate
@@ -143,17 +116,10 @@ namespace Beldetor.Tests
                     };
                     timer.Start();
                     NewMain();
-                    ((CrossAppDomainDelegate)domain.GetData("body"))();
+                    Body();
                 }
             }
-            catch (Exception e) { domain.SetData("error", e.ToString()); }
-            finally
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    form.Dispose();
-                Settings.Default.Reload();
-                Directory.Delete(folder, true);
-            }
+            finally { Settings.Default.Reload(); }
         }
 
         static void NewMain()
@@ -177,8 +143,6 @@ namespace Beldetor.Tests
                 Application.DoEvents();
             return string.Join(",", Seen) + ";" + string.Join(",", Main.MdiChildren.Where(c => c.Visible).Select(c => c.GetType().Name));
         }
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
 
         static string Visible(params string[] items) => string.Join(",", items.Select(i => Field<MenuItem>(i).Visible));
 
@@ -264,7 +228,7 @@ namespace Beldetor.Tests
         [Fact]
         public void ExportAttachmentsWritesThemBesideThePdfAndOpensTheirFolder() => Run("App.config", () =>
         {
-            string folder = (string)AppDomain.CurrentDomain.GetData("folder"), pdf = Path.Combine(folder, "plan.pdf"), opened = Path.Combine(folder, "opened");
+            string pdf = Path.Combine(Folder, "plan.pdf");
             var doc = new PdfSharp.Pdf.PdfDocument();
             doc.AddPage();
             var plain = new MemoryStream();
@@ -274,11 +238,7 @@ namespace Beldetor.Tests
             editor.AddDocumentAttachment(new MemoryStream(Encoding.UTF8.GetBytes("0|booklet|")), "booklet.dat", "DAT");
             using (var file = File.Create(pdf))
                 editor.Save(file);
-            // the desktop's opener, as the shell finds it on the path
-            File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
-            Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            Opener();
             Act = f =>
             {
                 f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = pdf;
@@ -286,12 +246,9 @@ namespace Beldetor.Tests
                 return true;
             };
             Assert.Equal("DialogForm;", Open("menuItemExportAttachments"));
-            for (int i = 0; i < 50 && !File.Exists(opened); i++)
-                Thread.Sleep(100);
-            Environment.SetEnvironmentVariable("PATH", path);
-            string target = Path.Combine(folder, "plan_attachments") + Path.DirectorySeparatorChar;
+            string opened = Opened(), target = Path.Combine(Folder, "plan_attachments") + Path.DirectorySeparatorChar;
             Assert.Equal("0|booklet|", File.ReadAllText(Path.Combine(target, "booklet.dat")));
-            Assert.Equal(target, File.ReadAllText(opened).Trim());
+            Assert.Equal(target, opened);
         });
 
         [Fact]

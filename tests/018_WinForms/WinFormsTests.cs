@@ -7,13 +7,12 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using Beldetor.Base.Agent.Configuration;
 using Beldetor.PGEO.Authentication;
-using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.Transversal;
 using Beldetor.PGEO.WinForms.Forms.Util;
 using Beldetor.PGEO.WinForms.Utilities;
 using Xunit;
+using static Beldetor.Tests.TestDomain;
 
 namespace Beldetor.Tests
 {
@@ -23,39 +22,7 @@ namespace Beldetor.Tests
     /// </summary>
     public class WinFormsTests
     {
-        static void Run(string config, CrossAppDomainDelegate body)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            var domain = AppDomain.CreateDomain(config, null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "018_WinForms", config) });
-            try
-            {
-                domain.SetData("body", body);
-                domain.DoCallBack(() =>
-                {
-                    try { ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("body"))(); }
-                    catch (Exception e) { AppDomain.CurrentDomain.SetData("error", e.ToString()); }
-                });
-                var error = (string)domain.GetData("error");
-                Assert.True(error == null, error);
-            }
-            finally { AppDomain.Unload(domain); }
-        }
-
-        static ILibrettoBL BL => BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
-
-        /// <summary>Every tick, closes the top modal window with result (or lets act handle it first).</summary>
-        static System.Windows.Forms.Timer Answer(DialogResult result, Func<Form, bool> act = null)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
-            {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                if (top != null && (act == null || !act(top)))
-                    top.DialogResult = result;
-            };
-            timer.Start();
-            return timer;
-        }
+        static void Run(string config, CrossAppDomainDelegate body) => TestDomain.Run("018_WinForms/" + config, body, bare: true);
 
         /// <summary>An SMTP server on this machine that keeps the data of one mail.</summary>
         static Func<string> ReceiveOneMail()
