@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Beldetor.Base.Agent.Configuration;
@@ -12,31 +11,11 @@ using TransversalSettings = Beldetor.PGEO.Transversal.Properties.Settings;
 namespace Beldetor.PGEO.WinForms.Forms.Options
 {
     /// <summary>Asks for the folder of the remote database and opens the copy of the local booklets into it.</summary>
-    public class ExportLibrettiForm : Form
+    public class ExportLibrettiForm : FolderDialogForm
     {
-        readonly TextBox textBoxDirectory = new TextBox { Name = "textBoxDirectory", Location = new Point(12, 32), Width = 380 };
-        readonly Button buttonBrowse = new Button { Name = "buttonBrowse", Location = new Point(398, 30), Width = 30, Text = "..." };
-        readonly Button buttonOk = new Button { Name = "buttonOk", Location = new Point(272, 70), Text = "OK" };
-        readonly Button buttonCancel = new Button { Name = "buttonCancel", Location = new Point(353, 70), Text = "Annulla", DialogResult = DialogResult.Cancel };
-
         public ExportLibrettiForm()
+            : base(Properties.Resources.FinishCopyBookletsWindowTitle, string.Format(Properties.Resources.CopyRecordsLocalMdbTo0, TransversalSettings.Default.MSAccessFileName))
         {
-            Text = Properties.Resources.FinishCopyBookletsWindowTitle;
-            ClientSize = new Size(440, 105);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] {
-                new Label { Location = new Point(12, 12), AutoSize = true, Text = string.Format(Properties.Resources.CopyRecordsLocalMdbTo0, TransversalSettings.Default.MSAccessFileName) },
-                textBoxDirectory, buttonBrowse, buttonOk, buttonCancel });
-            buttonBrowse.Click += delegate
-            {
-                using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = textBoxDirectory.Text })
-                    if (dialog.ShowDialog(this) == DialogResult.OK)
-                        textBoxDirectory.Text = dialog.SelectedPath;
-            };
             buttonOk.Click += buttonOk_Click;
         }
 

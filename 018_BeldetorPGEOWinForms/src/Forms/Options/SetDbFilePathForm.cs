@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Beldetor.Base.Agent.Configuration;
@@ -12,35 +11,19 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
     /// The folder of the database file (setting MSAccessFileName) that the program uses, kept in UserMSAccessPath;
     /// empty means the file beside the program. The file in use can be copied into the new folder first.
     /// </summary>
-    public class SetDbFilePathForm : Form
+    public class SetDbFilePathForm : FolderDialogForm
     {
-        readonly TextBox textBoxDirectory = new TextBox { Name = "textBoxDirectory", Location = new Point(12, 32), Width = 380 };
-        readonly Button buttonBrowse = new Button { Name = "buttonBrowse", Location = new Point(398, 30), Width = 30, Text = "..." };
-        readonly CheckBox checkBoxCopy = new CheckBox { Name = "checkBoxCopy", Location = new Point(12, 62), Width = 416 };
-        readonly Button buttonOk = new Button { Name = "buttonOk", Location = new Point(272, 95), Text = "OK" };
-        readonly Button buttonCancel = new Button { Name = "buttonCancel", Location = new Point(353, 95), Text = "Annulla", DialogResult = DialogResult.Cancel };
+        readonly CheckBox checkBoxCopy;
 
-        public SetDbFilePathForm()
+        public SetDbFilePathForm() : this(new CheckBox { Name = "checkBoxCopy", Width = 416 }) { }
+
+        SetDbFilePathForm(CheckBox checkBoxCopy)
+            : base(TransversalSettings.Default.MSAccessFileName, TransversalSettings.Default.MSAccessFileName, checkBoxCopy)
         {
-            Text = TransversalSettings.Default.MSAccessFileName;
-            ClientSize = new Size(440, 130);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
+            this.checkBoxCopy = checkBoxCopy;
             textBoxDirectory.Text = TransversalSettings.Default.UserMSAccessPath;
-            Controls.AddRange(new Control[] {
-                new Label { Location = new Point(12, 12), AutoSize = true, Text = TransversalSettings.Default.MSAccessFileName },
-                textBoxDirectory, buttonBrowse, checkBoxCopy, buttonOk, buttonCancel });
             textBoxDirectory.TextChanged += delegate { checkBoxCopy.Text = string.Format(Properties.Resources.CopyRecordsLocalMdbTo0, textBoxDirectory.Text); };
             checkBoxCopy.Text = string.Format(Properties.Resources.CopyRecordsLocalMdbTo0, textBoxDirectory.Text);
-            buttonBrowse.Click += delegate
-            {
-                using (FolderBrowserDialog dialog = new FolderBrowserDialog { SelectedPath = textBoxDirectory.Text })
-                    if (dialog.ShowDialog(this) == DialogResult.OK)
-                        textBoxDirectory.Text = dialog.SelectedPath;
-            };
             buttonOk.Click += buttonOk_Click;
         }
 
