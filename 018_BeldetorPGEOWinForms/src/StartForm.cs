@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Reflection;
 using Beldetor.PGEO.Common.Helpers;
 using Beldetor.PGEO.BusinessLogicInterface;
 using Beldetor.PGEO.WinForms.Forms.Booklet;
@@ -95,6 +96,28 @@ namespace Beldetor.PGEO.WinForms
                 cp.ClassStyle = cp.ClassStyle | CP_NOCLOSE_BUTTON;
                 return cp;
             }
+        }
+
+        /// <summary>
+        /// Mono shows a copy of the menus that it merged when the child was first activated (with the child's icon in front
+        /// when the child is maximized), which does not follow later changes of their items: a click on the menu bar merges
+        /// them anew, so each item shows as its form has set it.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_NCLBUTTONDOWN = 0xA1;
+            MainMenu shown = m.Msg == WM_NCLBUTTONDOWN && ActiveMdiChild != null && ActiveMdiChild.Menu != null
+                ? typeof(Form).GetProperty("ActiveMenu", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this) as MainMenu : null;
+            if (shown != null)
+            {
+                MenuItem icon = ActiveMdiChild.WindowState == FormWindowState.Maximized ? shown.MenuItems[0] : null;
+                shown.MenuItems.Clear();
+                shown.MergeMenu(Menu);
+                shown.MergeMenu(ActiveMdiChild.Menu);
+                if (icon != null)
+                    shown.MenuItems.Add(0, icon);
+            }
+            base.WndProc(ref m);
         }
 
         public static bool isScavalco;

@@ -168,7 +168,12 @@ namespace Beldetor.Tests
         /// <summary>A new booklet made through the dialogs (header, general data, a station, an observation) and a division row typed in the grid.</summary>
         static void Build(FormBooklet booklet, int protocol)
         {
-            using (new Script(Header(protocol)))
+            // The header of a new booklet offers the form's qualification and province.
+            using (new Script(form =>
+            {
+                Assert.Equal("GEOMETRA TN", form.Controls.Find("Qualifica", true)[0].Text + " " + form.Controls.Find("Provincia", true)[0].Text);
+                Header(protocol)(form);
+            }))
                 Click(booklet, "menuItemNew_Click");
             using (new Script(Fill<FormRow9>("EstMedia", "650000")))
                 Click(booklet, "menuItemLine9_Click");
@@ -227,6 +232,7 @@ namespace Beldetor.Tests
             using (new Script(Pick(123)))
                 Click(booklet, "menuItemOPen_Click");
             Assert.Equal(rows, Rows(booklet.ActualLoadedLibrettoDat));
+            Assert.Equal(rows, Field<DataGridView>(booklet, "dataGridViewBooklet").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["dataGridViewTextBoxColumn2"].FormattedValue));
             Assert.Equal("F123", booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single().ParticellaStatoNuovoIdentificativo);
             Assert.Equal(Year + "123 - ROSSI MARIO", booklet.Text);
 
@@ -446,6 +452,21 @@ namespace Beldetor.Tests
             DatiParticelle parcel = booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single();
             Assert.Equal(0.03, parcel.ParticellaStatoNuovoRedditoDominicale);
             Assert.Equal(0.02, parcel.ParticellaStatoNuovoRedditoAgrario);
+
+            // The main window's menu bar, clicked, shows the division tab's items of the booklet form.
+            Form main = booklet.MdiParent;
+            var click = Message.Create(main.Handle, 0xA1, IntPtr.Zero, IntPtr.Zero);
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { click });
+            var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            Assert.True(shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, "menuItemCalcModel").Text).Visible);
+
+            // A second row is inserted, then deleted again.
+            Click(booklet, "menuItemInsertRow_Click");
+            Assert.Equal(2, booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Count);
+            booklet.SelectRowWithIndex(0);
+            using (new Script(Answer(DialogResult.Yes)))
+                Click(booklet, "menuItemDelete_Click");
+            Assert.Same(parcel, booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single());
         });
 
         [Fact]

@@ -209,6 +209,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             this.SelectionPart = SelectionPart.Booklet;
             ResizePanelsMovimentoSuperficie();
             dataGridViewMovimenti.ColumnHeadersVisible = false;
+            // Mono's grid adds a bound row twice and fails when its new row is entered: rows come in through Insert row.
+            dataGridViewMovimenti.AllowUserToAddRows = dataGridViewDivisionOverview.AllowUserToAddRows = false;
             dataGridViewMovimenti.CellEndEdit += new DataGridViewCellEventHandler(dataGridViewMovimenti_CellEndEdit);
             dataGridViewMovimenti.CellValidated += new DataGridViewCellEventHandler(dataGridViewMovimenti_CellValidated);
             dataGridViewMovimenti.DefaultValuesNeeded += new DataGridViewRowEventHandler(dataGridViewMovimenti_DefaultValuesNeeded);
@@ -534,7 +536,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
                 // Setting the data source to null first forces the grid to rebind even when the
                 // same booklet instance is assigned again.
-                Rebind(bindingSourceLibretto, "RigheLibretto");
+                Rebind(dataGridViewBooklet, bindingSourceLibretto, "RigheLibretto");
 
                 // A multi-row entry at the remembered index is stepped over so the selection lands
                 // on the next row.
@@ -566,7 +568,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 int firstRowIx = dataGridViewMovimenti.FirstDisplayedScrollingRowIndex;
                 int currRowIx = CommonUtils.GetCurrentSelectedRowIndex(dataGridViewMovimenti, false, true);
 
-                Rebind(bindingSourceMovement, "ProspettoDivisioneMovimentiSuperfici");
+                Rebind(dataGridViewMovimenti, bindingSourceMovement, "ProspettoDivisioneMovimentiSuperfici");
                 // The selection moves back one row after the rebind; for example row 3 becomes row
                 // 2, while row 0 stays 0.
                 if (currRowIx > 0)
@@ -590,7 +592,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                 int firstRowIx = dataGridViewDivisionOverview.FirstDisplayedScrollingRowIndex;
                 int currRowIx = CommonUtils.GetCurrentSelectedRowIndex(dataGridViewDivisionOverview, false, true);
 
-                Rebind(bindingSourceProspettoDivisione, "ProspettoDivisioneDatiParticelle");
+                Rebind(dataGridViewDivisionOverview, bindingSourceProspettoDivisione, "ProspettoDivisioneDatiParticelle");
                 if (currRowIx > 0) 
                     currRowIx--;
 
@@ -607,17 +609,21 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         }
 
         /// <summary>
-        /// Binds the source to the member of the booklet again (the member is a new copy of the list each time). The old copy
-        /// is emptied row by row first, and the member is set before the source: Mono keeps the position of a replaced list,
-        /// which fails on a shorter one.
+        /// Binds the source to the member of the booklet again (the member is a new copy of the list each time). The grid lets
+        /// go of the source meanwhile, its selection emptied without the booklet grid's selection of whole blocks, which would
+        /// leave Mono a selected row that the grid no longer holds: Mono keeps the grid's rows and current cell across a replaced
+        /// list, which fails on a shorter one, and its columns lose their bound properties.
         /// </summary>
-        private void Rebind(BindingSource source, string member)
+        private void Rebind(DataGridView grid, BindingSource source, string member)
         {
-            while (source.Count > 0)
-                source.RemoveAt(source.Count - 1);
+            isInSelectOtherRowsModeBooklet = true;
+            grid.ClearSelection();
+            grid.DataSource = null;
             source.DataSource = null;
             source.DataMember = member;
             source.DataSource = ActualLoadedLibrettoDat;
+            grid.DataSource = source;
+            isInSelectOtherRowsModeBooklet = false;
         }
 
         private void InitializeGridView()
@@ -1043,7 +1049,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         private void SetColturaCell(DataGridViewCell cell, string parcel, BindingSource building, BindingSource land)
         {
             string type = string.IsNullOrEmpty(parcel) ? string.Empty : parcel.Substring(0, 1).ToUpper();
-            ((DataGridViewComboBoxCell)cell).DataSource = type == "E" || type == "B" ? building : type == "F" || type == "G" ? land : bindingSourceColtura;
+            object crops = type == "E" || type == "B" ? building : type == "F" || type == "G" ? land : bindingSourceColtura;
+            if (((DataGridViewComboBoxCell)cell).DataSource != crops)
+                ((DataGridViewComboBoxCell)cell).DataSource = crops;
         }
 
         private void MarkEdited()

@@ -45,8 +45,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
         protected void ShowFields(RigaLibretto row, params string[] names)
         {
             string[] values = row.ToString().Split(RigaLibretto.DELIMITERCHAR);
+            // An empty value of a new row leaves the form's default.
             for (int i = 0; i < names.Length && i + 1 < values.Length; i++)
-                if (names[i] != null)
+                if (names[i] != null && (values[i + 1].Length > 0 || RowsToModify != null))
                     this[names[i]] = values[i + 1];
         }
 
