@@ -36,6 +36,7 @@ namespace ZALROVEX
                 string str2 = stampa.createMappa(this.rbtScala.Checked, this.rbxA4.Checked, this.cbxFreccia.Checked, this.cbxBarra.Checked, this.dati, out errori);
                 if (!string.IsNullOrEmpty(str2))
                 {
+                    if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + str2 + "\""); else
                     Process.Start(str2);
                 }
                 else

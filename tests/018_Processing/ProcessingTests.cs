@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Beldetor.Base.Entities;
+using Beldetor.PGEO.WinForms;
 using Beldetor.PGEO.WinForms.Forms.Processing;
 using IT.JALNORIA.Libretto.DAT;
 using IT.JALNORIA.Libretto.ELAB;
@@ -34,10 +35,8 @@ namespace Beldetor.Tests
             main.Show();
             var form = new FormProcessing { MdiParent = main };
             form.Show();
-            // loaded and checked as the booklet form does before handing it over
-            Libretto loaded = BL.LoadBooklet(booklet.IdInDatabase, false);
-            BL.ValidateLibrettoCustom(loaded);
-            form.ActualLoadedLibrettoDat = loaded;
+            // loaded as the booklet form does before handing it over
+            form.ActualLoadedLibrettoDat = BL.LoadBooklet(booklet.IdInDatabase, false);
             return form;
         }
 
@@ -69,6 +68,22 @@ namespace Beldetor.Tests
             Assert.Equal(processed.CoordinatePunti.Select(c => c.NomePunto), stored.CoordinatePunti.Select(c => c.NomePunto));
             main.Close();
         });
+
+        [Fact]
+        public void BookletOpenedFromTheArchiveIsProcessedFromTheMainToolbar() => TestDomain.Run("018_WinForms/App.config", () =>
+        {
+            AddSurveyPfs();
+            BL.SaveBooklet(new Libretto(Encoding.Default.GetBytes(Survey + Parcel)), false);
+            var main = new StartForm();
+            main.Show();
+            // File > Open, the listed booklet taken with OK: it comes as stored, unchecked
+            using (Answer(DialogResult.None, f => { Find<Button>(f, "buttonOk").PerformClick(); return true; }))
+                Field<MenuItem>(main, "menuItemOpenLibretto").PerformClick();
+            main.MainToolStrip.Items["toolStripButtonProcessing"].PerformClick();
+            FormProcessing form = main.MdiChildren.OfType<FormProcessing>().Single();
+            Assert.Equal(RisultatoElaborazione.Corretto, Field<Elaborazione>(form, "elab").TipoElaborazione);
+            Assert.Contains("650120", Field<TextBox>(form, "textBoxCoordinates").Text);
+        }, dummy: true);
 
         [Fact]
         public void ContoursVectorisedInTheGisViewComeBackAsBookletRows() => Run(() =>

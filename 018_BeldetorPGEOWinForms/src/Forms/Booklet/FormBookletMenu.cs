@@ -702,12 +702,14 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
         private bool ExportFile(string fileName, bool pdf)
         {
+            // the technical report saved for the booklet goes into its PDF
+            string report = IT.JALNORIA.RelazioneTecnica.frmRelazioneTecnica.GetFileName(ActualLoadedLibrettoDat.DatiStatistici.DataPresentazioneProtocolloDisplayString);
             while (true)
             {
                 try
                 {
                     if (pdf)
-                        BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>().CreateLibrettoPdf(Path.GetFileName(fileName), Path.GetDirectoryName(fileName), ActualLoadedLibrettoDat, null, null, null, new List<string>(), null);
+                        BlAgentConfigurationSection.GetAgent("blSection").Get<IPdfUtilBL>().CreateLibrettoPdf(Path.GetFileName(fileName), Path.GetDirectoryName(fileName), ActualLoadedLibrettoDat, File.Exists(report) ? report : null, null, null, new List<string>(), null);
                     else
                         File.WriteAllBytes(fileName, ActualLoadedLibrettoDat.SerializeLibrettoAsByteArray());
                     MessageBox.Show(string.Format(Properties.Resources.File0SavedIn1, Path.GetFileName(fileName), Path.GetDirectoryName(fileName)), Properties.Resources.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -96,6 +96,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Processing
             toReprocess = false;
             textBoxOriginal.Text = LibrettoBL.GetBookletText(libretto);
             Libretto preElaborato;
+            // checked first, as the booklet is on saving: the check links each reading to its station
+            LibrettoBL.ValidateLibrettoCustom(libretto);
             elab = LibrettoBL.ElaborazioneCompletaDat(libretto, out preElaborato);
             ShowResults();
         }
