@@ -45,13 +45,18 @@ INSERT INTO PGEO_QUALIFICHETECNICI VALUES (1,'Geometer','Geometra',0), (2,'Ingen
 INSERT INTO PGEO_STATILIBRETTI VALUES (0,'Eingefügt','Inserito',0), (1,'Verarbeitet','Elaborato',0), (2,'Befreit','Dispensato',0), (3,'Verarbeitet mit Fehlern','Elaborato con errori',0), (4,'Validiert','Validato',0), (5,'Annulliert','Annullato',0), (6,'Ausgesetzt','Sospeso',0);
 INSERT INTO PGEO_CAUSALI VALUES (1,'Teilung','Frazionamento',0), (2,'Gebäudeeinmessung','Tipo mappale',0), (3,'Berichtigung','Rettifica',0), (4,'Neuvermessung','Rilievo ex novo',0);
 INSERT INTO PGEO_ATTENDIBILITAPF VALUES (1,'Gering','Bassa',0), (2,'Mittel','Media',0), (3,'Hoch','Alta',0), (4,'Primärnetz','Rete primaria',0), (5,'GPS','GPS',0);
-INSERT INTO PGEO_COLTURE VALUES (1,'Acker','Arativo','S','E',0), (2,'Wiese','Prato','S','E',0), (3,'Weingarten','Vigneto','S','E',0), (4,'Obstgarten','Frutteto','S','E',0), (5,'Weide','Pascolo','S','E',0),
- (6,'Wald','Bosco','S','B',0), (7,'Alm','Alpe','S','B',0), (8,'Unproduktiv','Improduttivo','N','G',0), (9,'Gebäude','Edificio','N','F',0), (10,'Baufläche','Area edificabile','N','F',0);
-INSERT INTO PGEO_REDDITICATASTALI VALUES (1,'1',1,1,0.52,0.87,0), (2,'2',1,1,0.41,0.66,0), (3,'1',1,2,0.33,0.47,0), (4,'1',4,3,1.20,2.15,0), (5,'1',4,4,0.98,1.74,0), (6,'1',5,6,0.05,0.11,0);
+-- COLT_TIPO_PARTICELLA: the parcel letter a crop is offered to, land parcel F (it) / G (de), building parcel E (it) / B (de).
+-- Crops 1 to 10 need a class and both incomes (015 business rules): only the farming crops, which have tariffs, take those ids.
+INSERT INTO PGEO_COLTURE VALUES (1,'Acker','Arativo','S','F',0), (2,'Wiese','Prato','S','F',0), (3,'Weingarten','Vigneto','S','F',0), (4,'Obstgarten','Frutteto','S','F',0), (5,'Weide','Pascolo','S','F',0),
+ (6,'Wald','Bosco','S','G',0), (7,'Alm','Alpe','S','G',0), (11,'Unproduktiv','Improduttivo','N','G',0), (12,'Gebäude','Edificio','N','E',0), (13,'Baufläche','Area edificabile','N','E',0);
+-- Tariffs in lire per hectare (015 CalculateTheRedditi turns them into euro for the parcel's surface in square metres).
+INSERT INTO PGEO_REDDITICATASTALI VALUES (1,'1',1,1,95000,160000,0), (2,'2',1,1,75000,125000,0), (3,'1',1,2,60000,110000,0), (4,'1',4,3,230000,410000,0), (5,'1',4,4,190000,335000,0), (6,'1',5,6,10000,21000,0),
+ (7,'2',1,2,45000,85000,0), (8,'1',1,3,210000,380000,0), (9,'2',1,3,170000,300000,0), (10,'1',1,4,180000,320000,0), (11,'2',1,4,145000,255000,0),
+ (12,'1',1,5,12000,25000,0), (13,'2',1,5,8000,17000,0), (14,'1',1,6,9000,30000,0), (15,'2',1,6,6000,20000,0), (16,'1',1,7,7000,15000,0), (17,'2',1,7,5000,10000,0);
 INSERT INTO PGEO_TIPOLINEA VALUES (1,'NC','Schwarz durchgehend','Nero continua',0), (2,'NT','Schwarz gestrichelt','Nero tratteggio',0), (3,'NP','Schwarz punktiert','Nero punteggiata',0),
  (4,'RC','Rot durchgehend','Rosso continua',0), (5,'RT','Rot gestrichelt','Rosso tratteggio',0), (6,'RP','Rot punktiert','Rosso punteggiata',0),
  (7,'VC','Grün durchgehend','Verde continua',0), (8,'VT','Grün gestrichelt','Verde tratteggio',0), (9,'VP','Grün punktiert','Verde punteggiata',0);
 INSERT INTO PGEO_PUNTIFIDUCIALI (PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_INIZIO, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_X_UTM, PFID_Y_UTM, PFID_Z_UTM) VALUES
- (3,1,NULL,100,'2005-01-01 00:00:00',1,1,664210.35,5103520.12,194.3), (3,1,NULL,100,'2005-01-01 00:00:00',2,1,664388.02,5103701.55,201.8), (2,2,'Spigolo fabbricato',100,'2006-03-15 00:00:00',15,1,665012.40,5104110.09,NULL),
- (4,1,NULL,500,'2004-06-01 00:00:00',1,1,663900.00,5102800.00,190.0), (3,1,NULL,600,'2005-01-01 00:00:00',1,1,678330.51,5151250.77,262.4), (3,1,NULL,600,'2005-01-01 00:00:00',2,1,678512.18,5151388.20,265.1);
-INSERT INTO SLFT_PUNTI_FIDUCIALI VALUES ('100',1,3,664210.35,5103520.12,194.3,'Trento'), ('100',2,3,664388.02,5103701.55,201.8,'Trento'), ('100',101,2,665230.70,5104402.31,NULL,'Trento'), ('600',1,3,678330.51,5151250.77,262.4,'Bolzano');
+ (3,20,NULL,100,'2005-01-01 00:00:00',1,1,664210.35,5103520.12,194.3), (3,20,NULL,100,'2005-01-01 00:00:00',2,1,664388.02,5103701.55,201.8), (2,30,'Spigolo fabbricato',100,'2006-03-15 00:00:00',15,1,665012.40,5104110.09,NULL),
+ (4,20,NULL,500,'2004-06-01 00:00:00',1,1,663900.00,5102800.00,190.0), (3,20,NULL,600,'2005-01-01 00:00:00',1,1,678330.51,5151250.77,262.4), (3,20,NULL,600,'2005-01-01 00:00:00',2,1,678512.18,5151388.20,265.1);
+INSERT INTO SLFT_PUNTI_FIDUCIALI VALUES ('100',1,3,664210.35,5103520.12,194.3,'Trento'), ('100',2,3,664388.02,5103701.55,201.8,'Trento'), ('100',15,2,665012.40,5104110.09,NULL,'Trento'), ('600',1,3,678330.51,5151250.77,262.4,'Bolzano');

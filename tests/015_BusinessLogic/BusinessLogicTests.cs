@@ -97,17 +97,17 @@ namespace Beldetor.Tests
         {
             Libretto booklet = Booklet(Survey + Parcel.Replace("|      0.04|      0.03|", "|          |          |"));
             BL.CalculateTheRedditi(booklet);
-            // municipality 100 is in district 1: crop 1 class 1 yields 0.87 (dominical) and 0.52 (agrarian) lire per hectare, on 100 ha
+            // municipality 100 is in district 1: crop 1 class 1 yields 160000 (dominical) and 95000 (agrarian) lire per hectare, on 100 ha
             DatiParticelle parcel = booklet.ProspettoDivisioneDatiParticelle.Single();
-            Assert.Equal(0.04, parcel.ParticellaStatoNuovoRedditoDominicale);
-            Assert.Equal(0.03, parcel.ParticellaStatoNuovoRedditoAgrario);
+            Assert.Equal(8263.31, parcel.ParticellaStatoNuovoRedditoDominicale);
+            Assert.Equal(4906.34, parcel.ParticellaStatoNuovoRedditoAgrario);
         });
 
         [Theory, InlineData("local"), InlineData("central")]
         public void ReferencePointsAreReadPersistedAndDeleted(string mode) => Run(mode, () =>
         {
-            // the archive point 1/1 of Trento: once locally (archive in the TAF file); the central test reads one database as archive and as digitised points
-            var te = BL.ReadPuntiFiducialiTE(100, 1, 1, null, null, null, out long count);
+            // the archive point PF01/0020/0100 of Trento: once locally (archive in the TAF file); the central test reads one database as archive and as digitised points
+            var te = BL.ReadPuntiFiducialiTE(100, 1, 20, null, null, null, out long count);
             Assert.Equal(Local ? 1 : 2, te.Count(p => p.XUtm == 664210.35));
 
             var pf = new PuntoFiduciale { AtteId = 2, ComuId = 100, CentinaiaPf = 3, Numero = 5, ProgressivoPf = 1, DataInizio = new DateTime(2021, 5, 1), XUtm = 664500.5, YUtm = 5103900.25, OrigineDato = PuntoFiduciale.Origine.UfficioLocale };

@@ -33,9 +33,9 @@ namespace Beldetor.Tests
             Assert.Equal(12, count);
             Assert.True(Dao.Get<IUffiDAO>().ExistsUfficio(210, m));
             Assert.Equal("Laura Verdi", Dao.Get<IUserDAO>().ReadUtentiUfficioByFilter("verdi", 102, null, null, null, out count, m).Single().Nominativo);
-            Assert.Equal(new long[] { 8 }, Dao.Get<IColtDAO>().ReadColturesByFilter("G", "N", null, null, null, out count, m).Select(c => c.Id));
+            Assert.Equal(new long[] { 11 }, Dao.Get<IColtDAO>().ReadColturesByFilter("G", "N", null, null, null, out count, m).Select(c => c.Id));
             Assert.Equal("VP", Dao.Get<ITpliDAO>().ReadTipoLineeByFilter("VP", null, null, null, out count, m).Single().Codice);
-            Assert.Equal(0.05m, Dao.Get<IReddDAO>().ReadRedditiCatastaliByFilter(null, 5, 6, null, null, null, out count, m).Single().RedditoAgrario);
+            Assert.Equal(10000m, Dao.Get<IReddDAO>().ReadRedditiCatastaliByFilter(null, 5, 6, null, null, null, out count, m).Single().RedditoAgrario);
             Assert.False(Dao.Get<IStatDAO>().ReadAllStatiLibretti(null, null, null, out count, m).Any(s => s.Id > 6));
             Assert.Equal("GPS", Dao.Get<IAtteDAO>().ReadAttendibilitaPFById(5, m).DenominazioneDe);
             Assert.True(Dao.Get<ICausDAO>().ExistsCausale(4, m));
@@ -84,11 +84,11 @@ namespace Beldetor.Tests
         {
             long count;
             var pfid = Dao.Get<IPfidDAO>();
-            var pf = pfid.ReadPuntiFiduciali(100, 2, 1, null, null, null, out count, ConnectionString.Master).Single();
+            var pf = pfid.ReadPuntiFiduciali(100, 2, 20, null, null, null, out count, ConnectionString.Master).Single();
             Assert.Equal(664388.02, pf.XUtm);
             pf.Commento = "Cippo";
             Assert.Equal("Cippo", pfid.PersistPuntoFiduciale(pf, true, ConnectionString.Master).Commento);
-            Assert.Equal(2, pfid.ReadPuntiFiducialiByFilter(1, 100, null, null, null, null, out count, ConnectionString.Master).Count);
+            Assert.Equal(2, pfid.ReadPuntiFiducialiByFilter(20, 100, null, null, null, null, out count, ConnectionString.Master).Count);
             pfid.DeletePuntoFiduciale(pf.Id, ConnectionString.Master);
             Assert.False(pfid.ExistsPuntoFiduciale(pf.Id, ConnectionString.Master));
 

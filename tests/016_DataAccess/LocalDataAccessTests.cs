@@ -72,8 +72,8 @@ namespace Beldetor.Tests
             Assert.Equal(6, Dao.Get<IQualDAO>().ReadAllQualificheTecnici(null, null, null, out count, m).Count);
             Assert.Equal("Rettifica", Dao.Get<ICausDAO>().ReadCausaleById(3, m).DenominazioneIt);
             Assert.True(Dao.Get<IAtteDAO>().ExistsAttendibilitaPF(4, m));
-            Assert.Equal("B", Dao.Get<IColtDAO>().ReadColtureById(6, m).TipoParticella);
-            Assert.Equal(2.15m, Dao.Get<IReddDAO>().ReadRedditoCatastaleById(4, m).RedditoDominicale);
+            Assert.Equal("G", Dao.Get<IColtDAO>().ReadColtureById(6, m).TipoParticella);
+            Assert.Equal(410000m, Dao.Get<IReddDAO>().ReadRedditoCatastaleById(4, m).RedditoDominicale);
             Assert.Equal("RT", Dao.Get<ITpliDAO>().ReadTipoLineaById(5, m).Codice);
             Assert.Equal(9, Dao.Get<ITpliDAO>().ReadAllTipoLinee(null, null, null, out count, m).Count);
         }

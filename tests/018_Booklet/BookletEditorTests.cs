@@ -437,15 +437,15 @@ namespace Beldetor.Tests
             var booklet = NewEditor();
             Build(booklet, 128);
             booklet.SelectionPart = SelectionPart.DivisionOverview;
-            // class 2 of crop 1 in district 1: 0.66 (dominical) and 0.41 (agrarian) lire per hectare, on 100 ha
+            // class 2 of crop 1 in district 1: 125000 (dominical) and 75000 (agrarian) lire per hectare, on 100 ha
             Field<DataGridView>(booklet, "dataGridViewDivisionOverview").Rows[0].Cells[9].Value = 2;
             booklet.SelectRowWithIndex(0);
             Application.DoEvents();
             using (new Script(Answer(DialogResult.Yes, R("ThereAlreadyExistentRedditiWouldYouLikeToOverwriteTheActualOne"))))
                 Click(booklet, "menuItemCalcRiga_Click");
             DatiParticelle parcel = booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single();
-            Assert.Equal(0.03, parcel.ParticellaStatoNuovoRedditoDominicale);
-            Assert.Equal(0.02, parcel.ParticellaStatoNuovoRedditoAgrario);
+            Assert.Equal(6455.71, parcel.ParticellaStatoNuovoRedditoDominicale);
+            Assert.Equal(3873.43, parcel.ParticellaStatoNuovoRedditoAgrario);
         });
 
         [Fact]

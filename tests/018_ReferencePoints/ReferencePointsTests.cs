@@ -100,8 +100,8 @@ namespace Beldetor.Tests
             string pdf = Opened();
             Assert.EndsWith(".pdf", pdf);
             string text = PdfText(pdf);
-            Assert.Contains("PF01/0001/0100", text);
-            Assert.Contains("PF15/0002/0100", text);
+            Assert.Contains("PF01/0020/0100", text);
+            Assert.Contains("PF15/0030/0100", text);
             Assert.Contains("5103520.12", text);
             Assert.DoesNotContain("/0600", text);
             form.Close();
@@ -124,14 +124,14 @@ namespace Beldetor.Tests
             var compose = new ExportMonografie();
             compose.Show();
             Find<ComboBox>(compose, "comboBoxComune").SelectedValue = 100L;
-            foreach (var (box, text) in new[] { ("Centinaia", "1"), ("Numero", "1"), ("DescMonograf", "Chiodo su roccia"), ("ImageSketch", sketch), ("ImageMain", main), ("Pdf", pdf) })
+            foreach (var (box, text) in new[] { ("Centinaia", "20"), ("Numero", "1"), ("DescMonograf", "Chiodo su roccia"), ("ImageSketch", sketch), ("ImageMain", main), ("Pdf", pdf) })
                 Find<TextBox>(compose, "textBox" + box).Text = text;
             using (Answer(DialogResult.OK, note))
                 Find<Button>(compose, "buttonCompose").PerformClick();
             // Aspose.Pdf.Kit's licence, set before the images are attached, is never granted here: the error is shown
             Assert.Contains("licence", shown);
             string content = PdfText(pdf);
-            Assert.Contains("PF01/0001/0100", content);
+            Assert.Contains("PF01/0020/0100", content);
             Assert.Contains("Chiodo su roccia", content);
             compose.Close();
 
