@@ -259,6 +259,8 @@ namespace Beldetor.Tests
             Open("menuItemCambiaTed");
             Assert.Equal("&Datei|&Optionen...|&Deutsch|Messbuch", labels());
             Assert.Equal("de-DE", Settings.Default.CultureSelected);
+            Open("toolStripButtonReferencePoints"); // a window made after the switch reads its German resources
+            Assert.Equal("Festpunkte", Main.MdiChildren.Single().Text);
             Open("menuItemCambiaItal");
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
         });
