@@ -255,12 +255,19 @@ namespace Beldetor.Tests
         public void GermanRelabelsTheMenusAndItalianBringsThemBack() => Run("App.config", () =>
         {
             Func<string> labels = () => string.Join("|", new[] { "menuItem1", "menuItemOptions", "menuItemCambiaTed" }.Select(i => Field<MenuItem>(i).Text)) + "|" + Field<ToolStrip>("toolStrip1").Items["toolStripButtonBooklet"].Text;
+            // an added window that writes its texts in code reads them as it is created
+            string report = null;
+            Act = f => { report = string.Join("|", f.Text, TestDomain.Field<Button>(f, "buttonSave").Text, TestDomain.Field<Button>(f, "buttonClose").Text); return false; };
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
             Open("menuItemCambiaTed");
             Assert.Equal("&Datei|&Optionen...|&Deutsch|Messbuch", labels());
             Assert.Equal("de-DE", Settings.Default.CultureSelected);
+            Open("menuItemTechnicalReport");
+            Assert.Equal("Technischer Bericht|Speichern|Schließen", report);
             Open("menuItemCambiaItal");
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
+            Open("menuItemTechnicalReport");
+            Assert.Equal("Relazione tecnica|Salva|Chiudi", report);
         });
     }
 }

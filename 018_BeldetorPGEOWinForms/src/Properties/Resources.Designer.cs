@@ -2202,5 +2202,215 @@ namespace Beldetor.PGEO.WinForms.Properties {
                 return ResourceManager.GetString("YouMustRestartTheComputerForTheChangesToTakeEffectNLNLRestartNow", resourceCulture);
             }
         }
+        
+        internal static string buttonTextCancel {
+            get {
+                return ResourceManager.GetString("buttonTextCancel", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextCheck {
+            get {
+                return ResourceManager.GetString("buttonTextCheck", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextClose {
+            get {
+                return ResourceManager.GetString("buttonTextClose", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextProcess {
+            get {
+                return ResourceManager.GetString("buttonTextProcess", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextRefresh {
+            get {
+                return ResourceManager.GetString("buttonTextRefresh", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextSave {
+            get {
+                return ResourceManager.GetString("buttonTextSave", resourceCulture);
+            }
+        }
+        
+        internal static string buttonTextSearch {
+            get {
+                return ResourceManager.GetString("buttonTextSearch", resourceCulture);
+            }
+        }
+        
+        internal static string CalcoloPoligonali {
+            get {
+                return ResourceManager.GetString("CalcoloPoligonali", resourceCulture);
+            }
+        }
+        
+        internal static string CartellaImmagini {
+            get {
+                return ResourceManager.GetString("CartellaImmagini", resourceCulture);
+            }
+        }
+        
+        internal static string ComuneAmministrativo {
+            get {
+                return ResourceManager.GetString("ComuneAmministrativo", resourceCulture);
+            }
+        }
+        
+        internal static string DataDemolizione {
+            get {
+                return ResourceManager.GetString("DataDemolizione", resourceCulture);
+            }
+        }
+        
+        internal static string DataRicognizione {
+            get {
+                return ResourceManager.GetString("DataRicognizione", resourceCulture);
+            }
+        }
+        
+        internal static string DescrizioneMonografia {
+            get {
+                return ResourceManager.GetString("DescrizioneMonografia", resourceCulture);
+            }
+        }
+        
+        internal static string DescrizionePunto {
+            get {
+                return ResourceManager.GetString("DescrizionePunto", resourceCulture);
+            }
+        }
+        
+        internal static string Elaborazione {
+            get {
+                return ResourceManager.GetString("Elaborazione", resourceCulture);
+            }
+        }
+        
+        internal static string Find {
+            get {
+                return ResourceManager.GetString("Find", resourceCulture);
+            }
+        }
+        
+        internal static string GoToRow {
+            get {
+                return ResourceManager.GetString("GoToRow", resourceCulture);
+            }
+        }
+        
+        internal static string ImmagineGenerale {
+            get {
+                return ResourceManager.GetString("ImmagineGenerale", resourceCulture);
+            }
+        }
+        
+        internal static string ImmaginePrincipale {
+            get {
+                return ResourceManager.GetString("ImmaginePrincipale", resourceCulture);
+            }
+        }
+        
+        internal static string ModalitaAccesso {
+            get {
+                return ResourceManager.GetString("ModalitaAccesso", resourceCulture);
+            }
+        }
+        
+        internal static string Monografia {
+            get {
+                return ResourceManager.GetString("Monografia", resourceCulture);
+            }
+        }
+        
+        internal static string NotAValidNumber {
+            get {
+                return ResourceManager.GetString("NotAValidNumber", resourceCulture);
+            }
+        }
+        
+        internal static string NumeroIscrizione {
+            get {
+                return ResourceManager.GetString("NumeroIscrizione", resourceCulture);
+            }
+        }
+        
+        internal static string PianoParagone {
+            get {
+                return ResourceManager.GetString("PianoParagone", resourceCulture);
+            }
+        }
+        
+        internal static string Poligonali {
+            get {
+                return ResourceManager.GetString("Poligonali", resourceCulture);
+            }
+        }
+        
+        internal static string Quota {
+            get {
+                return ResourceManager.GetString("Quota", resourceCulture);
+            }
+        }
+        
+        internal static string QuotaEllissoidica {
+            get {
+                return ResourceManager.GetString("QuotaEllissoidica", resourceCulture);
+            }
+        }
+        
+        internal static string Replace {
+            get {
+                return ResourceManager.GetString("Replace", resourceCulture);
+            }
+        }
+        
+        internal static string ReplaceWith {
+            get {
+                return ResourceManager.GetString("ReplaceWith", resourceCulture);
+            }
+        }
+        
+        internal static string Riga {
+            get {
+                return ResourceManager.GetString("Riga", resourceCulture);
+            }
+        }
+        
+        internal static string RisultatiCoordinate {
+            get {
+                return ResourceManager.GetString("RisultatiCoordinate", resourceCulture);
+            }
+        }
+        
+        internal static string Rototraslazione {
+            get {
+                return ResourceManager.GetString("Rototraslazione", resourceCulture);
+            }
+        }
+        
+        internal static string Schizzo {
+            get {
+                return ResourceManager.GetString("Schizzo", resourceCulture);
+            }
+        }
+        
+        internal static string SuperficiEContorni {
+            get {
+                return ResourceManager.GetString("SuperficiEContorni", resourceCulture);
+            }
+        }
+        
+        internal static string TafUpdateCounts {
+            get {
+                return ResourceManager.GetString("TafUpdateCounts", resourceCulture);
+            }
+        }
     }
 }

@@ -60,12 +60,12 @@ namespace IT.JALNORIA.RelazioneTecnica
             this.textBoxLibretto.Leave += new EventHandler(this.textBoxLibretto_Leave);
             // buttonSave
             this.buttonSave.Name = "buttonSave";
-            this.buttonSave.Text = "Salva";
+            this.buttonSave.Text = Resources.buttonTextSave;
             this.buttonSave.Click += new EventHandler(this.buttonSave_Click);
             // buttonClose
             this.buttonClose.DialogResult = DialogResult.Cancel;
             this.buttonClose.Name = "buttonClose";
-            this.buttonClose.Text = "Chiudi";
+            this.buttonClose.Text = Resources.buttonTextClose;
             // textBoxRelazione
             this.textBoxRelazione.AcceptsReturn = true;
             this.textBoxRelazione.Dock = DockStyle.Fill;

@@ -28,7 +28,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             AddField("Year", Resources.Year);
             AddField("Protocol", Resources.Protocollo);
             AddField("TecnicoCompilatore", Resources.TecnicoRedattore);
-            Add("buttonSearch", string.Empty, new Button { Text = "Cerca" }).Click += delegate { Search(); };
+            Add("buttonSearch", string.Empty, new Button { Text = Resources.buttonTextSearch }).Click += delegate { Search(); };
             Add("dataGridViewLibretti", Resources.LibrettosFound, grid).CellDoubleClick += delegate { if (Accept()) DialogResult = DialogResult.OK; };
             grid.Columns.Add("Year", Resources.Year);
             grid.Columns.Add("Protocol", Resources.Protocollo);
@@ -131,7 +131,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
         {
             this.librettoBL = librettoBL;
             Add("textBoxLibretto", string.Empty, text);
-            Add("buttonCheck", string.Empty, new Button { Text = "Verifica" }).Click += delegate { Check(); };
+            Add("buttonCheck", string.Empty, new Button { Text = Resources.buttonTextCheck }).Click += delegate { Check(); };
         }
 
         public string LibrettoText
@@ -160,9 +160,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
     /// <summary>Asks the text to find in the booklet.</summary>
     public class FormFind : FieldsDialog
     {
-        public FormFind() : base("Trova")
+        public FormFind() : base(Resources.Find)
         {
-            AddField("TextToFind", "Trova");
+            AddField("TextToFind", Resources.Find);
         }
 
         public string TextToFind
@@ -185,8 +185,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
     {
         public FormFindAndReplace()
         {
-            Text = "Sostituisci";
-            AddField("TextToReplace", "Sostituisci con");
+            Text = Resources.Replace;
+            AddField("TextToReplace", Resources.ReplaceWith);
         }
 
         public string TextToReplace
@@ -198,9 +198,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
     /// <summary>Asks the number (from 1) of the row to go to.</summary>
     public class FormGotoRow : FieldsDialog
     {
-        public FormGotoRow() : base("Vai alla riga")
+        public FormGotoRow() : base(Resources.GoToRow)
         {
-            AddField("ActualRow", "Riga");
+            AddField("ActualRow", Resources.Riga);
         }
 
         public int MaxRow { get; set; }

@@ -18,7 +18,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Button ok = new Button { Name = "buttonOk", Text = "OK" }, cancel = new Button { Name = "buttonCancel", Text = "Annulla", DialogResult = DialogResult.Cancel };
+            Button ok = new Button { Name = "buttonOk", Text = "OK" }, cancel = new Button { Name = "buttonCancel", Text = Properties.Resources.buttonTextCancel, DialogResult = DialogResult.Cancel };
             ok.Click += delegate { if (Accept()) DialogResult = DialogResult.OK; };
             buttons.Controls.AddRange(new Control[] { cancel, ok });
             Controls.Add(buttons);

@@ -21,7 +21,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
         readonly ComboBox comboBoxComune = new ComboBox { Name = "comboBoxComune", Location = new Point(143, 22), Width = 220, DropDownStyle = ComboBoxStyle.DropDownList, MaxDropDownItems = 40 };
         readonly TextBox textBoxYear = new TextBox { Name = "textBoxYear", Location = new Point(373, 22), Width = 60 };
         readonly TextBox textBoxProtocol = new TextBox { Name = "textBoxProtocol", Location = new Point(448, 22), Width = 80 };
-        readonly Button buttonRefresh = new Button { Name = "buttonRefresh", Location = new Point(543, 20), Width = 90, Text = "Aggiorna" };
+        readonly Button buttonRefresh = new Button { Name = "buttonRefresh", Location = new Point(543, 20), Width = 90, Text = Properties.Resources.buttonTextRefresh };
         readonly ErrorProvider errorProvider = new ErrorProvider();
 
         public FilterBookletsControl()

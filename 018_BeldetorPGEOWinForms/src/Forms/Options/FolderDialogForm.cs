@@ -15,7 +15,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
         protected FolderDialogForm(string title, string label, params Control[] rows)
         {
             Button buttonBrowse = new Button { Name = "buttonBrowse", Location = new Point(398, 30), Width = 30, Text = "..." };
-            Button buttonCancel = new Button { Name = "buttonCancel", Text = "Annulla", DialogResult = DialogResult.Cancel };
+            Button buttonCancel = new Button { Name = "buttonCancel", Text = Properties.Resources.buttonTextCancel, DialogResult = DialogResult.Cancel };
             Text = title;
             ClientSize = new Size(440, 105 + 25 * rows.Length);
             FormBorderStyle = FormBorderStyle.FixedDialog;

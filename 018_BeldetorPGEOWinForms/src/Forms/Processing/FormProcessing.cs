@@ -41,27 +41,27 @@ namespace Beldetor.PGEO.WinForms.Forms.Processing
 
         public FormProcessing()
         {
-            Text = "Elaborazione";
+            Text = Properties.Resources.Elaborazione;
             ClientSize = new Size(800, 600);
             TabControl tabControl = new TabControl { Dock = DockStyle.Fill };
             tabControl.TabPages.Add(Page(Properties.Resources.ProcessingOriginalDataTitle, textBoxOriginal));
             tabControl.TabPages.Add(Page(Properties.Resources.ParteRisultati, textBoxResults));
             tabControl.TabPages.Add(Page(Properties.Resources.CoordinatesOfPoints, textBoxCoordinates));
-            tabControl.TabPages.Add(Page("Poligonali", textBoxPolygons));
-            tabControl.TabPages.Add(Page("Superfici e contorni", textBoxAreas));
+            tabControl.TabPages.Add(Page(Properties.Resources.Poligonali, textBoxPolygons));
+            tabControl.TabPages.Add(Page(Properties.Resources.SuperficiEContorni, textBoxAreas));
             tabControl.TabPages.Add(Page(Properties.Resources.RisultatiParziali, textBoxPartial, listBoxPartial));
             listBoxPartial.SelectedIndexChanged += (s, e) => textBoxPartial.Text = listBoxPartial.SelectedIndex < 0 ? "" : elab.RisultatiElaborazioniParziali[listBoxPartial.SelectedIndex].Testo;
             ToolStripDropDownButton print = new ToolStripDropDownButton(Properties.Resources.Print) { Name = "toolStripButtonPrint" };
-            print.DropDownItems.Add("Calcolo poligonali", null, (s, e) => Print(ReportType.CalcoloPoligonali, Ready() ? elab : null));
-            print.DropDownItems.Add("Risultati coordinate", null, (s, e) => Print(ReportType.RisultatiCoordinate, Ready() ? elab : null));
+            print.DropDownItems.Add(Properties.Resources.CalcoloPoligonali, null, (s, e) => Print(ReportType.CalcoloPoligonali, Ready() ? elab : null));
+            print.DropDownItems.Add(Properties.Resources.RisultatiCoordinate, null, (s, e) => Print(ReportType.RisultatiCoordinate, Ready() ? elab : null));
             print.DropDownItems.Add(Properties.Resources.RisultatiParziali, null, (s, e) => Print(ReportType.RisultatiParziali, Ready() ? Partial() : null));
-            print.DropDownItems.Add("Superfici e contorni", null, (s, e) => Print(ReportType.SuperficiEContorni, Ready() ? elab : null));
+            print.DropDownItems.Add(Properties.Resources.SuperficiEContorni, null, (s, e) => Print(ReportType.SuperficiEContorni, Ready() ? elab : null));
             toolStrip.Items.AddRange(new ToolStripItem[] {
-                new ToolStripButton("Elabora", null, (s, e) => Process(), "toolStripButtonProcess"),
-                new ToolStripButton("Salva", null, (s, e) => { if (Ready() && MessageBox.Show(Properties.Resources.SaveAllResultsFromElaboration, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) Save(elab); }, "toolStripButtonSave"),
+                new ToolStripButton(Properties.Resources.buttonTextProcess, null, (s, e) => Process(), "toolStripButtonProcess"),
+                new ToolStripButton(Properties.Resources.buttonTextSave, null, (s, e) => { if (Ready() && MessageBox.Show(Properties.Resources.SaveAllResultsFromElaboration, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) Save(elab); }, "toolStripButtonSave"),
                 print,
                 new ToolStripButton("GIS", null, (s, e) => { if (Ready()) OpenGis(); }, "toolStripButtonGis"),
-                new ToolStripButton("Rototraslazione", null, (s, e) => RotoTranslate(), "toolStripButtonRotoTranslate") });
+                new ToolStripButton(Properties.Resources.Rototraslazione, null, (s, e) => RotoTranslate(), "toolStripButtonRotoTranslate") });
             Controls.Add(tabControl);
             Controls.Add(toolStrip);
         }

@@ -22,7 +22,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
         readonly ComboBox comboBoxAttendibilita = new ComboBox { Name = "comboBoxAttendibilita", DropDownStyle = ComboBoxStyle.DropDownList };
         readonly DateTimePicker dateTimePickerDemolizione = new DateTimePicker { Name = "dateTimePickerDemolizione", ShowCheckBox = true, Checked = false, Format = DateTimePickerFormat.Short };
         readonly Button buttonOk = new Button { Name = "buttonOk", Text = "OK" };
-        readonly Button buttonCancel = new Button { Name = "buttonCancel", Text = "Annulla", DialogResult = DialogResult.Cancel };
+        readonly Button buttonCancel = new Button { Name = "buttonCancel", Text = Properties.Resources.buttonTextCancel, DialogResult = DialogResult.Cancel };
         readonly ErrorProvider errorProvider = new ErrorProvider();
 
         public EditReferencePoint()
@@ -34,7 +34,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             AcceptButton = buttonOk;
             CancelButton = buttonCancel;
             string[] labels = { Properties.Resources.Comune, Properties.Resources.CentPF, Properties.Resources.PF, Properties.Resources.Est, Properties.Resources.Nord,
-                "Quota", "Quota ellissoidica", Properties.Resources.Attendibilità, "Data demolizione" };
+                Properties.Resources.Quota, Properties.Resources.QuotaEllissoidica, Properties.Resources.Attendibilità, Properties.Resources.DataDemolizione };
             Control[] fields = { comboBoxComune, textBoxCentinaia, textBoxNumero, textBoxEst, textBoxNord, textBoxQuota, textBoxQuotaEllissoidica, comboBoxAttendibilita, dateTimePickerDemolizione };
             for (int i = 0; i < fields.Length; i++)
             {
@@ -94,7 +94,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             {
                 double value;
                 bool empty = box.Text.Trim().Length == 0, ok = double.TryParse(box.Text, out value) || (empty && !required);
-                errorProvider.SetError(box, ok ? string.Empty : "Non è un numero valido.");
+                errorProvider.SetError(box, ok ? string.Empty : Properties.Resources.NotAValidNumber);
                 valid &= ok;
                 return ok && !empty ? value : (double?)null;
             };

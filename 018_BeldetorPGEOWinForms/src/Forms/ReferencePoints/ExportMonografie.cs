@@ -26,7 +26,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
 
         public ExportMonografie()
         {
-            Text = "Monografia";
+            Text = Properties.Resources.Monografia;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
@@ -53,23 +53,23 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             add(Properties.Resources.Comune, comboBoxComune);
             add(Properties.Resources.CentPF, text("Centinaia"));
             add(Properties.Resources.PF, text("Numero"));
-            add("Comune amministrativo", text("ComuAdministrative"));
+            add(Properties.Resources.ComuneAmministrativo, text("ComuAdministrative"));
             add(Properties.Resources.Parcel, text("Particella"));
-            add("Descrizione del punto", text("DescPunto"));
-            add("Descrizione monografia", text("DescMonograf"));
-            add("Modalità di accesso", text("ModalAccess"));
-            add("Piano di paragone", text("PianoParagone"));
+            add(Properties.Resources.DescrizionePunto, text("DescPunto"));
+            add(Properties.Resources.DescrizioneMonografia, text("DescMonograf"));
+            add(Properties.Resources.ModalitaAccesso, text("ModalAccess"));
+            add(Properties.Resources.PianoParagone, text("PianoParagone"));
             add(Properties.Resources.TecnicoRedattore, text("TecnicoRedatore"));
             add(Properties.Resources.Qualification, text("Qualifica"));
             add(Properties.Resources.ProvinciaDiAppartenenza, text("Provincia"));
-            add("Numero di iscrizione", text("NumeroIscrizione"));
-            add("Data ricognizione", dateTimePickerRicognizione);
-            file("ImageSketch", "Schizzo", () => new OpenFileDialog { Filter = Properties.Resources.SketchImageFiles });
-            file("ImageMain", "Immagine principale", () => new OpenFileDialog { Filter = Properties.Resources.MapExtract_ImageFiles });
-            file("ImageGeneral", "Immagine generale", () => new OpenFileDialog { Filter = Properties.Resources.MapExtract_ImageFiles });
+            add(Properties.Resources.NumeroIscrizione, text("NumeroIscrizione"));
+            add(Properties.Resources.DataRicognizione, dateTimePickerRicognizione);
+            file("ImageSketch", Properties.Resources.Schizzo, () => new OpenFileDialog { Filter = Properties.Resources.SketchImageFiles });
+            file("ImageMain", Properties.Resources.ImmaginePrincipale, () => new OpenFileDialog { Filter = Properties.Resources.MapExtract_ImageFiles });
+            file("ImageGeneral", Properties.Resources.ImmagineGenerale, () => new OpenFileDialog { Filter = Properties.Resources.MapExtract_ImageFiles });
             file("Pdf", "PDF", () => new SaveFileDialog { Filter = Properties.Resources.ImportPdf });
             Button buttonCompose = new Button { Name = "buttonCompose", Location = new Point(350, 20 + row * 28), Text = "OK" };
-            Button buttonClose = new Button { Name = "buttonClose", Location = new Point(431, 20 + row * 28), Text = "Annulla", DialogResult = DialogResult.Cancel };
+            Button buttonClose = new Button { Name = "buttonClose", Location = new Point(431, 20 + row * 28), Text = Properties.Resources.buttonTextCancel, DialogResult = DialogResult.Cancel };
             buttonCompose.Click += buttonCompose_Click;
             Controls.AddRange(new Control[] { buttonCompose, buttonClose });
             CancelButton = buttonClose;

@@ -17,7 +17,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
 
         public ImportMonografie()
         {
-            Text = "Monografia";
+            Text = Properties.Resources.Monografia;
             ClientSize = new Size(480, 110);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
@@ -25,10 +25,10 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             Button buttonPdf = new Button { Location = new Point(436, 10), Width = 30, Text = "..." };
             Button buttonDirectory = new Button { Location = new Point(436, 40), Width = 30, Text = "..." };
             Button buttonImport = new Button { Name = "buttonImport", Location = new Point(310, 75), Text = "OK" };
-            Button buttonClose = new Button { Name = "buttonClose", Location = new Point(391, 75), Text = "Annulla", DialogResult = DialogResult.Cancel };
+            Button buttonClose = new Button { Name = "buttonClose", Location = new Point(391, 75), Text = Properties.Resources.buttonTextCancel, DialogResult = DialogResult.Cancel };
             Controls.AddRange(new Control[] {
                 new Label { Location = new Point(12, 15), AutoSize = true, Text = "PDF" },
-                new Label { Location = new Point(12, 45), AutoSize = true, Text = "Cartella immagini" },
+                new Label { Location = new Point(12, 45), AutoSize = true, Text = Properties.Resources.CartellaImmagini },
                 textBoxPdf, textBoxDirectory, buttonPdf, buttonDirectory, buttonImport, buttonClose });
             CancelButton = buttonClose;
             buttonPdf.Click += delegate

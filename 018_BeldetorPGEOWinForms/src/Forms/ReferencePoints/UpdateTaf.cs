@@ -78,8 +78,7 @@ namespace Beldetor.PGEO.WinForms.Forms.ReferencePoints
             {
                 error = Properties.Resources.ImportTafError + Environment.NewLine + ex.Message;
             }
-            string counts = string.Format("TAF: {0}" + Environment.NewLine + "Analizzati: {1}" + Environment.NewLine + "Rimossi: {2}" + Environment.NewLine + "Mantenuti: {3}",
-                tafCount, analyzed, removed, kept);
+            string counts = string.Format(Properties.Resources.TafUpdateCounts, tafCount, analyzed, removed, kept);
             if (error != null)
             {
                 try
