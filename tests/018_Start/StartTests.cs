@@ -257,7 +257,12 @@ namespace Beldetor.Tests
             Func<string> labels = () => string.Join("|", new[] { "menuItem1", "menuItemOptions", "menuItemCambiaTed" }.Select(i => Field<MenuItem>(i).Text)) + "|" + Field<ToolStrip>("toolStrip1").Items["toolStripButtonBooklet"].Text;
             // an added window that writes its texts in code reads them as it is created
             string report = null;
-            Act = f => { report = string.Join("|", f.Text, TestDomain.Field<Button>(f, "buttonSave").Text, TestDomain.Field<Button>(f, "buttonClose").Text); return false; };
+            Act = f =>
+            {
+                if (f is IT.JALNORIA.RelazioneTecnica.frmRelazioneTecnica)
+                    report = string.Join("|", f.Text, TestDomain.Field<Button>(f, "buttonSave").Text, TestDomain.Field<Button>(f, "buttonClose").Text);
+                return false;
+            };
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
             Open("menuItemCambiaTed");
             Assert.Equal("&Datei|&Optionen...|&Deutsch|Messbuch", labels());
