@@ -100,13 +100,29 @@ namespace Beldetor.PGEO.WinForms
 
         /// <summary>
         /// Mono shows a copy of the menus that it merged when the child was first activated (with the child's icon in front
-        /// when the child is maximized), which does not follow later changes of their items: a click on the menu bar merges
-        /// them anew, so each item shows as its form has set it.
+        /// when the child is maximized), which does not follow later changes of their items: a click on the menu bar or Alt
+        /// merges them anew, so each item shows as its form has set it.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
             const int WM_NCLBUTTONDOWN = 0xA1;
-            MainMenu shown = m.Msg == WM_NCLBUTTONDOWN && ActiveMdiChild != null && ActiveMdiChild.Menu != null
+            if (m.Msg == WM_NCLBUTTONDOWN)
+                MergeShownMenu();
+            base.WndProc(ref m);
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if ((keyData & Keys.Alt) != 0)
+                MergeShownMenu();
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private void MergeShownMenu()
+        {
+            // Not while a menu is open (Mono's tracker active, not only waiting after Alt): its items would lose their parent as it draws them.
+            object tracker = typeof(Control).GetProperty("ActiveTracker", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this);
+            MainMenu shown = ActiveMdiChild != null && ActiveMdiChild.Menu != null && (tracker == null || !(bool)tracker.GetType().GetField("active", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tracker))
                 ? typeof(Form).GetProperty("ActiveMenu", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this) as MainMenu : null;
             if (shown != null)
             {
@@ -117,7 +133,6 @@ namespace Beldetor.PGEO.WinForms
                 if (icon != null)
                     shown.MenuItems.Add(0, icon);
             }
-            base.WndProc(ref m);
         }
 
         public static bool isScavalco;

@@ -236,6 +236,14 @@ namespace Beldetor.Tests
             Assert.Equal("F123", booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single().ParticellaStatoNuovoIdentificativo);
             Assert.Equal(Year + "123 - ROSSI MARIO", booklet.Text);
 
+            // On the first visit of the division tab, the main window's menus, opened with Alt, show that tab's items of the booklet form.
+            Field<TabControl>(booklet, "tabControlMain").SelectedIndex = 1;
+            Form main = booklet.MdiParent;
+            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { new Message(), Keys.Menu | Keys.Alt });
+            var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+            Assert.Equal(new[] { true, true, false }, new[] { "menuItemInsertRow", "menuItemCalcModel", "menuItemModify" }
+                .Select(item => shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, item).Text).Visible));
+
             booklet.CreateNewBooklet(false);
             Assert.Null(booklet.ActualLoadedLibrettoDat.DatiStatistici);
             Assert.True(booklet.OpenRecentLibretto(1));
@@ -443,15 +451,25 @@ namespace Beldetor.Tests
             var booklet = NewEditor();
             Build(booklet, 128);
             booklet.SelectionPart = SelectionPart.DivisionOverview;
-            // class 2 of crop 1 in district 1: 125000 (dominical) and 75000 (agrarian) lire per hectare, on 100 ha
-            Field<DataGridView>(booklet, "dataGridViewDivisionOverview").Rows[0].Cells[9].Value = 2;
+            var grid = Field<DataGridView>(booklet, "dataGridViewDivisionOverview");
+            grid.Rows[0].Cells[9].Value = 2;
+            // The crop is chosen in its cell as a user does: the cell shows the crop by name and the row stores its id.
+            grid.CurrentCell = grid.Rows[0].Cells[FormBooklet.CELLINDEXDivisionOverviewParticellaStatoNuovoColtura];
+            grid.BeginEdit(false);
+            var crops = (ComboBox)grid.EditingControl;
+            Assert.StartsWith("01 ", crops.Text);
+            crops.SelectedIndex = crops.FindString("02 ");
+            Assert.True(grid.EndEdit(), grid.CurrentCell.ErrorText);
+            DatiParticelle parcel = booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single();
+            Assert.Equal(2, parcel.ParticellaStatoNuovoColtura);
+            Assert.Equal(crops.Text, grid.CurrentCell.FormattedValue);
+            // class 2 of crop 2 in district 1: 85000 (dominical) and 45000 (agrarian) lire per hectare, on 100 ha
             booklet.SelectRowWithIndex(0);
             Application.DoEvents();
             using (new Script(Answer(DialogResult.Yes, R("ThereAlreadyExistentRedditiWouldYouLikeToOverwriteTheActualOne"))))
                 Click(booklet, "menuItemCalcRiga_Click");
-            DatiParticelle parcel = booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single();
-            Assert.Equal(6455.71, parcel.ParticellaStatoNuovoRedditoDominicale);
-            Assert.Equal(3873.43, parcel.ParticellaStatoNuovoRedditoAgrario);
+            Assert.Equal(4389.88, parcel.ParticellaStatoNuovoRedditoDominicale);
+            Assert.Equal(2324.06, parcel.ParticellaStatoNuovoRedditoAgrario);
 
             // The main window's menu bar, clicked, shows the division tab's items of the booklet form.
             Form main = booklet.MdiParent;
@@ -460,13 +478,14 @@ namespace Beldetor.Tests
             var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
             Assert.True(shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, "menuItemCalcModel").Text).Visible);
 
-            // A second row is inserted, then deleted again.
+            // A second row is inserted, then deleted again with the Delete key: the grid shows the row that stays.
             Click(booklet, "menuItemInsertRow_Click");
             Assert.Equal(2, booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Count);
             booklet.SelectRowWithIndex(0);
             using (new Script(Answer(DialogResult.Yes)))
-                Click(booklet, "menuItemDelete_Click");
+                typeof(DataGridView).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
             Assert.Same(parcel, booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single());
+            Assert.Same(parcel, grid.Rows.Cast<DataGridViewRow>().Single().DataBoundItem);
         });
 
         [Fact]

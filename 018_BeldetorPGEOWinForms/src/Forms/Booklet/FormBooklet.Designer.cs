@@ -36,14 +36,14 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet {
 			this.dataGridViewDivisionOverview = new global::System.Windows.Forms.DataGridView ();
 			this.numeroBloccoDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.particellaStatoVecchioIdentificativoDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
-			this.particellaStatoVecchioColturaDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewComboBoxColumn ();
+			this.particellaStatoVecchioColturaDataGridViewTextBoxColumn = new IntWithStringComboBoxColumn ();
 			this.bindingSourceColtura = new global::System.Windows.Forms.BindingSource (this.components);
 			this.particellaStatoVecchioClasseDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.particellaStatoVecchioSuperficieDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.annoTipoPrecedenteDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.numeroProtTipoPrecedenteDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.particellaStatoNuovoIdentificativoDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
-			this.particellaStatoNuovoColturaDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewComboBoxColumn ();
+			this.particellaStatoNuovoColturaDataGridViewTextBoxColumn = new IntWithStringComboBoxColumn ();
 			this.particellaStatoNuovoClasseDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.particellaStatoNuovoSuperficieDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.particellaStatoNuovoRedditoDominicaleDataGridViewTextBoxColumn = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
@@ -100,7 +100,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet {
 			this.dataGridViewMovimenti = new global::System.Windows.Forms.DataGridView ();
 			this.dataGridViewTextBoxColumn3 = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.dataGridViewTextBoxColumn7 = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
-			this.dataGridViewComboBoxColumn1 = new global::System.Windows.Forms.DataGridViewComboBoxColumn ();
+			this.dataGridViewComboBoxColumn1 = new IntWithStringComboBoxColumn ();
 			this.bindingSourceTipo = new global::System.Windows.Forms.BindingSource (this.components);
 			this.dataGridViewTextBoxColumn8 = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();
 			this.dataGridViewTextBoxColumn6 = new global::System.Windows.Forms.DataGridViewTextBoxColumn ();

@@ -211,6 +211,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             dataGridViewMovimenti.ColumnHeadersVisible = false;
             // Mono's grid adds a bound row twice and fails when its new row is entered: rows come in through Insert row.
             dataGridViewMovimenti.AllowUserToAddRows = dataGridViewDivisionOverview.AllowUserToAddRows = false;
+            // Mono's grid deletes its selected rows on Delete even when KeyDown has handled it: rows go through Delete rows.
+            dataGridViewMovimenti.AllowUserToDeleteRows = dataGridViewDivisionOverview.AllowUserToDeleteRows = false;
             dataGridViewMovimenti.CellEndEdit += new DataGridViewCellEventHandler(dataGridViewMovimenti_CellEndEdit);
             dataGridViewMovimenti.CellValidated += new DataGridViewCellEventHandler(dataGridViewMovimenti_CellValidated);
             dataGridViewMovimenti.DefaultValuesNeeded += new DataGridViewRowEventHandler(dataGridViewMovimenti_DefaultValuesNeeded);
