@@ -331,7 +331,8 @@ namespace ZALROVEX
 				// This is a relative path, so it resolves against the working directory, not
 				// BaseDirectory.
 				myfonts.AddFontFile(Path.Combine("Templates", "Fonts", "LiberationSans-Regular.ttf"));
-				Font myfont = new Font(myfonts.Families[0], 6);
+				// Mono draws a family of a private collection as boxes; the same family by its name draws the text.
+				Font myfont = Environment.OSVersion.Platform == PlatformID.Unix ? new Font("Liberation Sans", 6) : new Font(myfonts.Families[0], 6);
 				SolidBrush myBrush = new SolidBrush(Color.Black);
 
 				for (double x = minX; x < ext.xMax; x += passoCoord)

@@ -271,10 +271,24 @@ namespace Beldetor.Tests
             Assert.Equal("Festpunkte", Main.MdiChildren.Single().Text);
             Open("menuItemTechnicalReport");
             Assert.Equal("Technischer Bericht|Speichern|Schließen", report);
+            Assert.Equal("Stationierung|Rechtwinkelabstand|Archiv der validierten Messbücher|Suchen", Added());
             Open("menuItemCambiaItal");
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
             Open("menuItemTechnicalReport");
             Assert.Equal("Relazione tecnica|Salva|Chiudi", report);
+            Assert.Equal("Distanza progressiva|Squadro|Archivio dei libretti validati|Cerca", Added());
         });
+
+        /// <summary>Texts that a row dialog and an interrogation window write in code: two labels of row 5, the archive's title and Search.</summary>
+        static string Added()
+        {
+            using (var row = new Beldetor.PGEO.WinForms.Forms.Booklet.Rows.FormRow5())
+            using (var archive = new Beldetor.PGEO.WinForms.Forms.Interrogation.ListArchiveValidated())
+            {
+                Control fields = Find<TextBox>(row, "Squadro").Parent;
+                Func<string, string> label = n => fields.Controls[fields.Controls.GetChildIndex(Find<TextBox>(row, n)) - 1].Text;
+                return string.Join("|", label("DistanzaProgressiva"), label("Squadro"), archive.Text, Find<Button>(archive, "buttonSearch").Text);
+            }
+        }
     }
 }

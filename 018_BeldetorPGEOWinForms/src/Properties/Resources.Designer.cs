@@ -2412,5 +2412,149 @@ namespace Beldetor.PGEO.WinForms.Properties {
                 return ResourceManager.GetString("TafUpdateCounts", resourceCulture);
             }
         }
+        
+        internal static string AltezzaAntenna {
+            get {
+                return ResourceManager.GetString("AltezzaAntenna", resourceCulture);
+            }
+        }
+        
+        internal static string AltezzaMira {
+            get {
+                return ResourceManager.GetString("AltezzaMira", resourceCulture);
+            }
+        }
+        
+        internal static string AltezzaStrumentale {
+            get {
+                return ResourceManager.GetString("AltezzaStrumentale", resourceCulture);
+            }
+        }
+        
+        internal static string ArchivioLibrettiValidati {
+            get {
+                return ResourceManager.GetString("ArchivioLibrettiValidati", resourceCulture);
+            }
+        }
+        
+        internal static string CodiceFiscale {
+            get {
+                return ResourceManager.GetString("CodiceFiscale", resourceCulture);
+            }
+        }
+        
+        internal static string Colore {
+            get {
+                return ResourceManager.GetString("Colore", resourceCulture);
+            }
+        }
+        
+        internal static string DirezioneAzimutale {
+            get {
+                return ResourceManager.GetString("DirezioneAzimutale", resourceCulture);
+            }
+        }
+        
+        internal static string DirezioneZenitale {
+            get {
+                return ResourceManager.GetString("DirezioneZenitale", resourceCulture);
+            }
+        }
+        
+        internal static string DistanzaProgressiva {
+            get {
+                return ResourceManager.GetString("DistanzaProgressiva", resourceCulture);
+            }
+        }
+        
+        internal static string Fine {
+            get {
+                return ResourceManager.GetString("Fine", resourceCulture);
+            }
+        }
+        
+        internal static string Inizio {
+            get {
+                return ResourceManager.GetString("Inizio", resourceCulture);
+            }
+        }
+        
+        internal static string Matrice67Valori {
+            get {
+                return ResourceManager.GetString("Matrice67Valori", resourceCulture);
+            }
+        }
+        
+        internal static string Metodo {
+            get {
+                return ResourceManager.GetString("Metodo", resourceCulture);
+            }
+        }
+        
+        internal static string NIscrizione {
+            get {
+                return ResourceManager.GetString("NIscrizione", resourceCulture);
+            }
+        }
+        
+        internal static string Orientamento {
+            get {
+                return ResourceManager.GetString("Orientamento", resourceCulture);
+            }
+        }
+        
+        internal static string Origine {
+            get {
+                return ResourceManager.GetString("Origine", resourceCulture);
+            }
+        }
+        
+        internal static string PEC {
+            get {
+                return ResourceManager.GetString("PEC", resourceCulture);
+            }
+        }
+        
+        internal static string Punti {
+            get {
+                return ResourceManager.GetString("Punti", resourceCulture);
+            }
+        }
+        
+        internal static string PuntoIsolato {
+            get {
+                return ResourceManager.GetString("PuntoIsolato", resourceCulture);
+            }
+        }
+        
+        internal static string Ricevitore {
+            get {
+                return ResourceManager.GetString("Ricevitore", resourceCulture);
+            }
+        }
+        
+        internal static string Squadro {
+            get {
+                return ResourceManager.GetString("Squadro", resourceCulture);
+            }
+        }
+        
+        internal static string TipoAggiornamento {
+            get {
+                return ResourceManager.GetString("TipoAggiornamento", resourceCulture);
+            }
+        }
+        
+        internal static string TipoLinea {
+            get {
+                return ResourceManager.GetString("TipoLinea", resourceCulture);
+            }
+        }
+        
+        internal static string Vertici {
+            get {
+                return ResourceManager.GetString("Vertici", resourceCulture);
+            }
+        }
     }
 }

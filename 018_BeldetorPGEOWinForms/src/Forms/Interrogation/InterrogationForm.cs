@@ -64,7 +64,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Interrogation
             this.panelButtons.Controls.Add(this.buttonSearch);
             // buttonSearch
             this.buttonSearch.Name = "buttonSearch";
-            this.buttonSearch.Text = "Cerca";
+            this.buttonSearch.Text = Properties.Resources.buttonTextSearch;
             this.buttonSearch.Click += new EventHandler(this.buttonSearch_Click);
             // buttonPrint
             this.buttonPrint.Enabled = false;

@@ -21,7 +21,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Interrogation
         private void InitializeComponent()
         {
             this.textBoxYear = AddFilter(Properties.Resources.Year, new TextBox { Name = "textBoxYear", Width = 60 });
-            this.Text = "Archivio dei libretti validati";
+            this.Text = Properties.Resources.ArchivioLibrettiValidati;
         }
 
         protected override void Search()

@@ -28,9 +28,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
             AddField(Fields[4], Resources.TecnicoRedattore);
             AddChoice(Fields[5], Resources.Qualification, bl.ReadAllQualificheTecnici().Select(q => q.DenominazioneLocalized.ToUpper()).ToArray());
             AddChoice(Fields[6], Resources.ProvinciaDiAppartenenza, bl.ReadAllProvinces().Select(p => p.Id).ToArray());
-            AddField(Fields[7], "N. iscrizione");
-            AddField(Fields[8], "Codice fiscale");
-            AddField(Fields[9], "PEC");
+            AddField(Fields[7], Resources.NIscrizione);
+            AddField(Fields[8], Resources.CodiceFiscale);
+            AddField(Fields[9], Resources.PEC);
             EnableModificationDataAndProtNr(false);
         }
 
@@ -70,7 +70,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
             AddField(Fields[2], Resources.Precisioneangolare, defaults.PrecisioneAngolare.ToString());
             AddField(Fields[3], Resources.EstMedia, "0");
             AddField(Fields[4], Resources.Version, defaults.Versione).ReadOnly = true;
-            AddChoice(Fields[5], "Tipo aggiornamento", Resources.TipoDocItemFR, Resources.TipoDocItemFN);
+            AddChoice(Fields[5], Resources.TipoAggiornamento, Resources.TipoDocItemFR, Resources.TipoDocItemFN);
             AddField(Fields[6], Resources.Note);
         }
 
@@ -93,7 +93,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
         public FormRow1() : base(typeof(Riga1_Celerimetrica), Resources.FormHeaderRow1)
         {
             AddField(Fields[0], Resources.Stazione);
-            AddField(Fields[1], "Altezza strumentale");
+            AddField(Fields[1], Resources.AltezzaStrumentale);
             AddField(Fields[2], Resources.Note);
         }
 
@@ -118,12 +118,12 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
             string now = DataTypeConverter.ToStringForDatWithTime(DateTime.Now);
             AddField(Station[0], Resources.Stazione);
             AddField(Station[1], "X,Y,Z");
-            AddField(Station[2], "Altezza antenna");
+            AddField(Station[2], Resources.AltezzaAntenna);
             AddField(Station[3], Resources.Note);
-            AddChoice(Survey[0], "Ricevitore", "L1", "L2");
-            AddField(Survey[1], "Inizio (" + DataTypeConverter.DateTimeFormatForDat + ")", now);
-            AddField(Survey[2], "Fine (" + DataTypeConverter.DateTimeFormatForDat + ")", now);
-            AddChoice(Survey[3], "Metodo", "BAS", "RTK");
+            AddChoice(Survey[0], Resources.Ricevitore, "L1", "L2");
+            AddField(Survey[1], Resources.Inizio + " (" + DataTypeConverter.DateTimeFormatForDat + ")", now);
+            AddField(Survey[2], Resources.Fine + " (" + DataTypeConverter.DateTimeFormatForDat + ")", now);
+            AddChoice(Survey[3], Resources.Metodo, "BAS", "RTK");
             AddField(Survey[4], "DOP", "PDOP=0");
         }
 
@@ -146,10 +146,10 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
         public FormRow2() : base(typeof(Riga2_Celerimetrica), Resources.FormHeaderRow2)
         {
             AddField("IdentificativoPunto", Resources.Puntoosservato);
-            AddField("DirezioneAzimutale", "Direzione azimutale");
-            AddField("DirezioneZenitale", "Direzione zenitale");
+            AddField("DirezioneAzimutale", Resources.DirezioneAzimutale);
+            AddField("DirezioneZenitale", Resources.DirezioneZenitale);
             AddField("Distanza", Resources.Distanza);
-            AddField("AltezzaMira", "Altezza mira");
+            AddField("AltezzaMira", Resources.AltezzaMira);
             AddField("Nota", Resources.Note);
         }
 
@@ -198,9 +198,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
         {
             AddField(Fields[0], Resources.Puntoosservato);
             AddField(Fields[1], "DX,DY,DZ");
-            AddField(Fields[2], "Matrice (6-7 valori)");
+            AddField(Fields[2], Resources.Matrice67Valori);
             AddField(Fields[3], "DOP", "PDOP=0");
-            AddField(Fields[4], "Altezza antenna");
+            AddField(Fields[4], Resources.AltezzaAntenna);
             AddField(Fields[5], Resources.Note);
         }
 
@@ -225,10 +225,10 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
 
         protected FormRowVertices(Type rowType, string title) : base(rowType, title)
         {
-            Add("ListOfPossibleStations", "Punti", possible);
+            Add("ListOfPossibleStations", Resources.Punti, possible);
             Button add = Add("buttonAdd", string.Empty, new Button { Text = ">>" });
             add.Click += delegate { this["ListaVertici"] = string.Join(" ", new[] { this["ListaVertici"] }.Concat(possible.SelectedItems.Cast<object>().Select(o => o.ToString())).Where(v => v.Length > 0).ToArray()); };
-            AddField("ListaVertici", "Vertici");
+            AddField("ListaVertici", Resources.Vertici);
         }
 
         public List<string> ListOfPossibleStationsDataSource
@@ -269,9 +269,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
     {
         public FormRow7() : base(typeof(Riga7), Resources.FormHeaderRow7)
         {
-            AddChoice("Colore", "Colore", "R - " + Resources.LineColorRed, "N - " + Resources.LineColorBlack, "V - " + Resources.LineColorGreen);
-            AddChoice("TipoLinea", "Tipo linea", "C - " + Resources.LineTypeContinuous, "T - " + Resources.LineTypeDashed, "P - " + Resources.LineTypeDotted);
-            AddChoice("TipoPunto", "Punto isolato", string.Empty, "PD", "PV", "PS");
+            AddChoice("Colore", Resources.Colore, "R - " + Resources.LineColorRed, "N - " + Resources.LineColorBlack, "V - " + Resources.LineColorGreen);
+            AddChoice("TipoLinea", Resources.TipoLinea, "C - " + Resources.LineTypeContinuous, "T - " + Resources.LineTypeDashed, "P - " + Resources.LineTypeDotted);
+            AddChoice("TipoPunto", Resources.PuntoIsolato, string.Empty, "PD", "PV", "PS");
         }
 
         protected override void ShowRows(List<RigaLibretto> rows)
@@ -302,8 +302,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
 
         public FormRow4() : base(typeof(Riga4), Resources.FormHeaderRow4)
         {
-            AddField(Fields[0], "Origine");
-            AddField(Fields[1], "Orientamento");
+            AddField(Fields[0], Resources.Origine);
+            AddField(Fields[1], Resources.Orientamento);
             AddField(Fields[2], Resources.Angolo);
             AddField(Fields[3], Resources.Note);
         }
@@ -327,8 +327,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet.Rows
         public FormRow5() : base(typeof(Riga5), Resources.FormHeaderRow5)
         {
             AddField(Fields[0], Resources.PF);
-            AddField(Fields[1], "Distanza progressiva");
-            AddField(Fields[2], "Squadro");
+            AddField(Fields[1], Resources.DistanzaProgressiva);
+            AddField(Fields[2], Resources.Squadro);
             AddField(Fields[3], Resources.Note);
         }
 
