@@ -152,6 +152,13 @@ namespace Beldetor.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Whether the menus that the main window shows show the booklet form's item.</summary>
+        static bool ShownVisible(FormBooklet booklet, string item)
+        {
+            var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(booklet.MdiParent);
+            return shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, item).Text).Visible;
+        }
+
         static string[] Rows(Libretto libretto) => libretto.RigheLibretto.Select(r => r.ToString()).ToArray();
 
         /// <summary>What a window shows: Mono's message box keeps its text in a field, MultilineMessageBox in a box.</summary>
@@ -240,9 +247,7 @@ namespace Beldetor.Tests
             Field<TabControl>(booklet, "tabControlMain").SelectedIndex = 1;
             Form main = booklet.MdiParent;
             typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { new Message(), Keys.Menu | Keys.Alt });
-            var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
-            Assert.Equal(new[] { true, true, false }, new[] { "menuItemInsertRow", "menuItemCalcModel", "menuItemModify" }
-                .Select(item => shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, item).Text).Visible));
+            Assert.Equal(new[] { true, true, false }, new[] { "menuItemInsertRow", "menuItemCalcModel", "menuItemModify" }.Select(item => ShownVisible(booklet, item)));
 
             booklet.CreateNewBooklet(false);
             Assert.Null(booklet.ActualLoadedLibrettoDat.DatiStatistici);
@@ -475,8 +480,7 @@ namespace Beldetor.Tests
             Form main = booklet.MdiParent;
             var click = Message.Create(main.Handle, 0xA1, IntPtr.Zero, IntPtr.Zero);
             typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { click });
-            var shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
-            Assert.True(shown.MenuItems.Cast<MenuItem>().SelectMany(m => m.MenuItems.Cast<MenuItem>()).Single(i => i.Text == Field<MenuItem>(booklet, "menuItemCalcModel").Text).Visible);
+            Assert.True(ShownVisible(booklet, "menuItemCalcModel"));
 
             // A second row is inserted, then deleted again with the Delete key: the grid shows the row that stays.
             Click(booklet, "menuItemInsertRow_Click");
