@@ -378,6 +378,14 @@ namespace ZALROVEX
 
 				g.Dispose();
 				result.Save(imageCopyFilepath, ImageFormat.Bmp);
+				// Mono writes a BMP at 96 dpi whatever its resolution: the header's pixels per metre (bytes 38 to 45) take the picture's own.
+				using (FileStream bmp = new FileStream(imageCopyFilepath, FileMode.Open))
+				{
+					byte[] ppm = BitConverter.GetBytes((int)Math.Round(dpi / CmInInch * 100));
+					bmp.Position = 38;
+					bmp.Write(ppm, 0, 4);
+					bmp.Write(ppm, 0, 4);
+				}
 				result.Dispose();
 			}
 			return imageCopyFilepath;

@@ -100,8 +100,8 @@ namespace Beldetor.PGEO.WinForms
 
         /// <summary>
         /// Mono shows a copy of the menus that it merged when the child was first activated (with the child's icon in front
-        /// when the child is maximized), which does not follow later changes of their items: a click on the menu bar or Alt
-        /// merges them anew, so each item shows as its form has set it.
+        /// when the child is maximized), which does not follow later changes of their items: a click on the menu bar, Alt or a
+        /// change of the items by the child merges them anew, so each item shows as its form has set it.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
@@ -118,7 +118,7 @@ namespace Beldetor.PGEO.WinForms
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
-        private void MergeShownMenu()
+        internal void MergeShownMenu()
         {
             // Not while a menu is open (Mono's tracker active, not only waiting after Alt): its items would lose their parent as it draws them.
             object tracker = typeof(Control).GetProperty("ActiveTracker", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this);

@@ -153,21 +153,30 @@ namespace Beldetor.Tests
             }
         }
 
+        /// <summary>
+        /// In scale on A4 and A3, and the current view: one picture inside the page, as wide as the stated scale gives its
+        /// frame plus the 0.4 cm margins.
+        /// </summary>
         [Fact]
         public void MapPrintGivesAPdfOfTheView() => RotoTraslazioneTests.Run(() =>
         {
             using (var f = Open(Rilievo(), Booklet()))
-            {
-                string error, pdf = new Stampa(f.Mappa).createMappa(true, true, true, true, Field<Geometry>(f, "geometrie"), out error);
-                Assert.True(pdf != null && File.Exists(pdf), error);
-                using (var d = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                foreach (var (inScale, a4) in new[] { (true, true), (true, false), (false, true) })
                 {
-                    string text = string.Join("\n", d.GetPages().Select(p => p.Text));
-                    Assert.Contains("15/2024", text);
-                    Assert.Contains("Scala: 1:", text);
-                    Assert.Equal(1, d.GetPages().Sum(p => p.GetImages().Count()));
+                    string error, pdf = new Stampa(f.Mappa).createMappa(inScale, a4, true, true, Field<Geometry>(f, "geometrie"), out error);
+                    Assert.True(pdf != null && File.Exists(pdf), error);
+                    using (var d = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                    {
+                        var page = d.GetPages().Single();
+                        string text = string.Join("\n", d.GetPages().Select(p => p.Text));
+                        Assert.Contains("15/2024", text);
+                        Func<string, double> value = label => double.Parse(System.Text.RegularExpressions.Regex.Match(text, label + @"\s*([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+                        double frameCm = (value("destra, Est:") - value("sinistra, Est:")) / value("Scala: 1:") * 100;
+                        var bounds = page.GetImages().Single().Bounds;
+                        Assert.Equal((frameCm + 0.8) / 2.54 * 72, bounds.Width, 0.01 * bounds.Width);
+                        Assert.True(bounds.Left >= 0 && bounds.Right <= page.Width && bounds.Bottom >= 0 && bounds.Top <= page.Height, bounds + " on " + page.Width + " x " + page.Height);
+                    }
                 }
-            }
         });
     }
 }

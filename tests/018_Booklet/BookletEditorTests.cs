@@ -243,10 +243,8 @@ namespace Beldetor.Tests
             Assert.Equal("F123", booklet.ActualLoadedLibrettoDat.ProspettoDivisioneDatiParticelle.Single().ParticellaStatoNuovoIdentificativo);
             Assert.Equal(Year + "123 - ROSSI MARIO", booklet.Text);
 
-            // On the first visit of the division tab, the main window's menus, opened with Alt, show that tab's items of the booklet form.
+            // On the first visit of the division tab, the main window's menus show that tab's items of the booklet form at once.
             Field<TabControl>(booklet, "tabControlMain").SelectedIndex = 1;
-            Form main = booklet.MdiParent;
-            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { new Message(), Keys.Menu | Keys.Alt });
             Assert.Equal(new[] { true, true, false }, new[] { "menuItemInsertRow", "menuItemCalcModel", "menuItemModify" }.Select(item => ShownVisible(booklet, item)));
 
             booklet.CreateNewBooklet(false);

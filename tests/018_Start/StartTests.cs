@@ -272,6 +272,11 @@ namespace Beldetor.Tests
             Open("menuItemTechnicalReport");
             Assert.Equal("Technischer Bericht|Speichern|Schließen", report);
             Assert.Equal("Stationierung|Rechtwinkelabstand|Archiv der validierten Messbücher|Suchen", Added());
+            // the booklet check's rule messages: a GPS rover with a DOP out of range
+            var gps = new IT.JALNORIA.Libretto.DAT.Libretto(Encoding.Default.GetBytes(LibrettoTests.Sample.Replace("{V}", new IT.JALNORIA.Libretto.DAT.Riga9().Versione).Replace("PDOP=2", "PDOP=9").Replace("GEOMETRA", "GEOMETER")));
+            string check = string.Concat(BL.ValidateLibrettoCustom(gps).Select(e => Beldetor.PGEO.Common.Helpers.StringUtils.GetFormatedString("", e, new System.Resources.ResourceManager("Beldetor.PGEO.WinForms.Properties.Resources", typeof(StartForm).Assembly))));
+            Assert.Contains("Der Wert muss größer oder gleich 1 und kleiner oder gleich 7 sein.", check);
+            Assert.DoesNotContain("Il valore", check);
             Open("menuItemCambiaItal");
             Assert.Equal("&File|&Opzioni...|&Tedesco|Libretto", labels());
             Open("menuItemTechnicalReport");

@@ -279,12 +279,16 @@ namespace Aspose.Words
         /// <summary>Inserts an inline picture of the given size in points.</summary>
         public void InsertImage(byte[] imageBytes, double width, double height) => Insert(new W.Run(Picture(d, imageBytes, width, height)));
 
+        /// <summary>The resolution read, else a BMP header's pixels per metre at that offset (Mono reads none from a BMP), else 96.</summary>
+        private static double Dpi(byte[] b, float read, int at) =>
+            read > 0 ? read : b.Length > 46 && b[0] == 'B' && b[1] == 'M' && BitConverter.ToInt32(b, at) > 0 ? BitConverter.ToInt32(b, at) * 0.0254 : 96;
+
         /// <summary>An inline picture; a negative size takes the image's own size (at 96 dpi when it has no resolution).</summary>
         internal static W.Drawing Picture(Document d, byte[] bytes, double w, double h)
         {
             if (w < 0 || h < 0)
                 using (var im = System.Drawing.Image.FromStream(new MemoryStream(bytes)))
-                { w = im.Width * 72.0 / (im.HorizontalResolution > 0 ? im.HorizontalResolution : 96); h = im.Height * 72.0 / (im.VerticalResolution > 0 ? im.VerticalResolution : 96); }
+                { w = im.Width * 72.0 / Dpi(bytes, im.HorizontalResolution, 38); h = im.Height * 72.0 / Dpi(bytes, im.VerticalResolution, 42); }
             string rid = d.AddImage(bytes);
             long cx = (long)(w * 12700), cy = (long)(h * 12700);
             int id = d.Main.Document.Descendants<W.Drawing>().Count() + 1;

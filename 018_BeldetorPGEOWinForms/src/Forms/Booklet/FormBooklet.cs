@@ -138,6 +138,8 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             menuItemInsertRow.Visible = !booklet;
             menuItemLastSeparator.Visible = menuItemCalcRiga.Visible = menuItemCalcModel.Visible = part == SelectionPart.DivisionOverview;
             CheckMenuItemsForLibretto();
+            if (MdiParent is StartForm main)
+                main.MergeShownMenu();
         }
 
         public void ShowDatiStatisticiNullError()
