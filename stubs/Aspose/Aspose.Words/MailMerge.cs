@@ -280,8 +280,11 @@ namespace Aspose.Words
         public void InsertImage(byte[] imageBytes, double width, double height) => Insert(new W.Run(Picture(d, imageBytes, width, height)));
 
         /// <summary>The resolution read, else a BMP header's pixels per metre at that offset (Mono reads none from a BMP), else 96.</summary>
-        private static double Dpi(byte[] b, float read, int at) =>
-            read > 0 ? read : b.Length > 46 && b[0] == 'B' && b[1] == 'M' && BitConverter.ToInt32(b, at) > 0 ? BitConverter.ToInt32(b, at) * 0.0254 : 96;
+        private static double Dpi(byte[] b, float read, int at)
+        {
+            int ppm = b.Length > 46 && b[0] == 'B' && b[1] == 'M' ? BitConverter.ToInt32(b, at) : 0;
+            return read > 0 ? read : ppm > 0 ? ppm * 0.0254 : 96;
+        }
 
         /// <summary>An inline picture; a negative size takes the image's own size (at 96 dpi when it has no resolution).</summary>
         internal static W.Drawing Picture(Document d, byte[] bytes, double w, double h)
