@@ -27,15 +27,16 @@ namespace IT.JALNORIA.Util
         public static double daRadiantiAGradi(double ang)
         {
 
-            double primo, secondo, terzo;
+            double primo, secondo, terzo, centesimi;
 
             primo = Math.Floor(ang);
             // Input is packed as degrees.mmss, e.g. 41.3030 gives primo 41, secondo 30, terzo 30,
             // so 41.508333 degrees, divided by 0.9 gives 46.120370 gon.
-            secondo = Math.Floor((ang - primo) * 100);
+            centesimi = Math.Round(ang * 100.0, 6);
+            secondo = Math.Floor(centesimi) - primo * 100.0;
             // Seconds are read from digits three and four after the point, so inputs must carry at
             // most four decimals of packed minutes and seconds.
-            terzo = ((ang * 100.0) - Math.Floor(ang * 100.0)) * 100.0;
+            terzo = (centesimi - Math.Floor(centesimi)) * 100.0;
             return ((primo + secondo/60.0 + terzo/3600.0)/0.9);
 
         }
