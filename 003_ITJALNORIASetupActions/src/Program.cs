@@ -37,9 +37,12 @@ namespace IT.JALNORIA.SetupActions
             {
                 System.Diagnostics.ProcessStartInfo regsvr32 = new System.Diagnostics.ProcessStartInfo(Path.Combine(framework32Folder, "regsvr32.exe"));
                 regsvr32.Arguments = "\"" + Path.Combine(pathCartellaApplicazione, "MapWinGis.ocx") + "\" /s";
-                // The message below is printed without waiting for regsvr32's result; /s
+                // The message below is printed only after regsvr32 ends with exit code 0; /s
                 // suppresses its dialogs.
-                System.Diagnostics.Process.Start(regsvr32);
+                System.Diagnostics.Process processoRegsvr32 = System.Diagnostics.Process.Start(regsvr32);
+                processoRegsvr32.WaitForExit();
+                if (processoRegsvr32.ExitCode != 0)
+                    throw new Exception("regsvr32 exit code " + processoRegsvr32.ExitCode);
                 Console.WriteLine("libreria gis registrata");
             }
             catch (Exception ex)
@@ -61,7 +64,10 @@ namespace IT.JALNORIA.SetupActions
                     // the existing list instead of replacing it, /T recurses into subfolders, and
                     // /C continues past errors.
                     cacls.Arguments = string.Format("\"{0}\" /G BUILTIN\\Users:C /C /E /T", pathCartellaDati.Replace("\"", ""));
-                    System.Diagnostics.Process.Start(cacls);
+                    System.Diagnostics.Process processoCacls = System.Diagnostics.Process.Start(cacls);
+                    processoCacls.WaitForExit();
+                    if (processoCacls.ExitCode != 0)
+                        throw new Exception("cacls exit code " + processoCacls.ExitCode);
                     Console.WriteLine("permessi modificati sulla cartella " + pathCartellaDati);
                 }
                 catch (Exception ex)
