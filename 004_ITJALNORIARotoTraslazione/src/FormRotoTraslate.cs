@@ -215,6 +215,9 @@ namespace IT.JALNORIA.RotoTraslazione
                 return;
             }
 
+            if (!(selectedRow.Cells[Est_TAFColumn.Name].Value is double) || !(selectedRow.Cells[Nord_TAFColumn.Name].Value is double))
+                return;
+
             PFOrigine = pf;
             // The casts need the reference cells to hold a double. Rows with no unique reference
             // match hold dash strings there instead.
@@ -237,6 +240,9 @@ namespace IT.JALNORIA.RotoTraslazione
                 MessageBox.Show(ResourceManager.ResourceManager.GetString("SameOriginAndOrientation"), Text, MessageBoxButtons.OK,					MessageBoxIcon.Information);
                 return;
             }
+
+            if (!(selectedRow.Cells[Est_TAFColumn.Name].Value is double) || !(selectedRow.Cells[Nord_TAFColumn.Name].Value is double))
+                return;
 
             PFOrientamento = pf;
             pfOrientamento[1] = new PuntoFiducialeRilevato()
