@@ -578,9 +578,9 @@ namespace IT.JALNORIA.Elab
                                     dist = misureRidotte[ind].distanza;
 
                                     eccen = t1[s].ec[k2].eccen;
-                                    t1[s].ec[k2].dir_al_punto = t1[s].ec[k2].direzioni[o2];
+                                    t1[s].ec[k2].dir_al_punto = t1[s].ec[k2].direzioni[i];
 
-                                    armcos = t1[s].ec[k2].direzioni[o2] / Costanti.RGC;
+                                    armcos = t1[s].ec[k2].direzioni[i] / Costanti.RGC;
                                     armsin = t1[s].ec[k2].dir_al_centro / Costanti.RGC;
                                     alfa = 0;
 
