@@ -59,7 +59,7 @@ namespace IT.JALNORIA.Elab
 
             if (zeCD != 0)
             {
-                target = target - 400 + zaCD;
+                target = target + 400 - zeCD;
                 target = target / 2;
             }
             target /= IT.JALNORIA.Util.Costanti.RGC; //in rad
@@ -75,7 +75,7 @@ namespace IT.JALNORIA.Elab
             if (diCS != 0)
                 target = diCS;
             if (diCD != 0)
-                target = (target + diCD) / 2;
+                target = diCS != 0 ? (target + diCD) / 2 : diCD;
             // A negative distance is returned unreduced.
             if (target >= 0)
             {
