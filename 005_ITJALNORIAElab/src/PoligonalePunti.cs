@@ -230,7 +230,7 @@ namespace IT.JALNORIA.Elab
                         }
                         else
                             //qui se ci sono cicli di visite multiple
-                            if ((tempVertice != poli[I].nome[0]) || (contaVert != (nrVert - 1)))
+                            if ((tempVertice != verpoli[0]) || (contaVert != (nrVert - 1)))
                         {
                             ripVert[tempVertice]++;
                             ripetiVertice = tempVertice;
@@ -776,10 +776,21 @@ namespace IT.JALNORIA.Elab
                                                     direzz = direzz + 400;
                                                 }
                                                 direz = po2.vertici[1].azi;
-                                                // This is a plain mean. If the two values lie on
-                                                // either side of the 0/400 wrap, the mean lands half
-                                                // a turn away.
+                                                // Values on either side of the 0/400 wrap are brought
+                                                // together before the mean.
+                                                if (Math.Abs(direzz - po2.vertici[1].aza) > 200)
+                                                {
+                                                    direzz += (direzz < po2.vertici[1].aza) ? 400 : -400;
+                                                }
                                                 direzz = (direzz + po2.vertici[1].aza) / 2;
+                                                if (direzz >= 400)
+                                                {
+                                                    direzz -= 400;
+                                                }
+                                                if (direzz < 0)
+                                                {
+                                                    direzz += 400;
+                                                }
 
                                             }
                                             po2.vertici[1].aza = direzz;
@@ -891,7 +902,19 @@ namespace IT.JALNORIA.Elab
                                                     direzz = direzz + 400;
                                                 }
                                                 direz = po2.vertici[nrVertici - 2].azi;
+                                                if (Math.Abs(direzz - po2.vertici[nrVertici - 2].aza) > 200)
+                                                {
+                                                    direzz += (direzz < po2.vertici[nrVertici - 2].aza) ? 400 : -400;
+                                                }
                                                 direzz = (direzz + po2.vertici[nrVertici - 2].aza) / 2;
+                                                if (direzz >= 400)
+                                                {
+                                                    direzz -= 400;
+                                                }
+                                                if (direzz < 0)
+                                                {
+                                                    direzz += 400;
+                                                }
                                             }
                                             po2.vertici[nrVertici - 2].aza = direzz;
                                             po2.vertici[nrVertici - 2].azi = direz;
@@ -1098,7 +1121,19 @@ namespace IT.JALNORIA.Elab
                                         exx += 400;
                                     }
                                     cixx = vv.azi;
+                                    if (Math.Abs(exx - vv.aza) > 200)
+                                    {
+                                        exx += (exx < vv.aza) ? 400 : -400;
+                                    }
                                     exx = (exx + vv.aza) / 2;
+                                    if (exx >= 400)
+                                    {
+                                        exx -= 400;
+                                    }
+                                    if (exx < 0)
+                                    {
+                                        exx += 400;
+                                    }
                                 }
                                 vv.aza = exx;
                                 vv.azi = cixx;
@@ -1268,17 +1303,12 @@ namespace IT.JALNORIA.Elab
                     }
                 }
                 // Traverses that already have errors only print their messages and are skipped.
-                // The messages go to tabp8bn, which may be left over from an earlier open
-                // traverse.
+                // The messages go to tabp, the table just created for this traverse.
                 if (PP2.er.Count > 0)
                 {
                     foreach (ErroreElaborazione ERRR in PP2.er)
                     { 
-                        if (tabp8bn == null)
-                        {
-                            tabp8bn = new TablesPoligonaliAperte();
-                        }
-                        tabp8bn.BeforeTable.Add(ERRR.Errore);
+                        tabp.BeforeTable.Add(ERRR.Errore);
                     }
                     continue;
                 }
