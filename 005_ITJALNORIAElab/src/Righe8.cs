@@ -66,7 +66,11 @@ namespace IT.JALNORIA.Elab
 
         public Riga8 Get(String key)
         {
-            return righe[key];
+            if (m_riga0 == null)
+            {
+                return righe[key];
+            }
+            return righe[Util.Util.pfcompleto(key, m_riga0.CentinaiaPF, m_riga0.CodiceComune)];
         }
 
         /// <summary>
