@@ -81,15 +81,14 @@ namespace IT.JALNORIA.Libretto.APR
             parametri.Add(this.IdentificativoPunto.ToString());
             parametri.Add(this.CoordNord.ToString("0.0000"));
             parametri.Add(this.CoordEst.ToString("0.0000"));
-            // The note is written after the coordinates, but LoadRiga never reads it, so a load
-            // and write round trip drops it.
+            // The note is written after the coordinates.
             parametri.Add(this.Nota.ToString());
             parametri.Add("");
             return string.Join("|", parametri.ToArray());
         }
 
         /// <summary>
-        /// Reads only the identifier and coordinates; Nota keeps its current value.
+        /// Reads the identifier, the coordinates and, when present, the note.
         /// </summary>
         public Riga2 LoadRiga(string[] values)
         {
@@ -97,6 +96,8 @@ namespace IT.JALNORIA.Libretto.APR
             this.IdentificativoPunto = values[1];
             this.CoordNord = double.Parse(values[2]);
             this.CoordEst = double.Parse(values[3]);
+            if (values.Length > 4)
+                this.Nota = values[4];
             return this;
         }
     }
