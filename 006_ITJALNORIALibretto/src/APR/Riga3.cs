@@ -54,16 +54,17 @@ namespace IT.JALNORIA.Libretto.APR
         }
 
         /// <summary>
-        /// Only the coordinates are read, from indices 1 and 2. ToString writes the identifier at
-        /// index 1 and the coordinates at 2 and 3, so a written row does not read back the same
-        /// way. The identifier and note stay empty.
+        /// Reads the identifier at index 1, the coordinates at 2 and 3 and the note at 4, in the
+        /// same layout that ToString writes.
         /// </summary>
         public Riga3 LoadRiga(string[] values)
         {
             // double.Parse uses the current culture, as does the "0.0000" format in ToString. The
             // decimal separator therefore depends on the machine's settings.
-            this.CoordNord = double.Parse(values[1]);
-            this.CoordEst = double.Parse(values[2]);
+            this.IdentificativoPunto = values[1];
+            this.CoordNord = double.Parse(values[2]);
+            this.CoordEst = double.Parse(values[3]);
+            this.Nota = values[4];
 
             return this;
         }
