@@ -135,7 +135,7 @@ namespace IT.JALNORIA.Libretto.DAT
                 Items.Add(AltezzaStrumentale.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             else
                 Items.Add(AltezzaStrumentale.ToString());
-            if (!string.IsNullOrEmpty(Nota))
+            if (!string.IsNullOrEmpty(Nota) || (AltezzaStrumentale.HasValue && !DataTypeConverter.IsNumeric(Items[2], System.Globalization.NumberStyles.Integer)))
                 Items.Add(Nota);
             Items.Add("");
 
