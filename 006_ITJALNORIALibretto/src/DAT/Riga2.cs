@@ -97,19 +97,19 @@ namespace IT.JALNORIA.Libretto.DAT
             if (values.Length == 8)
                 return new Riga2_Celerimetrica_C().LoadRiga(values, out needsMoreData);
 
-            // The value -1 is the fallback when the last element, with points and commas stripped,
+            // The value -1 is the fallback when the last field, with points and commas stripped,
             // does not convert. It stands for "not a number".
-            decimal lastNumber = DataTypeConverter.ConvertToDecimal(DataTypeConverter.RemovePointAndComma(values[values.Length - 1]), -1m);
+            decimal lastNumber = DataTypeConverter.ConvertToDecimal(DataTypeConverter.RemovePointAndComma(values[values.Length - 2]), -1m);
             if (values.Length == 7)
             {
-                // With 7 elements, a non-numeric last element means B and a numeric one means C.
+                // With 7 elements, a non-numeric last field means B and a numeric one means C.
                 if (lastNumber.Equals(-1m))
                     return new Riga2_Celerimetrica_B().LoadRiga(values, out needsMoreData);
                 else
                     return new Riga2_Celerimetrica_C().LoadRiga(values, out needsMoreData);
             }
 
-            // Any other length (6, or more than 8) means A when the last element is non-numeric,
+            // Any other length (6, or more than 8) means A when the last field is non-numeric,
             // otherwise B.
             if (lastNumber.Equals(-1m))
                 return new Riga2_Celerimetrica_A().LoadRiga(values, out needsMoreData);
