@@ -79,6 +79,8 @@ namespace IT.JALNORIA.Libretto.DAT
             row.Add(DataTypeConverter.ToStringForDatWithTime(DataFine));
             row.Add(MetodoRilievo);
             row.Add(TipoDOP + "=" + ValoreDOP.ToString());
+            if (!String.IsNullOrEmpty(Nota))
+                row.Add(Nota);
             row.Add("");
 
             return String.Join("|", row.ToArray());
