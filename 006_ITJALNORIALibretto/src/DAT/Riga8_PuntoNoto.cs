@@ -109,6 +109,8 @@ namespace IT.JALNORIA.Libretto.DAT
             // "201035=A1".
             if (this.IsRiferimentoOmitted)
                 values.Add("?");
+            else if (this.Riferimento_Punto.Equals("***"))
+                values.Add("***");
             else
                 values.Add(this.Riferimento_Anno.ToString() + this.Riferimento_Protocollo.ToString() + "=" + this.Riferimento_Punto);
             values.Add("");
