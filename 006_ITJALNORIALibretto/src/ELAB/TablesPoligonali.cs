@@ -429,7 +429,7 @@ namespace IT.JALNORIA.Libretto.ELAB
             }
             string v = Get(key);
             for (int i = 0; i < nrOfElements; i++)
-               if (lAValues[i] == v)
+               if (lAKeys[i] == key)
                {
                     lAValues[i] = value;
                     value = null;
