@@ -63,8 +63,8 @@ namespace Beldetor.Tests
         {
             InCulture("it-IT", () =>
             {
-                var ex = Assert.Throws<FormatException>(() => DataTypeConverter.ConvertToDouble("-3", 1, new[] { "1", "-3" }));
-                Assert.Equal("Il campo 1|-3 non può essere interpretato come un numero. Valore: -3.", ex.Message);
+                var ex = Assert.Throws<FormatException>(() => DataTypeConverter.ConvertToDouble("3-", 1, new[] { "1", "3-" }));
+                Assert.Equal("Il campo 1|3- non può essere interpretato come un numero. Valore: 3-.", ex.Message);
                 Assert.Throws<FormatException>(() => DataTypeConverter.ConvertToDecimal("1.2.3", 1, new[] { "x" }));
             });
         }

@@ -235,9 +235,9 @@ namespace Beldetor.PGEO.Common.Helpers
                 // string holding both marks fails to parse.
                 p = p.Replace(",", ".");
                 double result;
-                // AllowDecimalPoint alone rejects signs, exponents and thousands groups, so "-3"
-                // returns returnValueIfError.
-                if (Double.TryParse(p, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out result))
+                // A leading sign and a decimal point are accepted, but exponents and thousands
+                // groups are rejected and return returnValueIfError.
+                if (Double.TryParse(p, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out result))
                 {
                     res = result;
                 }
