@@ -244,8 +244,17 @@ namespace ZALROVEX
       Punto PuntoOrigine = m_geometrie.Punti.Lista.Find(p => p.Nome == m_puntoOrigine);
 
       // Converto progressiva e squadro
-      double iProgressiva = Convert.ToDouble(Progressiva);
-      double iSquadro = Convert.ToDouble(Squadro);
+      double iProgressiva;
+      double iSquadro;
+      try
+      {
+        iProgressiva = Convert.ToDouble(Progressiva);
+        iSquadro = Convert.ToDouble(Squadro);
+      }
+      catch (FormatException ex)
+      {
+        return ex.Message;
+      }
 
       // A point before the origin has its offset sign flipped, and the flipped value is the one
       // stored in the point.
