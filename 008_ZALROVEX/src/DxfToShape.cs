@@ -224,8 +224,8 @@ namespace ZALROVEX
                         string Testo = m_ShapeFileText.get_CellValue(1, i).ToString();
                         double x = m_ShapeFileText.get_Shape(i).get_Point(0).x;
                         double y = m_ShapeFileText.get_Shape(i).get_Point(0).y;
-                        // The label size is read from field 2, which CreateText fills with ANGLE,
-                        // not from field 3 (FONTHEIGHT).
+                        // Field 2 (ANGLE, in degrees) is the label's rotation, the last argument
+                        // of AddLabelEx.
                         double fs = Convert.ToDouble(m_ShapeFileText.get_CellValue(2, i));
                         
                         Mappa.AddLabelEx(m_handle_Text, Testo, HtmlToUintNoWhite(m_ShapeFileText.get_CellValue(4, i).ToString()), x, y, tkHJustification.hjLeft, fs);                        
@@ -348,8 +348,8 @@ namespace ZALROVEX
                         switch (DxfEnt.EntityType)
                         {
                             case "POLYLINE":
-                                DxfPolyline2D Polyline = (DxfPolyline2D)DxfEnt;
-                                if (Polyline.Closed)
+                                DxfPolyline2D Polyline = DxfEnt as DxfPolyline2D;
+                                if (Polyline != null && Polyline.Closed)
                                 {
                                     AddPointPolyline(Polyline, shape);
                                     HasPoint = true;
@@ -492,8 +492,8 @@ namespace ZALROVEX
                             case "POLYLINE":
 
                                 //Cerco le polyline non chiuse
-                                DxfPolyline2D Polyline = (DxfPolyline2D)DxfEnt;
-                                if (!Polyline.Closed)
+                                DxfPolyline2D Polyline = DxfEnt as DxfPolyline2D;
+                                if (Polyline != null && !Polyline.Closed)
                                 {
                                     AddPointPolyline(Polyline, shape);
                                     HasPoint = true;
@@ -598,8 +598,7 @@ namespace ZALROVEX
                     return msg;
                 }
 
-                // Here the index is tracked by hand instead of read from NumShapes. InsertPoint
-                // uses the same variable, but it only matters for the first vertex of a new shape.
+                // Here the index is tracked by hand instead of read from NumShapes.
                 int shapeIndex = 0;
                 //Carico i point
                 foreach (DxfEntity DxfEnt in m_DxfModel.Entities)
@@ -615,7 +614,8 @@ namespace ZALROVEX
                         Point p = new Point();
                         p.x = Point.Position.X;
                         p.y = Point.Position.Y;
-                        shape.InsertPoint(p, ref shapeIndex);
+                        int pointIndex = 0;
+                        shape.InsertPoint(p, ref pointIndex);
 
                         // aggiungo lo shape alla tabella degli attributi
                         if (!m_ShapeFilePoint.EditInsertShape(shape, ref shapeIndex))
@@ -731,7 +731,8 @@ namespace ZALROVEX
                         // Texts are placed at AlignmentPoint1, not at the insertion point.
                         p.x = Point.AlignmentPoint1.X;
                         p.y = Point.AlignmentPoint1.Y;
-                        shape.InsertPoint(p, ref shapeIndex);
+                        int pointIndex = 0;
+                        shape.InsertPoint(p, ref pointIndex);
 
                         // aggiungo lo shape alla tabella degli attributi
                         if (!m_ShapeFileText.EditInsertShape(shape, ref shapeIndex))
