@@ -883,14 +883,15 @@ namespace ZALROVEX
 		#region Scala
 
 		/// <summary>
-		/// Enter applies the typed scale. ToInt32 with a null provider parses with the current
-		/// culture.
+		/// Enter applies the typed scale. TryParse reads it with the current culture, and text that
+		/// does not parse is ignored.
 		/// </summary>
 		private void cbxScala_KeyUp(System.Object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.Return)
 			{
-				Mappa.SetScale(System.Convert.ToInt32(cbxScala.Text, null), false);
+				int scala;
+				if (Int32.TryParse(cbxScala.Text, out scala)) { Mappa.SetScale(scala, false); }
 
 			}
 
@@ -1153,15 +1154,15 @@ namespace ZALROVEX
 		{
 			if (VettorizzazioneOn)
 			{
-				string punto = dgrViewPunti.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
-				string Errore = geometrie.Poligonali.Lista[geometrie.Poligonali.Lista.Count - 1].AddPoint(punto, e.RowIndex, PoligonaleGIS.VestizioneToTipoLinea(rbtRosso.Checked, rbtNero.Checked, rbtVerde.Checked, rbtContinua.Checked, rbtTratteggiata.Checked, rbtPuntinata.Checked));
+				string punto = dgrViewPunti.Rows[e.RowIndex].Cells["NomeP"].Value.ToString();
+				string Errore = geometrie.Poligonali.Lista[geometrie.Poligonali.Lista.Count - 1].AddPoint(punto, dgrViewVertici.RowCount, PoligonaleGIS.VestizioneToTipoLinea(rbtRosso.Checked, rbtNero.Checked, rbtVerde.Checked, rbtContinua.Checked, rbtTratteggiata.Checked, rbtPuntinata.Checked));
 				if (Errore != string.Empty) { MessageBox.Show(Errore, ResourceManager.GetString("Attenzione"), MessageBoxButtons.OK, MessageBoxIcon.Error); }
 			}
 		}
 
 		private void dgrViewVertici_CellClick(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
 		{
-			if (e.ColumnIndex == 0 && VettorizzazioneOn)
+			if (e.ColumnIndex == DeleteVertex.Index && VettorizzazioneOn)
 			{
 				geometrie.Poligonali.Lista[geometrie.Poligonali.Lista.Count - 1].RemovePoint(e.RowIndex);
 			}
@@ -1230,6 +1231,7 @@ namespace ZALROVEX
 			geometrie.Poligonali.Vesti();
 			AbilitaAllSnap(true);
 			Mappa.toolSelected = MapWinGisIT.MapWinGisIT.ToolsIT.ToolsITNone;
+			menuItemSalva.Enabled = ToSave;
 			// CancelEditingEvent is raised only when no other new polyline or alignment remains.
 			if (!HasEditUnsaved() && CancelEditingEvent != null) { CancelEditingEvent(); }
 		}
@@ -1336,6 +1338,7 @@ namespace ZALROVEX
 			dgrViewPuntiBattuti.Refresh();
 			Mappa.MapMain.ClearDrawings();
 			Mappa.toolSelected = MapWinGisIT.MapWinGisIT.ToolsIT.ToolsITNone;
+			menuItemSalva.Enabled = ToSave;
 			if (!HasEditUnsaved() && CancelEditingEvent != null) { CancelEditingEvent(); }
 		}
 
@@ -1358,6 +1361,7 @@ namespace ZALROVEX
 			if (sender.Equals(btnCancelAllineamento))
 			{
 				Allineamenti.Remove(Allineamenti[Allineamenti.Count - 1]);
+				menuItemSalva.Enabled = ToSave;
 				if (!HasEditUnsaved() && CancelEditingEvent != null) { CancelEditingEvent(); }
 			}
 			else
