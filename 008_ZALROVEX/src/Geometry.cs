@@ -582,9 +582,10 @@ namespace ZALROVEX
                     {
                         Logger.WriteLine(string.Format("Impostazione punto vertice per punto: {0}", Vertex.Nome));
                         // Find returns null when no point in m_Punti has this name, for example a
-                        // GPS station. The NullReferenceException that follows reaches the
-                        // constructor and aborts construction.
-                        m_Punti.Lista.Find(p => p.Nome == Vertex.Nome).IsPuntoVertice = true;
+                        // GPS station. Such a vertex is not flagged.
+                        Punto PuntoVertice = m_Punti.Lista.Find(p => p.Nome == Vertex.Nome);
+                        if (PuntoVertice != null)
+                            PuntoVertice.IsPuntoVertice = true;
                     }
                 }
             }
@@ -1049,15 +1050,16 @@ namespace ZALROVEX
 
                 foreach (ELAB.PuntoFiducialeRilevato PuntoT in Triangolo.Punti)
                 {
-                    // Every triangle vertex must be in m_Punti. A GPS station is never there, so
-                    // Find returns null and the next line throws.
+                    // A GPS station is never in m_Punti, so Find returns null; its own
+                    // coordinates are then used and it is not added to m_PuntiSchema.
                     Punto Punto = m_Punti.Lista.Find(p => p.Nome == PuntoT.Nome);
                     MapWinGIS.Point PG = new MapWinGIS.Point();
-                    PG.x = Punto.x;
-                    PG.y = Punto.y;
+                    PG.x = Punto != null ? Punto.x : PuntoT.CoordinataEst;
+                    PG.y = Punto != null ? Punto.y : PuntoT.CoordinataNord;
                     Shp.InsertPoint(PG, ref PointIndex);
                     PointIndex++;
-                    m_PuntiSchema.Lista.Add(Punto);
+                    if (Punto != null)
+                        m_PuntiSchema.Lista.Add(Punto);
                 }
                 if (!m_ShapeFileTriPF.EditInsertShape(Shp, ref row))
                     return ResourceManager.GetString("ErrInsFeat") + m_ShapeFileTriPF.get_ErrorMsg(m_ShapeFileTriPF.LastErrorCode);
