@@ -19,6 +19,7 @@ namespace ZALROVEX
                 // The log lives in a "Shape" subfolder of the user's temp folder; File.CreateText
                 // truncates any previous log, so each Init starts a fresh file.
                 LogFileName= Path.Combine(Path.Combine(Path.GetTempPath(), "Shape"), "geometry.log");
+                Directory.CreateDirectory(Path.GetDirectoryName(LogFileName));
                 log = File.CreateText(LogFileName);
                 // AutoFlush keeps every line on disk at once, so the log survives a crash.
                 log.AutoFlush = true;
@@ -39,8 +40,8 @@ namespace ZALROVEX
             else
             {
                 // Reached when Init was never called; LogFileName must already be set, otherwise
-                // the path is null and File.CreateText throws.
-                log = File.CreateText(LogFileName);
+                // the path is null and File.AppendText throws.
+                log = File.AppendText(LogFileName);
                 log.AutoFlush = true;
                 log.WriteLine(s);
             }
