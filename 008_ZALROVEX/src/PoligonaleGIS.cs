@@ -291,7 +291,11 @@ namespace ZALROVEX
                 // Every added point rebuilds all segments from scratch.
                 string s = CreateGeometrie();
                 if (s != string.Empty)
+                {
+                    m_Poligonale.Vertici.Remove(v);
+                    CreateGeometrie();
                     return s;
+                }
                 //Calcola la distanza del punto aggiunto
                 if (m_Poligonale.Vertici.Count > 1)
                 {
