@@ -26,7 +26,7 @@ namespace ZALROVEX
         /// <returns>Oggetto nuova poligonale</returns>
         public static PoligonaliGIS newPoligonali()
         {
-            return new PoligonaliGIS();
+            return new PoligonaliGIS { Lista = new List<PoligonaleGIS>() };
         }
 
         /// <summary>
@@ -36,8 +36,8 @@ namespace ZALROVEX
         {
             get
             {
-                // Lista must be assigned first; on a struct made by newPoligonali it is null and
-                // the foreach throws.
+                // Lista must be assigned first; newPoligonali creates it empty, while a default
+                // struct leaves it null and the foreach throws.
                 foreach (PoligonaleGIS item in Lista)
                 {
                     if (item.IsNew == true)
