@@ -80,6 +80,8 @@ namespace IT.JALNORIA.Elab.Triangolarizzazione
          l = 10;
          this.nl = 0;
          nk = 0;
+         lat.Clear();
+         tri.Clear();
 
          for(int i=0; i < el.PFRilevati.Count;i++)
          {
@@ -282,7 +284,7 @@ namespace IT.JALNORIA.Elab.Triangolarizzazione
                         break;
                   }
 
-                  // Link ii ends at i. The third vertex is jj, closed by a link from jj to k.
+                  // Link ii ends at i. The third vertex is jj, closed by a link between jj and k.
                   if (jj != k && k2 == i)
                   {
                      for (i2 = 0; i2 < nl; i2++)
@@ -297,7 +299,7 @@ namespace IT.JALNORIA.Elab.Triangolarizzazione
                         }
                         j2 = lat[i2].i;
                         l2 = lat[i2].j;
-                        if ((j2 == jj && l2 == k) || (l2 == k && j2 == jj))
+                        if ((j2 == jj && l2 == k) || (l2 == jj && j2 == k))
                         {
                            if (addtri(i, k, jj) != -1)
                            {
