@@ -219,8 +219,9 @@ namespace IT.JALNORIA.ResourceManager
 
         protected override string RetrieveString(string key)
         {
-            // A missing resource returns null, not the key.
-            return resMan.GetString(key);
+            // A missing resource returns the key.
+            string str = resMan.GetString(key, Culture);
+            return str ?? key;
         }
         protected override string RetrieveString(string key, CultureInfo culture)
         {
