@@ -226,6 +226,7 @@ namespace MapWinGisIT
             }
             else
             {
+                ExtentHistory.RemoveRange(currentExtent + 1, ExtentHistory.Count - currentExtent - 1);
                 // Keeps the list no longer than the viewer's history limit by dropping the oldest
                 // view.
                 if (ExtentHistory.Count == MapMain.ExtentHistory) ExtentHistory.RemoveAt(0);
