@@ -280,6 +280,11 @@ namespace MapWinGisIT
             catch (Exception)
             {
             }
+            finally
+            {
+                pen.Dispose();
+                graph.Dispose();
+            }
         }
 
         /// <summary>
@@ -654,8 +659,8 @@ namespace MapWinGisIT
                 // DrawArc takes the bounding square, so its corner is the center minus the radius.
                 int XArc = (int)Math.Round(scrXtemp2 - Radius, 0);
                 int YArc = (int)Math.Round(scrYtemp2 - Radius, 0);
-                Pen pen = new Pen(MeasureDinamicColor, MesaureDinamicWidth);
-                gr.DrawArc(pen, XArc, YArc, (int)Radius * 2, (int)Radius * 2, (int)Start, (int)Sweep);
+                using (Pen pen = new Pen(MeasureDinamicColor, MesaureDinamicWidth))
+                    gr.DrawArc(pen, XArc, YArc, (int)Radius * 2, (int)Radius * 2, (int)Start, (int)Sweep);
             }
             return (int)Radius;
         }
