@@ -47,7 +47,9 @@ namespace MapWinGisIT
                 m_ShapePunti.Clear();
                 foreach (String name in m_LayerName)
                 {
-                    m_ShapePunti.Add((Shapefile)m_Map.get_GetObject(Support.LayerKeyToLayerHandle(m_Map, name)));
+                    Shapefile sf = (Shapefile)m_Map.get_GetObject(Support.LayerKeyToLayerHandle(m_Map, name));
+                    if (sf != null)
+                        m_ShapePunti.Add(sf);
                 }
             }
             get { return m_LayerName; }
@@ -180,18 +182,21 @@ namespace MapWinGisIT
 
             // Drawing goes straight onto the control's surface, so the box and dot vanish on the
             // next map repaint.
-            Graphics g = m_Map.CreateGraphics();
-            Pen borderPen = new Pen(SquareColor, SquareWidth);
-            g.DrawRectangle(borderPen, (int)pixelXmin, (int)pixelYmin, (int)(pixelXmax - pixelXmin), (int)(pixelYmax - pixelYmin));
-            if (m_FoundPoint != null)
+            using (Graphics g = m_Map.CreateGraphics())
+            using (Pen borderPen = new Pen(SquareColor, SquareWidth))
             {
-                double X1 = 0;
-                double Y1 = 0;
-                m_Map.ProjToPixel(m_FoundPoint.x, m_FoundPoint.y, ref X1, ref Y1);
-                // Shifts the dot so it is centred on the point rather than starting at it.
-                X1 -= FoundPointWidth / 2;
-                Y1 -= FoundPointWidth / 2;
-                g.FillEllipse(new SolidBrush(FoundPointColor), (int)X1, (int)Y1, FoundPointWidth, FoundPointWidth);
+                g.DrawRectangle(borderPen, (int)pixelXmin, (int)pixelYmin, (int)(pixelXmax - pixelXmin), (int)(pixelYmax - pixelYmin));
+                if (m_FoundPoint != null)
+                {
+                    double X1 = 0;
+                    double Y1 = 0;
+                    m_Map.ProjToPixel(m_FoundPoint.x, m_FoundPoint.y, ref X1, ref Y1);
+                    // Shifts the dot so it is centred on the point rather than starting at it.
+                    X1 -= FoundPointWidth / 2;
+                    Y1 -= FoundPointWidth / 2;
+                    using (SolidBrush brush = new SolidBrush(FoundPointColor))
+                        g.FillEllipse(brush, (int)X1, (int)Y1, FoundPointWidth, FoundPointWidth);
+                }
             }
 
             // The event is raised even on a miss, with ShapeID -1.
