@@ -62,9 +62,9 @@ namespace Beldetor.Authentication.AuthenticationServiceClient
             BeldetorPrincipal principal = null;
             if (!ignoreCache && HttpContext.Current != null)
             {
-                // The key ignores serviceInstanceUid, so a principal fetched for one service is
-                // returned for any other until it expires.
-                principal = HttpContext.Current.Cache[principalPrefix + Thread.CurrentPrincipal.Identity.Name] as BeldetorPrincipal;
+                // The key includes serviceInstanceUid, so principals for different services are
+                // kept apart for the same user.
+                principal = HttpContext.Current.Cache[principalPrefix + serviceInstanceUid + "-" + Thread.CurrentPrincipal.Identity.Name] as BeldetorPrincipal;
                 if (principal != null)
                     return principal;
             }
@@ -77,7 +77,7 @@ namespace Beldetor.Authentication.AuthenticationServiceClient
                 // A zero or negative CachePrincipal turns caching off.
                 if (conf.CachePrincipal > TimeSpan.Zero)
                 {
-                    HttpContext.Current.Cache.Insert(principalPrefix + Thread.CurrentPrincipal.Identity.Name, principal, null,
+                    HttpContext.Current.Cache.Insert(principalPrefix + serviceInstanceUid + "-" + Thread.CurrentPrincipal.Identity.Name, principal, null,
                         DateTime.Now.Add(conf.CachePrincipal), System.Web.Caching.Cache.NoSlidingExpiration);
                 }
             }
