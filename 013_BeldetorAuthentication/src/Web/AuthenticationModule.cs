@@ -40,9 +40,7 @@ namespace Beldetor.Authentication.Web
 
             if (principal != null && !String.IsNullOrEmpty(principal.BeldetorIdentity.PreferredLanguage))
             {
-                CultureInfo preferredCultureInfo = CultureInfo.GetCultureInfo(principal.BeldetorIdentity.PreferredLanguage.ToLower() +
-                    "-" +
-                    principal.BeldetorIdentity.PreferredLanguage.ToUpper());
+                CultureInfo preferredCultureInfo = CultureInfo.CreateSpecificCulture(principal.BeldetorIdentity.PreferredLanguage.ToLower());
                 Thread.CurrentThread.CurrentCulture = preferredCultureInfo;
                 Thread.CurrentThread.CurrentUICulture = preferredCultureInfo;
             }
