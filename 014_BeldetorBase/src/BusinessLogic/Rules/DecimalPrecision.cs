@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Beldetor.Base.Entities;
 
@@ -12,6 +13,17 @@ namespace Beldetor.Base.BusinessLogic.Rules
     {
         // use cached RegEx since we are using this inside loops and we dont want to build the regex everytime.
         private Regex _RegexInstance;
+
+        // Number format matching the pattern: comma as decimal separator, dot as group separator.
+        private static readonly NumberFormatInfo _PatternFormat = CreatePatternFormat();
+
+        private static NumberFormatInfo CreatePatternFormat()
+        {
+            NumberFormatInfo format = (NumberFormatInfo)NumberFormatInfo.InvariantInfo.Clone();
+            format.NumberDecimalSeparator = ",";
+            format.NumberGroupSeparator = ".";
+            return format;
+        }
 
         /// <summary>
         /// Creates a new instance of DecimalPrecision class.
@@ -40,11 +52,12 @@ namespace Beldetor.Base.BusinessLogic.Rules
             : base(key, type, property, applyTo, applyRuleIf, errorMessageKey, displayContext, isWarning)
         {
             Precision = precision;
-            // The first alternative matches any text holding a character other than a digit or a
-            // comma, so such text passes this rule and is left to other rules. Otherwise the text
-            // must be digits and dots followed by at most one comma and up to precision digits.
+            // The first alternative matches any text holding a character other than a digit, a
+            // comma, a dot or a minus sign, so such text passes this rule and is left to other rules.
+            // Otherwise the text must be an optional minus sign, digits and dots followed by at most
+            // one comma and up to precision digits.
             // With precision 2, "1.234,56" passes and "12,345" fails.
-            Pattern = @".*([^0-9,]).*|^([0-9\.])*(,\d{0," + precision + "})?$";
+            Pattern = @".*([^0-9,\.\-]).*|^-?([0-9\.])*(,\d{0," + precision + "})?$";
         }
 
         /// <summary>
@@ -112,10 +125,9 @@ namespace Beldetor.Base.BusinessLogic.Rules
                 return true;
             }
 
-			// The match runs on value.ToString(), so the current culture's formatting decides the
-			// separators. With a culture that uses a dot as decimal separator, "12.345" passes
-			// whatever the precision is.
-			return RegexInstance.IsMatch(value.ToString());
+			// Numeric values are formatted with a comma as decimal separator whatever the current
+			// culture is, so they always match the pattern's format.
+			return RegexInstance.IsMatch(Convert.ToString(value, _PatternFormat));
         }
 
         /// <summary>
