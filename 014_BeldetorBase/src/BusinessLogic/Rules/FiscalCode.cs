@@ -1399,8 +1399,9 @@ namespace Beldetor.Base.BusinessLogic.Rules
                         return false;
                 }
 
-                // This code is not upper-cased, so a lower-case month letter is not found in
-                // months and fails here.
+                // The code is upper-cased so the month letter and the omocodia letters match the
+                // tables.
+                fiscalCode = fiscalCode.ToUpper();
                 int month = months.IndexOf(fiscalCode[8]) + 1;
                 if (month == 0)
                 {
@@ -1561,7 +1562,7 @@ namespace Beldetor.Base.BusinessLogic.Rules
 
                 // A missing birthplace fails the rule whenever the code is long enough to check,
                 // unlike the name sub-rules, which skip empty values.
-                if (belfiore == null || !FiscalCode.CompareStrings(belfiore.ToUpper(), fiscalCode.Substring(11, 4), acceptOmocodia))
+                if (belfiore == null || !FiscalCode.CompareStrings(belfiore.ToUpper(), fiscalCode.Substring(11, 4).ToUpper(), acceptOmocodia))
                 {
                     return false;
                 }
