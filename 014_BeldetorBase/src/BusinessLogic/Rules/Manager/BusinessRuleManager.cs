@@ -64,7 +64,10 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
     {
       IBusinessRule foundBusinessRule = null;
 
-      rulesByKey.TryGetValue(key, out foundBusinessRule);
+      lock (syncObject)
+      {
+        rulesByKey.TryGetValue(key, out foundBusinessRule);
+      }
 
       return foundBusinessRule;
     }
@@ -74,9 +77,12 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       IBusinessRule foundBusinessRule = null;
 
       ValidationInfo validationInfo;
-      if (validationInfos.TryGetValue(entityType, out validationInfo))
+      lock (syncObject)
       {
-        foundBusinessRule = validationInfo.GetRuleByKey(key);
+        if (validationInfos.TryGetValue(entityType, out validationInfo))
+        {
+          foundBusinessRule = validationInfo.GetRuleByKey(key);
+        }
       }
       
       return foundBusinessRule;
@@ -132,22 +138,19 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
     public IList<TBusinessRule> GetBusinessRules<TBusinessRule>(Type type, bool usePropertyFilter, string propertyFilter, EntityStatus? statusFilter, IList<string> contextFilter, string currentContextPath) where TBusinessRule : IBusinessRule
     {
       ValidationInfo validationInfo;
-      // The dictionary is read outside the lock while RegisterRules may write to it under the
-      // lock.
-      if (!validationInfos.TryGetValue(type, out validationInfo))
+      lock (syncObject)
       {
-        // An unknown type gets an empty entry so that later lookups can still reach rules defined
-        // on its base types.
-        validationInfo = new ValidationInfo(type);
-
-        lock (syncObject)
+        if (!validationInfos.TryGetValue(type, out validationInfo))
         {
+          // An unknown type gets an empty entry so that later lookups can still reach rules defined
+          // on its base types.
+          validationInfo = new ValidationInfo(type);
           validationInfos[type] = validationInfo;
         }
       }
 
       List<TBusinessRule> resultList = new List<TBusinessRule>();
-      foreach (IBusinessRule businessRule in validationInfo.GetRules(validationInfos))
+      foreach (IBusinessRule businessRule in GetRulesLocked(validationInfo))
       {
         if (businessRule is TBusinessRule)
         {
@@ -166,6 +169,17 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       return ValidateObject(entity, null, false);
     }
 
+    private List<IBusinessRule> GetRulesLocked(ValidationInfo validationInfo)
+    {
+      lock (syncObject)
+      {
+        List<IBusinessRule> rules = new List<IBusinessRule>();
+        foreach (IBusinessRule rule in validationInfo.GetRules(validationInfos))
+          rules.Add(rule);
+        return rules;
+      }
+    }
+
     public ValidationError ValidateObject(object entity, IList<string> context, bool recursive)
     {
       // The dictionary is meant to stop endless recursion on object cycles.
@@ -179,23 +193,26 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
 
       ValidationError validationError;
       
-      // No entry is ever added to alreadyValidated in this method, so this branch never runs and
-      // object cycles recurse without end.
+      // An entity is entered in alreadyValidated before its properties are walked, so an object
+      // met again on a cycle returns here.
       if (alreadyValidated.TryGetValue(entity, out validationError))
       {
+        if (validationError == null)
+          return null;
         return new ValidationError(relativePath, entity, validationError.ViolatedRules, validationError.NestedErrors);
       }
+
+      alreadyValidated[entity] = null;
 
       ValidationInfo validationInfo;
 
       Type type = entity.GetType();
 
-      if (!validationInfos.TryGetValue(type, out validationInfo))
+      lock (syncObject)
       {
-        validationInfo = new ValidationInfo(type);
-
-        lock (syncObject)
+        if (!validationInfos.TryGetValue(type, out validationInfo))
         {
+          validationInfo = new ValidationInfo(type);
           validationInfos[type] = validationInfo;
         }
       }
@@ -208,7 +225,7 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       
       List<IBusinessRule> rulesAtHand = new List<IBusinessRule>();
 
-      foreach (IBusinessRule businessRule in validationInfo.GetRules(validationInfos))
+      foreach (IBusinessRule businessRule in GetRulesLocked(validationInfo))
       {
         IValidatebleBusinessRule validatableBusinessRule = businessRule as IValidatebleBusinessRule;
 
@@ -265,7 +282,9 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
         // Null means the entity and everything below it passed validation.
         if (rulesAtHand.Count > 0 || nestedValidationErrors.Count > 0)
         {
-          return new ValidationError(relativePath, entity, rulesAtHand, nestedValidationErrors);
+          ValidationError result = new ValidationError(relativePath, entity, rulesAtHand, nestedValidationErrors);
+          alreadyValidated[entity] = result;
+          return result;
         }
         else
         {
