@@ -26,6 +26,11 @@ namespace Beldetor.Base.DataAccess.Configuration
         private static IConnectionProcessor connectionProcessorInstance = null;
 
         /// <summary>
+        /// Guards the connection processor singleton fields.
+        /// </summary>
+        private static readonly Object syncRoot = new Object();
+
+        /// <summary>
         /// Implementation type of connection processor (must implements IConnectionProcessor).
         /// </summary>
         [ConfigurationProperty("connectionProcessorType", IsRequired =true)]
@@ -70,37 +75,42 @@ namespace Beldetor.Base.DataAccess.Configuration
             // configuration takes effect on the next open.
             ConnectionProcessorConfigurationSection configSection = ConfigurationManager.GetSection(sectionName) as ConnectionProcessorConfigurationSection;
             Boolean revertToSelf = false;
-            if (configSection != null)
+            IConnectionProcessor processor = null;
+            lock (syncRoot)
             {
-                revertToSelf = configSection.RevertToSelf;
-                string connectionProcessorType = configSection.ConnectionProcessorType;
-                // The processor is built once per distinct type string and then reused for later
-                // connections; the static fields are shared by every caller and have no lock.
-                if (connectionProcessorType != connectionProcessorInstanceType)
+                if (configSection != null)
                 {
-                    if (String.IsNullOrEmpty(connectionProcessorType))
+                    revertToSelf = configSection.RevertToSelf;
+                    string connectionProcessorType = configSection.ConnectionProcessorType;
+                    // The processor is built once per distinct type string and then reused for later
+                    // connections; the static fields are shared by every caller and guarded by a lock.
+                    if (connectionProcessorType != connectionProcessorInstanceType)
                     {
-                        // no connection processor was configured
-                        connectionProcessorInstance = null;
-                        connectionProcessorInstanceType = connectionProcessorType;
-                    }
-                    else
-                    {
-                        // Type.GetType needs an assembly-qualified name unless the type lives in
-                        // the calling assembly or mscorlib. An unknown name makes it return null,
-                        // which makes CreateInstance throw; a type not implementing
-                        // IConnectionProcessor fails at the cast.
-                        connectionProcessorInstance = (IConnectionProcessor) Activator.CreateInstance(Type.GetType(connectionProcessorType));
-                        connectionProcessorInstanceType = connectionProcessorType;
+                        if (String.IsNullOrEmpty(connectionProcessorType))
+                        {
+                            // no connection processor was configured
+                            connectionProcessorInstance = null;
+                            connectionProcessorInstanceType = connectionProcessorType;
+                        }
+                        else
+                        {
+                            // Type.GetType needs an assembly-qualified name unless the type lives in
+                            // the calling assembly or mscorlib. An unknown name makes it return null,
+                            // which makes CreateInstance throw; a type not implementing
+                            // IConnectionProcessor fails at the cast.
+                            connectionProcessorInstance = (IConnectionProcessor) Activator.CreateInstance(Type.GetType(connectionProcessorType));
+                            connectionProcessorInstanceType = connectionProcessorType;
+                        }
                     }
                 }
-            }
-            else
-            {
-                // Without the section, no processor runs and the connection opens with the
-                // identity switch off.
-                connectionProcessorInstance = null;
-                connectionProcessorInstanceType = null;
+                else
+                {
+                    // Without the section, no processor runs and the connection opens with the
+                    // identity switch off.
+                    connectionProcessorInstance = null;
+                    connectionProcessorInstanceType = null;
+                }
+                processor = connectionProcessorInstance;
             }
 
             // The open and the post-open processing run inside the same identity scope, so the
@@ -110,9 +120,9 @@ namespace Beldetor.Base.DataAccess.Configuration
             {
                 connection.Open();
 
-                if (connectionProcessorInstance != null)
+                if (processor != null)
                 {
-                    connectionProcessorInstance.Process(connection, revertToSelf, ss.PreviousWindowsIdentity);
+                    processor.Process(connection, revertToSelf, ss.PreviousWindowsIdentity);
                 }
             }
         }
