@@ -845,9 +845,9 @@ namespace Beldetor.Base.Entities {
 			}
 			// if merging requires at least polymorphic matching
 			else if ((mergeOptions & MergeOption.RequirePolymorphicRecordType) > 0) {
-				// Checks that the destination derives from the source type, so every destination
+				// Checks that the source derives from the destination type, so every destination
 				// property also exists on the source.
-				if (sourceType.IsAssignableFrom(destinationType)) {
+				if (destinationType.IsAssignableFrom(sourceType)) {
 					copyValuesDirectly = true;
 				}
 				else {
@@ -870,9 +870,9 @@ namespace Beldetor.Base.Entities {
 			BindingFlags bindingFlags = BindingFlags.GetProperty | BindingFlags.FlattenHierarchy | BindingFlags.Instance | BindingFlags.Public;
 			if (copyValuesDirectly) {
 				// Indexers are skipped since they cannot be read without arguments. Read-only
-				// destination properties are also returned here, and SetValue on them throws.
+				// destination properties are skipped as well.
 				foreach (PropertyInfo destinationProperty in destinationType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.FlattenHierarchy)) {
-					if (destinationProperty.GetIndexParameters().Length == 0) {
+					if (destinationProperty.GetIndexParameters().Length == 0 && destinationProperty.CanWrite) {
 						destinationProperty.SetValue(destination, destinationProperty.GetValue(source, null), null);
 					}
 				}
@@ -882,7 +882,7 @@ namespace Beldetor.Base.Entities {
 				Dictionary<PropertyInfo, object> setQueue = new Dictionary<PropertyInfo, object>();
 
 				foreach (PropertyInfo destinationProperty in destinationType.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.SetProperty | BindingFlags.FlattenHierarchy)) {
-					if (destinationProperty.GetIndexParameters().Length == 0) {
+					if (destinationProperty.GetIndexParameters().Length == 0 && destinationProperty.CanWrite) {
 						PropertyInfo sourceProperty = sourceType.GetProperty(destinationProperty.Name, bindingFlags);
 
 						// test if property exists and types match
@@ -924,7 +924,7 @@ namespace Beldetor.Base.Entities {
 			TItem toReturn = new TItem();
 			PropertyInfo[] propertyInfos = toCopy.GetType().GetProperties();
 			foreach (PropertyInfo propertyInfo in propertyInfos) {
-				if (propertyInfo.CanRead && propertyInfo.CanWrite) {
+				if (propertyInfo.CanRead && propertyInfo.CanWrite && propertyInfo.GetIndexParameters().Length == 0) {
 					object value = GetPropertyValue(toCopy, propertyInfo.Name);
 					SetPropertyValue(toReturn, propertyInfo.Name, value);
 				}
