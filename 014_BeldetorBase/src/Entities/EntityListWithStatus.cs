@@ -369,6 +369,9 @@ namespace Beldetor.Base.Entities {
                 // DeleteItems-Collection leeren
                 DeletedItems.Clear();
 
+                // Zähler der modifizierten Elemente zurücksetzen
+                modifiedCount = 0;
+
                 // CUD-Elemente in der BindingList löschen
                 base.ClearItems();
             }
@@ -533,7 +536,7 @@ namespace Beldetor.Base.Entities {
                                 // Conflict checking is switched off for added items, because a
                                 // freshly created item has no local changes to conflict with.
                                 result |= EntityHelper.Merge(newItem, sourceEntity, mergeOptions & ~MergeOption.CheckForConflict);
-                                base.Add(newItem);
+                                EndNew(IndexOf(newItem));
                             }
                         }
 
