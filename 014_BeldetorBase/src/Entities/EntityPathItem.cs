@@ -142,9 +142,9 @@ namespace Beldetor.Base.Entities
         }
       }
 
-      // Cutting at the common length leaves a leading separator, as in ".c"; only trailing
-      // separators are trimmed, so the result keeps it.
-      path = TailPathSeperatorAtEnd(path.Substring(commonPath.Length, path.Length - commonPath.Length));
+      // Cutting at the common length leaves a leading separator, as in ".c"; separators at both
+      // ends are trimmed, so the result is the bare remainder.
+      path = TailPathSeperator(path.Substring(commonPath.Length, path.Length - commonPath.Length));
       basePath = TailPathSeperatorAtEnd(basePath.Substring(commonPath.Length, basePath.Length - commonPath.Length));
 
       // Any part of basePath left unmatched means path is not below basePath.
