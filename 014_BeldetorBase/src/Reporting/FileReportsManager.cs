@@ -31,8 +31,9 @@ namespace Beldetor.Base.Reporting
             }
             else
             {
-                // ReadXml merges into the field's dataset, which keeps its rows from earlier
-                // calls.
+                // ReadXml merges into the field's dataset, so rows from earlier calls are
+                // cleared first.
+                repoDS.Clear();
                 repoDS.ReadXml(config);
             }
 
