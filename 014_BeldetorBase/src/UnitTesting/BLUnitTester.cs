@@ -119,7 +119,7 @@ namespace Beldetor.Base.UnitTesting {
 
                     // The conversion uses the current culture, so the format of numbers and dates
                     // in the data must match that culture.
-                    pi.SetValue(instance, Convert.ChangeType(propertyValue, underlyingType), null);
+                    pi.SetValue(instance, propertyValue == "" ? null : (underlyingType.IsEnum ? Enum.Parse(underlyingType, propertyValue) : Convert.ChangeType(propertyValue, underlyingType)), null);
                 }
                 else {
                     // For a plain string property, an empty cell is assigned as null so that
@@ -127,10 +127,12 @@ namespace Beldetor.Base.UnitTesting {
                     if (pi.PropertyType == typeof(string) && propertyValue == "") {
                         propertyValue = null;
                     }
-                    pi.SetValue(instance, Convert.ChangeType(propertyValue, pi.PropertyType), null);
+                    pi.SetValue(instance, pi.PropertyType.IsEnum ? Enum.Parse(pi.PropertyType, propertyValue) : Convert.ChangeType(propertyValue, pi.PropertyType), null);
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) {
+                Assert.Fail("Could not assign value \"" + propertyValue + "\" to property " + pi.Name + ": " + ex.Message);
+            }
         }
 
         /// <summary>
