@@ -26,14 +26,16 @@ namespace Beldetor.Base.Utils {
         /// <typeparam name="T">The type of the target.</typeparam>
         /// <returns>Singleton instance of type T.</returns>
         public static T Get<T>() where T:new() {
-            // Versucht die instance auf normalem wege zu holen, d.h. ohne Sperrung. Beim
+            // Versucht die instance zuerst unter kurzer Sperrung zu holen. Beim
             // Void-Selfviewfall werden wahrscheinlich keine neuen Instanzen hinzugefügt, so dass
-            // eine Sperrung des dictionarys überflüssig ist.
+            // meist keine neue Instanz erzeugt werden muss.
             object outValue;
-            // This read is outside the lock, while another thread may be adding to the Dictionary,
-            // which is not thread-safe for that.
-            if (instances.TryGetValue(typeof(T), out outValue)) {
-                return (T) outValue;
+            // This read is taken under the lock, since the Dictionary is not thread-safe for
+            // reads during an insert.
+            lock (instances) {
+                if (instances.TryGetValue(typeof(T), out outValue)) {
+                    return (T) outValue;
+                }
             }
             // Falls "Out Value" nicht exisiert, versuche, diesen über eine Sperrung zu holen.
             lock (instances) {
@@ -83,12 +85,14 @@ namespace Beldetor.Base.Utils {
         /// </param>
         /// <returns>Singleton instance of type T.</returns>
         public static object Get(Type type, params object[] parameter) {
-            // Versucht die instance auf normalem wege zu holen, d.h. ohne Sperrung. Beim
+            // Versucht die instance zuerst unter kurzer Sperrung zu holen. Beim
             // Void-Selfviewfall werden wahrscheinlich keine neuen Instanzen hinzugefügt, so dass
-            // eine Sperrung des dictionarys überflüssig ist.
+            // meist keine neue Instanz erzeugt werden muss.
             object outValue;
-            if (instances.TryGetValue(type, out outValue)) {
-                return outValue;
+            lock (instances) {
+                if (instances.TryGetValue(type, out outValue)) {
+                    return outValue;
+                }
             }
 
             // Besorgt aktuelle Type-Konstruktoren
@@ -124,11 +128,8 @@ namespace Beldetor.Base.Utils {
 
         #region "Contains" Prüf-Methoden für statischen Typ.
 
-        /// <summary>
-        /// Reads the dictionary without the lock.
-        /// </summary>
         public static bool Contains<T>() {
-            return instances.ContainsKey(typeof(T));
+            lock (instances) { return instances.ContainsKey(typeof(T)); }
         }
 
         #endregion
@@ -136,7 +137,7 @@ namespace Beldetor.Base.Utils {
         #region "Contains" Prüf-Methoden für dynamischen Typ.
 
         public static bool Contains(Type type) {
-            return instances.ContainsKey(type);
+            lock (instances) { return instances.ContainsKey(type); }
         }
 
         #endregion
