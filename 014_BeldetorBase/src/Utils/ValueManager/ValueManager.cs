@@ -61,27 +61,29 @@ namespace Beldetor.Base.Utils.ValueManager {
 
         /// <summary>	Tries to retrieve a managed value from the collection </summary>
         internal bool TryGetManagedValue(object objectKey, out ManagedValue<TResult, TPartial> result) {
-            // The read methods below take no lock, so they may run concurrently with a writer
-            // holding the lock on managedValues.
-            return managedValues.TryGetValue(objectKey, out result);
+            // The read methods below take the lock on managedValues, so they do not run
+            // concurrently with a writer holding that lock.
+            lock (managedValues) { return managedValues.TryGetValue(objectKey, out result); }
         }
 
         /// <summary>	Retrieves a managed value from the collection </summary>
         internal ManagedValue<TResult, TPartial> GetManagedValue(object objectKey) {
             // This throws KeyNotFoundException for an unknown key, and GetPartialValue and
             // GetResolvedValue do the same.
-            return managedValues[objectKey];
+            lock (managedValues) { return managedValues[objectKey]; }
         }
 
         /// <summary>	Gets a partial value from this collection </summary>
         public TPartial GetPartialValue(object objectKey, object propertyKey) {
-            return managedValues[objectKey].GetValue(propertyKey);
+            lock (managedValues) { return managedValues[objectKey].GetValue(propertyKey); }
         }
 
         /// <summary>	Gets a partial value from this collection </summary>
         public bool TryGetPartialValue(object objectKey, object propertyKey, out TPartial result) {
             ManagedValue<TResult, TPartial> managedValue = null;
-            if (managedValues.TryGetValue(objectKey, out managedValue)) {
+            bool found;
+            lock (managedValues) { found = managedValues.TryGetValue(objectKey, out managedValue); }
+            if (found) {
                 return managedValue.TryGetValue(propertyKey, out result);
             }
             result = default(TPartial);
@@ -91,7 +93,9 @@ namespace Beldetor.Base.Utils.ValueManager {
         /// <summary>	Gets a resolved value from this collection </summary>
         public bool TryGetResolvedValue(object objectKey, out TResult result) {
             ManagedValue<TResult, TPartial> managedValue = null;
-            if (managedValues.TryGetValue(objectKey, out managedValue)) {
+            bool found;
+            lock (managedValues) { found = managedValues.TryGetValue(objectKey, out managedValue); }
+            if (found) {
                 result = managedValue.GetResolvedValue();
                 return true;
             } else {
@@ -102,16 +106,18 @@ namespace Beldetor.Base.Utils.ValueManager {
 
         /// <summary>	Retrieves the resolved value from this collection for the given object </summary>
         public TResult GetResolvedValue(object objectKey) {
-            return managedValues[objectKey].GetResolvedValue();
+            lock (managedValues) { return managedValues[objectKey].GetResolvedValue(); }
         }
 
         /// <summary>	Sets a partial value to this collection </summary>
         public void SetPartialValue(object objectKey, object propertyKey, TPartial value) {
-            ManagedValue<TResult, TPartial> mv = this.FindOrCreate(objectKey);
-            // The lock is taken on the individual managed value and not on the collection, so
-            // writes to different objects do not block each other.
-            lock (mv) {
-                mv.SetValue(propertyKey, value);
+            lock (managedValues) {
+                ManagedValue<TResult, TPartial> mv = this.FindOrCreate(objectKey);
+                // The collection lock is held as well, so a concurrent removal of this object
+                // cannot take place between lookup and write.
+                lock (mv) {
+                    mv.SetValue(propertyKey, value);
+                }
             }
         }
 
@@ -139,7 +145,9 @@ namespace Beldetor.Base.Utils.ValueManager {
 
             // The check is repeated inside the lock because another thread may have created the
             // entry between the first check and the lock.
-            if (!managedValues.TryGetValue(objectKey, out managedValue)) {
+            bool found;
+            lock (managedValues) { found = managedValues.TryGetValue(objectKey, out managedValue); }
+            if (!found) {
                 lock (managedValues) {
                     if (!managedValues.TryGetValue(objectKey, out managedValue)) {
                         managedValue = new ManagedValue<TResult, TPartial>(objectKey, this);
