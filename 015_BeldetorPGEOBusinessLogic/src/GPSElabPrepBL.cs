@@ -273,6 +273,7 @@ namespace Beldetor.PGEO.BusinessLogic {
             // or 900, or it observes a PF with AtteId 4. At least two PF names must also be
             // present overall. A station that fails both of these can still pass if it was
             // observed from a 500 or 900 station.
+            List<string> stazioniDaVerificare = new List<string>();
             foreach (string iniP in righeLibretto.Keys) {
                 Riga1_GPS riga1GPSToControl = (righeLibretto[iniP] as Riga1_GPS);
                 // PuntoFiducialeRilevato is given only Nome here, and Comune, Punto and Centinaia
@@ -304,7 +305,7 @@ namespace Beldetor.PGEO.BusinessLogic {
                     }
                 }
                 if (!foundPrimario) {
-                    foreach (List<Riga2_GPS> St in listRigheGPS2[riga1GPSToControl.NomeStazione]
+                    foreach (List<Riga2_GPS> St in listRigheGPS2[iniP]
                     .Values) {
 
                         if (St[0].IdentificativoPunto.StartsWith("PF")) {
@@ -331,10 +332,13 @@ namespace Beldetor.PGEO.BusinessLogic {
                 }
                 if (!foundPrimario || PFLOCAL.Count < 2) {
 
-                    if (!Primarie_Riga2.ContainsKey(riga1GPSToControl.NomeStazione)) {
+                    stazioniDaVerificare.Add(riga1GPSToControl.NomeStazione);
+                }
+            }
+            foreach (string nomeStazione in stazioniDaVerificare) {
+                if (!Primarie_Riga2.ContainsKey(nomeStazione)) {
 
-                        requisiti = false;
-                    }
+                    requisiti = false;
                 }
             }
             // The check throws once, after every station has been seen, rather than at the first
@@ -622,10 +626,10 @@ namespace Beldetor.PGEO.BusinessLogic {
                     }
                     else {
                         count++;
-                        // A later row is treated as the last one for the traverse once count × 10
+                        // A later row is treated as the last one for the traverse once (count − 1) × 10
                         // reaches NumeroVertici. For example, 23 vertices spread over rows of 10
                         // means the third row is treated as the last.
-                        if (((count) * 10) >= riga3load.NumeroVertici) {
+                        if (((count - 1) * 10) >= riga3load.NumeroVertici) {
                             riga3load = rE as Riga3;
                             string PF2StrRiga3 = riga3load.ListaVertici[riga3load.ListaVertici.Count - 1];
                             if (!PF2StrRiga3.StartsWith("PF")) {
@@ -976,11 +980,10 @@ namespace Beldetor.PGEO.BusinessLogic {
         /// Height is stored only in virtualTAF, not on the Riga8.
         /// </summary>
         Riga8_PuntoFiduciale CreatePFFittizio(Dictionary<string, Riga1_GPS> listRigheGPS1, Dictionary<string, Dictionary<string, List<Riga2_GPS>>> listRigheGPS2, string PointName) {
-            string nomePFFittizio = GetNomePFFittizio(PointName);
             UTM tafUtm = null;
             if (listRigheGPS1.ContainsKey(PointName)) {
                 Riga8_PuntoFiduciale newRigaTAF = new Riga8_PuntoFiduciale();
-                newRigaTAF.IdentificativoPunto = nomePFFittizio;
+                newRigaTAF.IdentificativoPunto = GetNomePFFittizio(PointName);
                 tafUtm = GPSConverter.GeocentricToUTM
                      (new Geocentric(Convert.ToDouble(listRigheGPS1[PointName].CoordinataX), Convert.ToDouble(listRigheGPS1[PointName].CoordinataY), Convert.ToDouble(listRigheGPS1[PointName].CoordinataZ)));
                 newRigaTAF.CoordinataNord = (decimal)tafUtm.Nord;
@@ -997,7 +1000,7 @@ namespace Beldetor.PGEO.BusinessLogic {
                         foreach (Riga2_GPS r2gps in rGpsList) {
                             if (r2gps.IdentificativoPunto == PointName) {
                                 Riga8_PuntoFiduciale newRigaTAF = new Riga8_PuntoFiduciale();
-                                newRigaTAF.IdentificativoPunto = nomePFFittizio;
+                                newRigaTAF.IdentificativoPunto = GetNomePFFittizio(PointName);
                                 tafUtm = GPSConverter.GeocentricToUTM
                                     (new Geocentric(Convert.ToDouble(r2gps.Componenti0 + listRigheGPS1[k].CoordinataX), Convert.ToDouble(r2gps.Componenti1 + listRigheGPS1[k].CoordinataY), Convert.ToDouble(r2gps.Componenti2 + listRigheGPS1[k].CoordinataZ)));
                                 newRigaTAF.CoordinataNord = (decimal)tafUtm.Nord;
@@ -1028,7 +1031,7 @@ namespace Beldetor.PGEO.BusinessLogic {
             // as in GetNomePFFittizio.
             float f = float.Parse(PointName) + 1;
             centinaia = (((int)(f / 100)) * 10);
-            numero = (int)((f / 100 - centinaia / 10) * 100);
+            numero = (int)f - centinaia * 10;
             pFiduciale.Numero = numero;
             pFiduciale.CentinaiaPf = (short)centinaia;
             string comune = "9999";
@@ -1039,8 +1042,8 @@ namespace Beldetor.PGEO.BusinessLogic {
         /// <summary>
         /// Returns PF names unchanged. A numeric name n gives a PF numbered from n+1, where the
         /// hundreds become centinaia × 10 and the rest becomes the number. For example, "149" gives
-        /// 150, then "PF50/0010/9999", and "399" gives "PF00/0040/9999". The division centinaia /
-        /// 10 is integer division.
+        /// 150, then "PF50/0010/9999", and "399" gives "PF00/0040/9999". The number is the whole
+        /// part of n+1 less centinaia × 10.
         /// </summary>
         string GetNomePFFittizio(string PointName) {
             if (PointName.ToUpper().StartsWith("PF"))
@@ -1049,7 +1052,7 @@ namespace Beldetor.PGEO.BusinessLogic {
             int numero = 0;
             float f = float.Parse(PointName) + 1;
             centinaia = (int)(f / 100) * 10;
-            numero = (int)((f / 100 - centinaia / 10) * 100);
+            numero = (int)f - centinaia * 10;
             return string.Format("PF{0}/{1}/{2}", numero.ToString().PadLeft(2, '0'), centinaia.ToString().PadLeft(4, '0'), "9999");
         }
         /// <summary>
