@@ -308,6 +308,10 @@ namespace Beldetor.PGEO.BusinessLogic
                 // The state is saved before the binary, so the stored state can change even if
                 // writing the binary then fails.
                 PersistLibretto(libretto, true, out validationError);
+                if (validationError != null) {
+                    StringUtils.LogViolatedRules("SaveProcessed", validationError, Resources.ResourceManager);
+                    return validationError;
+                }
 
                 // There is one binary per booklet, keyed by the booklet's Id. An existing record
                 // is overwritten, and a missing one is created with that Id.
