@@ -333,7 +333,7 @@ namespace Beldetor.PGEO.BusinessLogic
             using (TransactionScope tran = TransactionScopeFactory.Create())
             {
                 ILibrDAO daoLibretto = this.DaoAgent.Get<ILibrDAO>();
-                foreach (TItem toPersist in toPersistList)
+                foreach (TItem toPersist in toPersistList ?? Enumerable.Empty<TItem>())
                 {
                     // Fields are set after validation, right before each write.
                     SetFieldsInLibrettoBeforePersist((Beldetor.PGEO.Entities.Libretto)toPersist);
