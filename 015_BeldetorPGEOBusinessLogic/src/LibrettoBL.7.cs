@@ -39,8 +39,11 @@ namespace Beldetor.PGEO.BusinessLogic
             else
             {
                 // Provincia is upper-cased before validation, so the rules run on the normalized
-                // value; a null Provincia throws here.
-                librettoDat.DatiStatistici.Provincia = librettoDat.DatiStatistici.Provincia.ToUpper();
+                // value; a null Provincia is left null for the rules to report.
+                if (librettoDat.DatiStatistici.Provincia != null)
+                {
+                    librettoDat.DatiStatistici.Provincia = librettoDat.DatiStatistici.Provincia.ToUpper();
+                }
                 retValue.Add(businessRuleManager.ValidateObject(librettoDat.DatiStatistici));
 
                 if (!string.IsNullOrEmpty(librettoDat.DatiStatistici.Qualifica))
@@ -694,7 +697,7 @@ namespace Beldetor.PGEO.BusinessLogic
                     tmpParticellaList.Remove(movSuperficie.Particella2Identificativo);
 
                     // Calculate old parcel
-                    if (movSuperficie.Superficie != null)
+                    if (movSuperficie.Superficie != null && movSuperficie.Particella2Identificativo != null)
                     {
                         int checkSumParcel = 0;
                         // validNewParcelList is keyed by the destination parcel (Particella2) and
@@ -833,8 +836,8 @@ namespace Beldetor.PGEO.BusinessLogic
                     // The parcel list in the statistics row is comma-separated, with spaces
                     // trimmed. Every entry must appear as an old parcel in the division rows. An
                     // empty list gives one empty entry, and that entry matches only a row whose
-                    // old id is also empty. A null Particelle throws here.
-                    string[] particelle = librettoDat.DatiStatistici.Particelle.Split(',');
+                    // old id is also empty. A null Particelle is treated as an empty list.
+                    string[] particelle = (librettoDat.DatiStatistici.Particelle ?? "").Split(',');
                     for (int i = 0; i < particelle.Length; i++)
                     {
                         particelle[i] = particelle[i].Trim();
