@@ -477,9 +477,13 @@ namespace Beldetor.PGEO.BusinessLogic
             // Builds the APR data from the stored Out elaboration. A booklet whose binary or Out
             // is missing has none to build from. The resource culture is set first so generated
             // text follows the current thread culture.
-            IT.JALNORIA.Libretto.ELAB.Elaborazione deserializedElab = IT.JALNORIA.Libretto.ELAB.Elaborazione.deserializeELAB(this.ReadBinaryById(librettoDat.IdInDatabase).Out);
-            IT.JALNORIA.Libretto.APR.ArcInfo arcInfo = new IT.JALNORIA.Libretto.APR.ArcInfo(librettoDat,deserializedElab);
-			librettoDat.APRArcInfo = arcInfo;
+            Binary binary = this.ReadBinaryById(librettoDat.IdInDatabase);
+            if (binary != null && binary.Out != null)
+            {
+                IT.JALNORIA.Libretto.ELAB.Elaborazione deserializedElab = IT.JALNORIA.Libretto.ELAB.Elaborazione.deserializeELAB(binary.Out);
+                IT.JALNORIA.Libretto.APR.ArcInfo arcInfo = new IT.JALNORIA.Libretto.APR.ArcInfo(librettoDat,deserializedElab);
+				librettoDat.APRArcInfo = arcInfo;
+            }
 			return (new ValidationError());
 		}
 
