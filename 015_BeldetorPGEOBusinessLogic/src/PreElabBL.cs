@@ -740,13 +740,6 @@ namespace Beldetor.PGEO.BusinessLogic
 
                 finalOut.PFRilevati.AddRange(elabs[i].PFRilevati);
 
-                if (elabs[i].Poligonali.Count > 0)
-                {
-                    // The 7 rows of the source booklet are added to every partial result that
-                    // already has traverses; the key check only skips those matching that result's
-                    // own traverses.
-                    integraPoligonali(elabs[i].Poligonali, elabs[i].CoordinatePunti, righe7);
-                }
                 finalOut.Poligonali.AddRange(elabs[i].Poligonali);
 
                 finalOut.SchemaRilievo.AddRange(elabs[i].SchemaRilievo);
@@ -759,6 +752,13 @@ namespace Beldetor.PGEO.BusinessLogic
             CoordinatePunto[] tmpCP = new CoordinatePunto[ht.Count];
             ht.Values.CopyTo(tmpCP, 0);
             finalOut.CoordinatePunti.AddRange(tmpCP);
+
+            if (finalOut.Poligonali.Count > 0)
+            {
+                // The 7 rows are added once to the merged traverses; the key check skips those
+                // matching a traverse of any partial result.
+                integraPoligonali(finalOut.Poligonali, finalOut.CoordinatePunti, righe7);
+            }
 
             addRisultatiElaborazioniParziali(finalOut.RisultatiElaborazioniParziali, elabs);
 
@@ -903,7 +903,8 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.Aree[i].AreaAssociata == el.Aree[j].AreaAssociata)
                     {
                         el.Aree.Remove(el.Aree[i]);
-                        i = j;
+                        i--;
+                        break;
                     }
                 }
             }
@@ -926,6 +927,8 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.CoppiePF[i].PF1 == el.CoppiePF[j].PF1 && el.CoppiePF[i].PF2 == el.CoppiePF[j].PF2)
                     {
                         el.CoppiePF.Remove(el.CoppiePF[i]);
+                        i--;
+                        break;
                     }
                 }
             }
@@ -936,6 +939,8 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.Particelle[i].Madre == el.Particelle[j].Madre && el.Particelle[i].Derivata == el.Particelle[j].Derivata)
                     {
                         el.Particelle.Remove(el.Particelle[i]);
+                        i--;
+                        break;
                     }
                 }
             }
@@ -946,6 +951,8 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.PFRilevati[i].Nome == el.PFRilevati[j].Nome)
                     {
                         el.PFRilevati.Remove(el.PFRilevati[i]);
+                        i--;
+                        break;
                     }
                 }
             }
@@ -957,6 +964,7 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.Testi.CodaPoligonali[i] == el.Testi.CodaPoligonali[j])
                     {
                         el.Testi.CodaPoligonali.Remove(el.Testi.CodaPoligonali[j]);
+                        j--;
                     }
                 }
             }
@@ -967,6 +975,7 @@ namespace Beldetor.PGEO.BusinessLogic
                     if (el.Testi.tPoligonali[i] == el.Testi.tPoligonali[j])
                     {
                         el.Testi.tPoligonali.Remove(el.Testi.tPoligonali[j]);
+                        j--;
                     }
                 }
             }
