@@ -27,14 +27,14 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.AttoValidatoModel
 
         public AttoValidatoModel(object objectToPrint, ReportPrintData reportPrintData, List<Paragraph> notMergedParagraphs)
         {
-            // A null object only sets IsEmpty; the next line still dereferences _attoValidato, so
-            // a null here throws before any merge starts.
+            // A null object only sets IsEmpty; the row lists then stay null and every table is
+            // queued for removal.
             _attoValidato = (AttoValidatoPrintingData)objectToPrint;
             IsEmpty = _attoValidato == null;
 
             // Without a LibrettoDAT both row lists stay null; FillTablesToDeleteDictionary checks
             // LibrettoDAT before counting _righe7Contorno for that reason.
-            if (_attoValidato.LibrettoDAT != null)
+            if (_attoValidato != null && _attoValidato.LibrettoDAT != null)
             {
                 // Row types are split out once here so the child sources and the table-deletion
                 // checks work on the same lists.
@@ -54,14 +54,14 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.AttoValidatoModel
         /// </summary>
         private void FillTablesToDeleteDictionary()
         {            
-            if (_attoValidato.ArcInfo == null || _attoValidato.ArcInfo.PuntiOsservati == null || _attoValidato.ArcInfo.PuntiOsservati.Count == 0)
+            if (_attoValidato == null || _attoValidato.ArcInfo == null || _attoValidato.ArcInfo.PuntiOsservati == null || _attoValidato.ArcInfo.PuntiOsservati.Count == 0)
             {
                 _tablesToDelete.Add("CoordinateBookmark");
             }
 
             // The LibrettoDAT test must come first: when it is null, _righe7Contorno is null too
             // and Count() would throw.
-            if (_attoValidato.LibrettoDAT == null || _righe7Contorno.Count() == 0)
+            if (_attoValidato == null || _attoValidato.LibrettoDAT == null || _righe7Contorno.Count() == 0)
             {
                 _tablesToDelete.Add("DefinizioneContronoBookmark");
             }
