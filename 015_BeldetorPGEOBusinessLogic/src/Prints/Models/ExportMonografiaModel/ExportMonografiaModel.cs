@@ -21,7 +21,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.ExportMonografiaModel
             this.IsEmpty = (this.puntoFiduciale == null);
             this.RecordIndex = -1;
             this.NotMergedParagraphs = notMergedParagraphs;
-            this.FillTablesToDeleteDictionary();
+            if (!this.IsEmpty) this.FillTablesToDeleteDictionary();
         }
 
         private void FillTablesToDeleteDictionary()
