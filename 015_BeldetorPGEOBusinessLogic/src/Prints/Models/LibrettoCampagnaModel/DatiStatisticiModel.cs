@@ -48,11 +48,11 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.LibrettoCampagnaModel
 
         protected override bool GetValueExecute(string fieldName, ref object fieldValue)
         {
-            switch (fieldName)
+            switch (datiStatistici != null ? fieldName : null)
             {
                 case "DataPresentazione":
-					// Every header field dereferences datiStatistici, so these cases assume it is
-					// present whenever the record is merged.
+					// Every header field dereferences datiStatistici, so these cases are reached
+					// only when it is present.
 					fieldValue = datiStatistici.DataPresentazione.ToShortDateString();
                     break;
                 case "ComCatCode":
