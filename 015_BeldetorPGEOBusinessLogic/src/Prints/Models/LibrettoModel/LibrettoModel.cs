@@ -50,7 +50,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.LibrettoModel
         {
             // Without statistical data there is no surveyor block, so that section is marked for
             // removal.
-            if (this.libretto.DatiStatistici == null)
+            if (this.libretto == null || this.libretto.DatiStatistici == null)
             {
                 this._tablesToDelete.Add("TecnicoBookmark");
             }
