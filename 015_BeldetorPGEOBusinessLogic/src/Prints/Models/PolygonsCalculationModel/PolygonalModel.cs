@@ -33,9 +33,10 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PolygonsCalculationModel
         {
             get
             {
-                // The end is counted from the traverse list inside testaPoligonali. That object
-                // and its list must be non-null when testi is non-null.
+                // The end is counted from the traverse list inside testaPoligonali. A null
+                // testaPoligonali counts as no traverses; when present, its list must be non-null.
                 return ((this.IsEmpty == true)
+                                || (this.testi.testaPoligonali == null)
                                 || ((this.IsEmpty == false)
                                     && (this.RecordIndex >= this.testi.testaPoligonali.Poligonali.Count)));
             }
@@ -130,7 +131,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PolygonsCalculationModel
                 // traverse may get one table or none.
                 for (int i = (this.RecordIndex * 2); i <= ((this.RecordIndex * 2) + 1); i++)
                 {
-                    if (i < this.testi.tPoligonali.Count)
+                    if ((this.testi.tPoligonali != null) && (i < this.testi.tPoligonali.Count))
                     {
                         this.currentTablesPoligonali.Add(this.testi.tPoligonali[i]);
                     }
