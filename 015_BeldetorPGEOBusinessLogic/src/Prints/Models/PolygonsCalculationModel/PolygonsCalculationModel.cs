@@ -28,8 +28,8 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PolygonsCalculationModel
 
         public PolygonsCalculationModel(object objectToPrint, ReportPrintData reportPrintData, List<Paragraph> notMergedParagraphs)
         {
-            // Only IsEmpty guards against a null object. FillTablesToDeleteDictionary then reads
-            // the object directly, so it must not be null.
+            // A null object is allowed. FillTablesToDeleteDictionary then removes every section,
+            // as there is nothing to show.
             this.libretto = (Elaborazione)objectToPrint;
             this.IsEmpty = (this.libretto == null);
             this.RecordIndex = -1;
@@ -43,19 +43,19 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.PolygonsCalculationModel
 
         private void FillTablesToDeleteDictionary()
         {
-            if ((this.libretto.Errori == null) || (this.libretto.Errori.Count == 0))
+            if ((this.libretto == null) || (this.libretto.Errori == null) || (this.libretto.Errori.Count == 0))
             {
                 this._tablesToDelete.Add("ErrorsBookmark");
             }
 
-            if ((this.libretto.Testi == null) || (this.libretto.Testi.Esito == null) || (this.libretto.Testi.Esito.Count == 0))
+            if ((this.libretto == null) || (this.libretto.Testi == null) || (this.libretto.Testi.Esito == null) || (this.libretto.Testi.Esito.Count == 0))
             {
                 this._tablesToDelete.Add("EsitoBookmark");
             }
 
             // The calculations section stays only when at least one table has more than 2 rows.
             // Tables with 2 rows or fewer count as having nothing to show.
-            if ((this.libretto.Testi == null) || (this.libretto.Testi.tPoligonali == null) || (this.libretto.Testi.tPoligonali.Count == 0) || 
+            if ((this.libretto == null) || (this.libretto.Testi == null) || (this.libretto.Testi.tPoligonali == null) || (this.libretto.Testi.tPoligonali.Count == 0) || 
                 !this.libretto.Testi.tPoligonali.Any(x => (x.tablePoligonali != null) && (x.tablePoligonali.Rows.Count > 2)))
             {
                 this._tablesToDelete.Add("CalcoliBookmark");
