@@ -97,7 +97,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiCoordinateModel
         /// </summary>
         protected override string MergedDataSourceName
         {
-            get { return "CoppiePF"; }
+            get { return "Raffronto"; }
         }
     }
 }
