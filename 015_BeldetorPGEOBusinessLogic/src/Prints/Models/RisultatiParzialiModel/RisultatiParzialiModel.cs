@@ -29,9 +29,10 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiParzialiModel
             RecordIndex = -1;
             this.NotMergedParagraphs = notMergedParagraphs;
             this.reportPrintData = reportPrintData;
-            // This runs inside the constructor and reads libretto directly, so a null
-            // objectToPrint throws here before IsEmpty can matter.
-            this.FillTablesToDeleteDictionary();
+            // This runs inside the constructor and reads libretto directly, so it runs only
+            // when the source is not empty.
+            if (!IsEmpty)
+                this.FillTablesToDeleteDictionary();
         }
 
         /// <summary>
