@@ -156,7 +156,7 @@ namespace Beldetor.PGEO.BusinessLogic.Prints
                 PrintUtils.RemoveMultipleEmptyLinesBetweenTables(ret);
                 PrintUtils.ClearDocumentBookmarks(ret);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
 
             return ret;
         }
