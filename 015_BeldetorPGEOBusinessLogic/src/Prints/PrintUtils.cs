@@ -160,9 +160,10 @@ namespace Beldetor.PGEO.BusinessLogic.Prints {
 		/// </summary>
 		public static void AppendDocument(Document dstDoc, Document srcDoc) {
 			if(srcDoc != null && dstDoc != null) {
-				// An empty last section in the destination (at most one child, usually just the
-				// body) is dropped so no blank page precedes the appended content.
-				if(dstDoc.LastSection.Count <= 1) {
+				// An empty last section in the destination (at most one child, the body, holding
+				// at most one empty paragraph) is dropped so no blank page precedes the appended content.
+				if(dstDoc.LastSection.Count <= 1 && (dstDoc.LastSection.Body == null || !dstDoc.LastSection.Body.HasChildNodes
+					|| (dstDoc.LastSection.Body.Count == 1 && dstDoc.LastSection.Body.FirstParagraph != null && !dstDoc.LastSection.Body.FirstParagraph.HasChildNodes))) {
 					dstDoc.LastSection.Remove();
 				}
 				RemoveMultipleEmptyLinesBetweenTables(srcDoc);

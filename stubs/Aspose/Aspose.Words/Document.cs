@@ -58,7 +58,13 @@ namespace Aspose.Words
         }
     }
 
-    public class Body : Node { internal Body(OpenXmlElement e, Document d) : base(e, d) { } }
+    public class Body : Node
+    {
+        internal Body(OpenXmlElement e, Document d) : base(e, d) { }
+        public int Count => E.ChildElements.Count(c => !(c is W.SectionProperties));
+        public bool HasChildNodes => Count > 0;
+        public Paragraph FirstParagraph => E.Elements<W.Paragraph>().Select(p => new Paragraph(p, D)).FirstOrDefault();
+    }
 
     public class Run : Node
     {
@@ -83,6 +89,7 @@ namespace Aspose.Words
         public ParagraphFormat ParagraphFormat => new ParagraphFormat { P = (W.Paragraph)E };
         public IEnumerable<Run> Runs => E.Elements<W.Run>().Select(r => new Run(r, D)).ToList();
         public int Count => E.ChildElements.Count(c => !(c is W.ParagraphProperties));
+        public bool HasChildNodes => Count > 0;
     }
 
     public class ParagraphFormat
@@ -207,6 +214,7 @@ namespace Aspose.Words
     {
         internal Section(W.Body e, Document d) : base(e, d) { }
         public PageSetup PageSetup => new PageSetup((W.Body)E);
+        public Body Body => new Body(E, D);
         public HeaderFooterCollection HeadersFooters { get; } = new HeaderFooterCollection();
         public int Count => 1 + E.Elements<W.SectionProperties>().SelectMany(s => s.ChildElements).Count(c => c is W.HeaderReference || c is W.FooterReference);
         public new void Remove() { foreach (var c in E.ChildElements.Where(c => !(c is W.SectionProperties)).ToList()) c.Remove(); }
