@@ -42,7 +42,12 @@ namespace Beldetor.PGEO.BusinessLogic.Rules
 
             bool ret = false;
             // The value is upper-cased here and each name below, so the comparison ignores case.
-            string str = EntityHelper.GetPropertyValue<string>(entity, Property).ToUpper();
+            string str = EntityHelper.GetPropertyValue<string>(entity, Property);
+            if (str == null)
+            {
+                return ret;
+            }
+            str = str.ToUpper();
 
             // The list is fetched from the "blSection" agent on every validation.
             ILibrettoBL beldetorBL = BlAgentConfigurationSection.GetAgent("blSection").Get<ILibrettoBL>();
