@@ -119,17 +119,18 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 Int64 limit = toIndex.Value - fromIndex.Value;
 
                 // The inner TOP takes the first toIndex ids in ascending order. The outer TOP
-                // keeps the last limit of those ids. The join then fetches their full rows.
+                // keeps the last limit of those ids whose position is at least fromIndex. The
+                // join then fetches their full rows.
                 command = new OleDbCommand(String.Format(@"
-    SELECT ATTE_DENOMINAZIONE_DE, ATTE_DENOMINAZIONE_IT, ATTE_ID, ATTE_RECORD_VER FROM (
+    SELECT ATTE_DENOMINAZIONE_DE, ATTE_DENOMINAZIONE_IT, t.ATTE_ID, ATTE_RECORD_VER FROM (
     SELECT TOP {0} Atte_ID FROM (
     SELECT TOP {1} Atte_ID
     FROM PGEO_ATTENDIBILITAPF
-    WHERE 
     ORDER BY Atte_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_ATTENDIBILITAPF AS x WHERE x.Atte_ID < foo.Atte_ID) >= {2}
     ORDER BY Atte_ID DESC) AS bar
     INNER JOIN PGEO_ATTENDIBILITAPF AS t ON bar.Atte_ID = t.Atte_ID
-    ", limit, toIndex));
+    ", limit, toIndex, fromIndex));
             }
             else
             {
