@@ -27,13 +27,13 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             // the adds or the conditions silently binds values to the wrong columns.
             OleDbParameter param;
             OleDbCommand countCommand = new OleDbCommand();
-            // Every filter is written as "parameter IS NULL OR column = parameter", so a null
+            // Every filter is written as "parameter IS NULL OR column matches parameter", so a null
             // argument switches that condition off. With every argument null and onlyValidatable
             // false, the count covers the whole table.
             countCommand.CommandText = 
                 @"SELECT COUNT (1) 
                     FROM PGEO_LIBRETTI t 
-				    WHERE ( ((@PVAR_LIBR_TECNICO_COMPILATORE IS NULL) OR (LIBR_TECNICO_COMPILATORE=@PVAR_LIBR_TECNICO_COMPILATORE)) AND
+				    WHERE ( ((@PVAR_LIBR_TECNICO_COMPILATORE IS NULL) OR (LIBR_TECNICO_COMPILATORE LIKE ('%' & UCASE(@PVAR_LIBR_TECNICO_COMPILATORE & '%')))) AND
                             ((@PNUM_LIBR_PROTOCOLLO_ANNO IS NULL) OR (LIBR_PROTOCOLLO_ANNO=@PNUM_LIBR_PROTOCOLLO_ANNO)) AND
                             ((@PNUM_LIBR_PROTOCOLLO_NUMERO IS NULL) OR (LIBR_PROTOCOLLO_NUMERO=@PNUM_LIBR_PROTOCOLLO_NUMERO)) AND
                             ((@PVAR_LIBR_TECNICO_UFFICIO IS NULL) OR (LIBR_TECNICO_UFFICIO=@PVAR_LIBR_TECNICO_UFFICIO)) AND
@@ -97,7 +97,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 command = new OleDbCommand(
                     string.Format(
                     @"
-    SELECT LIBR_ATTENDIBILITA, LIBR_CAUS_ID, LIBR_COMU_ID, LIBR_DATA_ANNULLAMENTO, LIBR_DATA_CREAZIONE, LIBR_DATA_INSERIMENTO, LIBR_DATA_MODIFICA, LIBR_DATA_SOSPENSIONE, LIBR_DATA_VALIDAZIONE, LIBR_ID, LIBR_LINGUA, LIBR_LOCKED, LIBR_NUMERO_ISCRIZIONE, LIBR_PROTOCOLLO_ANNO, LIBR_PROTOCOLLO_NUMERO, LIBR_PROTOCOLLO_UFF_ANNO, LIBR_PROTOCOLLO_UFF_NUMERO, LIBR_PROV_ID, LIBR_QUAL_ID, LIBR_RECORD_VER, LIBR_STAT_ID, LIBR_TECNICO_COMPILATORE, LIBR_TECNICO_UFFICIO, LIBR_UFFI_ID, LIBR_UTENTE_INSERIMENTO, LIBR_UTENTE_MODIFICA FROM (
+    SELECT LIBR_ATTENDIBILITA, LIBR_CAUS_ID, LIBR_COMU_ID, LIBR_DATA_ANNULLAMENTO, LIBR_DATA_CREAZIONE, LIBR_DATA_INSERIMENTO, LIBR_DATA_MODIFICA, LIBR_DATA_SOSPENSIONE, LIBR_DATA_VALIDAZIONE, t.LIBR_ID, LIBR_LINGUA, LIBR_LOCKED, LIBR_NUMERO_ISCRIZIONE, LIBR_PROTOCOLLO_ANNO, LIBR_PROTOCOLLO_NUMERO, LIBR_PROTOCOLLO_UFF_ANNO, LIBR_PROTOCOLLO_UFF_NUMERO, LIBR_PROV_ID, LIBR_QUAL_ID, LIBR_RECORD_VER, LIBR_STAT_ID, LIBR_TECNICO_COMPILATORE, LIBR_TECNICO_UFFICIO, LIBR_UFFI_ID, LIBR_UTENTE_INSERIMENTO, LIBR_UTENTE_MODIFICA FROM (
     SELECT TOP {0} Libr_ID FROM (
     SELECT TOP {1} Libr_ID
     FROM PGEO_LIBRETTI
@@ -116,6 +116,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
     ORDER BY Libr_ID ASC) AS foo
     ORDER BY Libr_ID DESC) AS bar
     INNER JOIN PGEO_LIBRETTI AS t ON bar.Libr_ID = t.Libr_ID
+    ORDER BY t.Libr_ID ASC
     ", _resultsize, toIndex));
             }
             else
@@ -201,6 +202,9 @@ WHERE ( ((@PVAR_LIBR_TECNICO_COMPILATORE IS NULL) OR (LIBR_TECNICO_COMPILATORE L
                         // The count runs first on the same open connection, before the reader is
                         // opened. The connection then carries only one active command at a time.
                         count = Convert.ToInt64(countCommand.ExecuteScalar());
+                        // With fewer matches than toIndex the paged query also returns rows of the
+                        // previous page; they come first and are skipped.
+                        var skip = fromIndex.HasValue && toIndex.HasValue ? Math.Min(fromIndex.Value, Math.Max(0, toIndex.Value - count)) : 0;
                         using (OleDbDataReader reader = command.ExecuteReader())
                         {
                             // Column ordinals are looked up once per reader, not once per row.
@@ -235,6 +239,7 @@ WHERE ( ((@PVAR_LIBR_TECNICO_COMPILATORE IS NULL) OR (LIBR_TECNICO_COMPILATORE L
 
                             while (reader.Read())
                             {
+                                if (skip > 0) { skip--; continue; }
                                 // Setters named WithoutStatusChange load stored values without
                                 // marking the entity as modified. Status is then forced to AsIs,
                                 // so a freshly read row never looks dirty to a later persist.
@@ -506,23 +511,25 @@ WHERE ( ((@PVAR_LIBR_TECNICO_COMPILATORE IS NULL) OR (LIBR_TECNICO_COMPILATORE L
         {
             OleDbCommand countCommand = new OleDbCommand("SELECT COUNT (1) FROM PGEO_LIBRETTI;");
             OleDbCommand command;
-            // Same two-level TOP paging as the filtered search, with no WHERE clause. fromIndex 0
-            // and toIndex 50 return the first 50 ids. The outer join then brings back the full
-            // rows for those ids.
+            // Two-level TOP paging as in the filtered search, with no filter; ids before position
+            // fromIndex are dropped, so a short last page repeats no rows. fromIndex 0 and
+            // toIndex 50 return the first 50 ids. The outer join then brings back the full rows
+            // for those ids.
             if (fromIndex.HasValue && toIndex.HasValue)
             {
                 long _resultsize = toIndex.Value - fromIndex.Value;
                 command = new OleDbCommand(
                     string.Format(
                     @"
-    SELECT LIBR_ATTENDIBILITA, LIBR_CAUS_ID, LIBR_COMU_ID, LIBR_DATA_ANNULLAMENTO, LIBR_DATA_CREAZIONE, LIBR_DATA_INSERIMENTO, LIBR_DATA_MODIFICA, LIBR_DATA_SOSPENSIONE, LIBR_DATA_VALIDAZIONE, LIBR_ID, LIBR_LINGUA, LIBR_LOCKED, LIBR_NUMERO_ISCRIZIONE, LIBR_PROTOCOLLO_ANNO, LIBR_PROTOCOLLO_NUMERO, LIBR_PROTOCOLLO_UFF_ANNO, LIBR_PROTOCOLLO_UFF_NUMERO, LIBR_PROV_ID, LIBR_QUAL_ID, LIBR_RECORD_VER, LIBR_STAT_ID, LIBR_TECNICO_COMPILATORE, LIBR_TECNICO_UFFICIO, LIBR_UFFI_ID, LIBR_UTENTE_INSERIMENTO, LIBR_UTENTE_MODIFICA FROM (
+    SELECT LIBR_ATTENDIBILITA, LIBR_CAUS_ID, LIBR_COMU_ID, LIBR_DATA_ANNULLAMENTO, LIBR_DATA_CREAZIONE, LIBR_DATA_INSERIMENTO, LIBR_DATA_MODIFICA, LIBR_DATA_SOSPENSIONE, LIBR_DATA_VALIDAZIONE, t.LIBR_ID, LIBR_LINGUA, LIBR_LOCKED, LIBR_NUMERO_ISCRIZIONE, LIBR_PROTOCOLLO_ANNO, LIBR_PROTOCOLLO_NUMERO, LIBR_PROTOCOLLO_UFF_ANNO, LIBR_PROTOCOLLO_UFF_NUMERO, LIBR_PROV_ID, LIBR_QUAL_ID, LIBR_RECORD_VER, LIBR_STAT_ID, LIBR_TECNICO_COMPILATORE, LIBR_TECNICO_UFFICIO, LIBR_UFFI_ID, LIBR_UTENTE_INSERIMENTO, LIBR_UTENTE_MODIFICA FROM (
     SELECT TOP {0} Libr_ID FROM (
     SELECT TOP {1} Libr_ID
     FROM PGEO_LIBRETTI
     ORDER BY Libr_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_LIBRETTI AS x WHERE x.Libr_ID < foo.Libr_ID) >= {2}
     ORDER BY Libr_ID DESC) AS bar
     INNER JOIN PGEO_LIBRETTI AS t ON bar.Libr_ID = t.Libr_ID
-    ", _resultsize, toIndex));
+    ", _resultsize, toIndex, fromIndex));
             }
             else
             {
