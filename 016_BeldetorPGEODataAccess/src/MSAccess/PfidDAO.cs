@@ -98,8 +98,9 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
         {
             // The point counts as persisted when the returned entity has a positive Id. A point
             // with no pending operation comes back unchanged, so its existing Id decides the
-            // result. A point marked for deletion returns null here.
-            return this.PersistPuntoFiduciale(toPersist, false, connectionString).Id > 0;
+            // result. A point marked for deletion returns null here, and counts as persisted.
+            var persisted = this.PersistPuntoFiduciale(toPersist, false, connectionString);
+            return persisted != null ? persisted.Id > 0 : DataAccessHelper.GetOperationTypeChar(toPersist) == 'D';
         }
         /// <summary>
         ///   Persiste in Bulk una lista di punti fiduciali in MsAccess.
@@ -785,7 +786,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // The numbers are written into the SQL text because TOP takes no parameter. Both
                 // come from long values, so only digits reach the SQL.
                 readCmd = new OleDbCommand(string.Format(@"
-                SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
+                SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, t.PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
                 SELECT TOP {0} Pfid_ID FROM (
                 SELECT TOP {1} Pfid_ID
                 FROM PGEO_PUNTIFIDUCIALI
@@ -794,6 +795,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 ORDER BY Pfid_ID ASC) AS foo
                 ORDER BY Pfid_ID DESC) AS bar
                 INNER JOIN PGEO_PUNTIFIDUCIALI AS t ON bar.Pfid_ID = t.Pfid_ID
+                ORDER BY t.Pfid_ID ASC
                 ", take, toIndex));               
             }
             else
@@ -841,10 +843,14 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                         connection.Open();
                         // The count is taken before the read, on the same connection.
                         count = Convert.ToInt64(countCmd.ExecuteScalar());
+                        // With fewer matches than toIndex the paged query also returns rows of the
+                        // previous page; they come first and are skipped.
+                        var skip = fromIndex.HasValue && toIndex.HasValue ? Math.Min(fromIndex.Value, Math.Max(0, toIndex.Value - count)) : 0;
                         using (var reader = readCmd.ExecuteReader())
                         {
                             while (reader.Read())
                             {
+                                if (skip > 0) { skip--; continue; }
                                 var item = new TItem();
 
                                 item
@@ -957,22 +963,24 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             {
                 var take = toIndex - (fromIndex);
 
-                // The inner TOP follows the comune, centinaia and numero ordering, while the
-                // middle TOP reorders by Id descending. The page holds toIndex - fromIndex rows
+                // The inner TOP follows the comune, centinaia, numero and Id ordering, and the
+                // middle TOP reverses it. The page holds toIndex - fromIndex rows
                 // taken from the first toIndex matches.
                 readCmd = new OleDbCommand(string.Format(@"
-                SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
+                SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, t.PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
                 SELECT TOP {0} Pfid_ID FROM (
-                SELECT TOP {1} Pfid_ID
+                SELECT TOP {1} Pfid_ID, PFID_COMU_ID, PFID_CENTINAIA_PF, PFID_NUMERO
                 FROM PGEO_PUNTIFIDUCIALI
                 WHERE 
                     (((@PVAR_CENTINAIA_PF IS NULL) OR (PFID_CENTINAIA_PF=@PVAR_CENTINAIA_PF)) AND ((@PVAR_COMU_ID IS NULL) OR (PFID_COMU_ID=@PVAR_COMU_ID)) AND ((@PVAR_NUMERO IS NULL) OR (PFID_NUMERO=@PVAR_NUMERO)))
                 ORDER BY 
                     PFID_COMU_ID ASC
                     ,PFID_CENTINAIA_PF ASC
-                    ,PFID_NUMERO ASC) AS foo
-                ORDER BY Pfid_ID DESC) AS bar
+                    ,PFID_NUMERO ASC
+                    ,Pfid_ID ASC) AS foo
+                ORDER BY PFID_COMU_ID DESC, PFID_CENTINAIA_PF DESC, PFID_NUMERO DESC, Pfid_ID DESC) AS bar
                 INNER JOIN PGEO_PUNTIFIDUCIALI AS t ON bar.Pfid_ID = t.Pfid_ID
+                ORDER BY t.PFID_COMU_ID ASC, t.PFID_CENTINAIA_PF ASC, t.PFID_NUMERO ASC, t.Pfid_ID ASC
                 ", take, toIndex));               
             }
             else
@@ -1019,10 +1027,14 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                         readCmd.Connection = connection;
                         connection.Open();
                         count = Convert.ToInt64(countCmd.ExecuteScalar());
+                        // With fewer matches than toIndex the paged query also returns rows of the
+                        // previous page; they come first and are skipped.
+                        var skip = fromIndex.HasValue && toIndex.HasValue ? Math.Min(fromIndex.Value, Math.Max(0, toIndex.Value - count)) : 0;
                         using (var reader = readCmd.ExecuteReader())
                         {
                             while (reader.Read())
                             {
+                                if (skip > 0) { skip--; continue; }
                                 var item = new TItem();
 
                                 item
@@ -1268,13 +1280,14 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // returns the 50 lowest Ids.
                 var take = toIndex - (fromIndex);
                 readCmd = new OleDbCommand(string.Format(@"
-            SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
+            SELECT PFID_ATTE_ID, PFID_CENTINAIA_PF, PFID_COMMENTO, PFID_COMU_ID, PFID_DATA_FINE, PFID_DATA_INIZIO, t.PFID_ID, PFID_NUMERO, PFID_PROGRESSIVO_PF, PFID_RECORD_VER, PFID_X_GB, PFID_X_UTM, PFID_Y_GB, PFID_Y_UTM, PFID_Z_UTM, PFID_DATA_DEMOLIZIONE, PFID_Z_ELLISSOIDICA FROM (
             SELECT TOP {0} Pfid_ID FROM (
             SELECT TOP {1} Pfid_ID
             FROM PGEO_PUNTIFIDUCIALI
             ORDER BY Pfid_ID ASC) AS foo
             ORDER BY Pfid_ID DESC) AS bar
             INNER JOIN PGEO_PUNTIFIDUCIALI AS t ON bar.Pfid_ID = t.Pfid_ID
+            ORDER BY t.Pfid_ID ASC
             ", take, toIndex));               
             }
             else
@@ -1301,10 +1314,14 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                         readCmd.Connection = connection;
                         connection.Open();
                         count = Convert.ToInt64(countCmd.ExecuteScalar());
+                        // With fewer rows than toIndex the paged query also returns rows of the
+                        // previous page; they come first and are skipped.
+                        var skip = fromIndex.HasValue && toIndex.HasValue ? Math.Min(fromIndex.Value, Math.Max(0, toIndex.Value - count)) : 0;
                         using (var reader = readCmd.ExecuteReader())
                         {
                             while (reader.Read())
                             {
+                                if (skip > 0) { skip--; continue; }
                                 var item = new TItem();
 
                                 item
