@@ -130,14 +130,15 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                                  long top = toIndex.Value - fromIndex.Value;   
                                  cmd = new System.Data.OleDb.OleDbCommand(
                                      String.Format(@"
-    SELECT QUAL_DENOMINAZIONE_DE, QUAL_DENOMINAZIONE_IT, QUAL_ID, QUAL_RECORD_VER FROM (
+    SELECT QUAL_DENOMINAZIONE_DE, QUAL_DENOMINAZIONE_IT, t.QUAL_ID, QUAL_RECORD_VER FROM (
     SELECT TOP {0} Qual_ID FROM (
     SELECT TOP {1} Qual_ID
     FROM PGEO_QUALIFICHETECNICI
     ORDER BY Qual_ID ASC) AS foo
+    {2}
     ORDER BY Qual_ID DESC) AS bar
     INNER JOIN PGEO_QUALIFICHETECNICI AS t ON bar.Qual_ID = t.Qual_ID
-    ", top, toIndex));
+    ", top, toIndex, fromIndex.Value > 0 ? "WHERE Qual_ID NOT IN (SELECT TOP " + fromIndex.Value + " Qual_ID FROM PGEO_QUALIFICHETECNICI ORDER BY Qual_ID ASC)" : ""));
              }
             else
             {
