@@ -143,14 +143,15 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                                  // formatted into the SQL text.
                                  cmd = new System.Data.OleDb.OleDbCommand(
                                      String.Format(@"
-    SELECT REDD_CLASSE, REDD_CODICE_DISTRETTO_ESTIMO, REDD_COLT_ID, REDD_ID, REDD_RECORD_VER, REDD_REDDITO_AGRARIO, REDD_REDDITO_DOMINICALE FROM (
+    SELECT REDD_CLASSE, REDD_CODICE_DISTRETTO_ESTIMO, REDD_COLT_ID, t.REDD_ID, REDD_RECORD_VER, REDD_REDDITO_AGRARIO, REDD_REDDITO_DOMINICALE FROM (
     SELECT TOP {0} Redd_ID FROM (
     SELECT TOP {1} Redd_ID
     FROM PGEO_REDDITICATASTALI
     ORDER BY Redd_ID ASC) AS foo
     ORDER BY Redd_ID DESC) AS bar
     INNER JOIN PGEO_REDDITICATASTALI AS t ON bar.Redd_ID = t.Redd_ID
-    ", top, toIndex));
+    WHERE (SELECT COUNT(1) FROM PGEO_REDDITICATASTALI AS x WHERE x.Redd_ID < t.Redd_ID) >= {2}
+    ", top, toIndex, fromIndex));
              }
             else
             {
