@@ -35,7 +35,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             // order its placeholder occurs in the SQL text. Every filter is used twice, in the IS
             // NULL test and in the comparison, which this binding relies on.
             System.Data.OleDb.OleDbParameter parameterClasse = new System.Data.OleDb.OleDbParameter("PVAR_CLASSE", System.Data.OleDb.OleDbType.VarChar);
-            parameterClasse.Value = classe;
+            parameterClasse.Value = (object)classe ?? DBNull.Value;
             cmdCount.Parameters.Add(parameterClasse);
             System.Data.OleDb.OleDbParameter parameterCodiceDistrettoEstimo = new System.Data.OleDb.OleDbParameter("PNUM_CODICE_DISTRETTO_ESTIMO", System.Data.OleDb.OleDbType.Numeric);
             // A null argument is sent as DBNull so the IS NULL test is true and the filter is
@@ -52,15 +52,15 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             {
                 // Worked example: fromIndex 20 and toIndex 30 give top 10, so the inner query
                 // takes the first 30 ids ascending, the middle query keeps the last 10 of those,
-                // rows 21 to 30. The join does not restore the ascending order.
+                // rows 21 to 30, and the final ORDER BY restores the ascending order.
                 long top = toIndex.Value - fromIndex.Value;
                 // The bounds are formatted into the text because TOP in Access takes no parameter.
-                // A top of zero or less, or a toIndex beyond the row count, changes the window,
-                // since TOP keeps whatever rows exist.
+                // A top of zero or less is invalid. With a toIndex beyond the row count the rows
+                // of the previous page also come back first, and the reader skips them.
                 cmd = new System.Data.OleDb.OleDbCommand(
                     String.Format(
                         @"
-    SELECT REDD_CLASSE, REDD_CODICE_DISTRETTO_ESTIMO, REDD_COLT_ID, REDD_ID, REDD_RECORD_VER, REDD_REDDITO_AGRARIO, REDD_REDDITO_DOMINICALE FROM (
+    SELECT REDD_CLASSE, REDD_CODICE_DISTRETTO_ESTIMO, REDD_COLT_ID, t.REDD_ID, REDD_RECORD_VER, REDD_REDDITO_AGRARIO, REDD_REDDITO_DOMINICALE FROM (
     SELECT TOP {0} Redd_ID FROM (
     SELECT TOP {1} Redd_ID
     FROM PGEO_REDDITICATASTALI
@@ -68,6 +68,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
     ORDER BY Redd_ID ASC) AS foo
     ORDER BY Redd_ID DESC) AS bar
     INNER JOIN PGEO_REDDITICATASTALI AS t ON bar.Redd_ID = t.Redd_ID
+    ORDER BY t.Redd_ID ASC
     ",
                         top,
                         toIndex
@@ -87,7 +88,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             // only one command's collection at a time; the order matches the placeholders in both
             // query variants.
             System.Data.OleDb.OleDbParameter parameterClasse2 = new System.Data.OleDb.OleDbParameter("PVAR_CLASSE", System.Data.OleDb.OleDbType.VarChar);
-            parameterClasse2.Value = classe;
+            parameterClasse2.Value = (object)classe ?? DBNull.Value;
             cmd.Parameters.Add(parameterClasse2);
             System.Data.OleDb.OleDbParameter parameterCodiceDistrettoEstimo2 = new System.Data.OleDb.OleDbParameter("PNUM_CODICE_DISTRETTO_ESTIMO", System.Data.OleDb.OleDbType.Numeric);
             parameterCodiceDistrettoEstimo2.Value = codiceDistrettoEstimo.HasValue ? codiceDistrettoEstimo.Value : (object)DBNull.Value;
@@ -119,6 +120,9 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                         // The count runs before the reader opens, since the connection carries
                         // only one open reader at a time.
                         count = System.Convert.ToInt64(cmdCount.ExecuteScalar());
+                        // With fewer matches than toIndex the paged query also returns rows of the
+                        // previous page; they come first and are skipped.
+                        var skip = fromIndex.HasValue && toIndex.HasValue ? Math.Min(fromIndex.Value, Math.Max(0, toIndex.Value - count)) : 0;
                         using (System.Data.OleDb.OleDbDataReader resultSet = cmd.ExecuteReader())
                         {
                             int classeOrdinal = resultSet.GetOrdinal("REDD_CLASSE");
@@ -130,6 +134,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                             int redditoDominicaleOrdinal = resultSet.GetOrdinal("REDD_REDDITO_DOMINICALE");
                             while (resultSet.Read())
                             {
+                                if (skip > 0) { skip--; continue; }
                                 TItem temp = new TItem();
                                 // GetString and GetInt32 throw on a null column value; only the
                                 // two income columns are checked for nulls.
