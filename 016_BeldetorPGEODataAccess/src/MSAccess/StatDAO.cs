@@ -127,15 +127,15 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // 21 to 30 by ascending id. Paging is used only when both bounds are set.
                 long take = toIndex.Value - fromIndex.Value;
                 command = new OleDbCommand(String.Format(@"
-    SELECT STAT_DENOMINAZIONE_DE, STAT_DENOMINAZIONE_IT, STAT_ID, STAT_RECORD_VER FROM (
+    SELECT STAT_DENOMINAZIONE_DE, STAT_DENOMINAZIONE_IT, t.STAT_ID, STAT_RECORD_VER FROM (
     SELECT TOP {0} Stat_ID FROM (
     SELECT TOP {1} Stat_ID
     FROM PGEO_STATILIBRETTI
-    WHERE 
     ORDER BY Stat_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_STATILIBRETTI AS x WHERE x.Stat_ID < foo.Stat_ID) >= {2}
     ORDER BY Stat_ID DESC) AS bar
     INNER JOIN PGEO_STATILIBRETTI AS t ON bar.Stat_ID = t.Stat_ID
-    ", take, toIndex));
+    ", take, toIndex, fromIndex));
             }
             else
             {
