@@ -43,15 +43,16 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // 11 to 20. The rows come back in join order, not sorted by id.
                 long take = toIndex.Value - fromIndex.Value;
                 command = new OleDbCommand(String.Format(@"
-    SELECT TPLI_CODICE, TPLI_DENOMINAZIONE_DE, TPLI_DENOMINAZIONE_IT, TPLI_ID, TPLI_RECORD_VER FROM (
+    SELECT TPLI_CODICE, TPLI_DENOMINAZIONE_DE, TPLI_DENOMINAZIONE_IT, t.TPLI_ID, TPLI_RECORD_VER FROM (
     SELECT TOP {0} Tpli_ID FROM (
     SELECT TOP {1} Tpli_ID
     FROM PGEO_TIPOLINEA
-    WHERE 
+    WHERE 1 = 1
     ORDER BY Tpli_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_TIPOLINEA AS p WHERE p.Tpli_ID < foo.Tpli_ID) >= {2}
     ORDER BY Tpli_ID DESC) AS bar
     INNER JOIN PGEO_TIPOLINEA AS t ON bar.Tpli_ID = t.Tpli_ID
-    ", take, toIndex));
+    ", take, toIndex, fromIndex));
             }
             else
             {
@@ -239,15 +240,16 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // ascending order.
                 long take = toIndex.Value - fromIndex.Value;
                 command = new OleDbCommand(String.Format(@"
-    SELECT TPLI_CODICE, TPLI_DENOMINAZIONE_DE, TPLI_DENOMINAZIONE_IT, TPLI_ID, TPLI_RECORD_VER FROM (
+    SELECT TPLI_CODICE, TPLI_DENOMINAZIONE_DE, TPLI_DENOMINAZIONE_IT, t.TPLI_ID, TPLI_RECORD_VER FROM (
     SELECT TOP {0} Tpli_ID FROM (
     SELECT TOP {1} Tpli_ID
     FROM PGEO_TIPOLINEA
-    WHERE 
+    WHERE 1 = 1
     ORDER BY Tpli_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_TIPOLINEA AS p WHERE p.Tpli_ID < foo.Tpli_ID) >= {2}
     ORDER BY Tpli_ID DESC) AS bar
     INNER JOIN PGEO_TIPOLINEA AS t ON bar.Tpli_ID = t.Tpli_ID
-    ", take, toIndex));
+    ", take, toIndex, fromIndex));
             }
             else
             {
