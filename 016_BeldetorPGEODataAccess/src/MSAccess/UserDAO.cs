@@ -40,22 +40,23 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             // Paging applies only when both bounds are given; if either is null every row is read.
             if (fromIndex != null && toIndex != null)
             {
-                 // The page is taken as the first offset rows counted back from row toIndex in
-                 // User_ID order; e.g. fromIndex 20, toIndex 30 gives TOP 30 ascending, then the
-                 // last 10 of those, so rows 21 to 30. fromIndex is exclusive, and a zero or
-                 // negative offset is passed to TOP unchecked.
+                 // The page is taken as those of the first toIndex rows in User_ID order that have
+                 // at least fromIndex rows before them; e.g. fromIndex 20, toIndex 30 gives TOP 30
+                 // ascending, then those past the 20th, so rows 21 to 30; a last page holds only the
+                 // rows that exist. fromIndex is exclusive.
                  long offset = (long)toIndex - (long)fromIndex;
                                  
                 dataCommand
                     = new OleDbCommand(string.Format(@"
-    SELECT USER_ID, USER_LAST_ACCESS, USER_NOMINATIVO, USER_PWD, USER_RECORD_VER, USER_UFFI_ID FROM (
-    SELECT TOP {0} User_ID FROM (
+    SELECT t.USER_ID, USER_LAST_ACCESS, USER_NOMINATIVO, USER_PWD, USER_RECORD_VER, USER_UFFI_ID FROM (
+    SELECT foo.User_ID FROM (
     SELECT TOP {1} User_ID
     FROM PGEO_UTENTIUFFICIO
     ORDER BY User_ID ASC) AS foo
-    ORDER BY User_ID DESC) AS bar
+    WHERE (SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO AS c WHERE c.User_ID < foo.User_ID) >= {2}) AS bar
     INNER JOIN PGEO_UTENTIUFFICIO AS t ON bar.User_ID = t.User_ID
-    ", offset, toIndex));
+    ORDER BY t.User_ID ASC
+    ", offset, toIndex, fromIndex));
             }
             else
             {
@@ -247,20 +248,21 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
 
             if (fromIndex != null && toIndex != null)
             {
-                 // Same TOP/TOP paging as the filtered read; e.g. fromIndex 0, toIndex 10 yields
+                 // Same paging as the filtered read; e.g. fromIndex 0, toIndex 10 yields
                  // the first 10 rows by User_ID.
                  long offset = (long)toIndex - (long)fromIndex;
 
                 dataCommand
                     = new OleDbCommand(string.Format(@"
-    SELECT USER_ID, USER_LAST_ACCESS, USER_NOMINATIVO, USER_PWD, USER_RECORD_VER, USER_UFFI_ID FROM (
-    SELECT TOP {0} User_ID FROM (
+    SELECT t.USER_ID, USER_LAST_ACCESS, USER_NOMINATIVO, USER_PWD, USER_RECORD_VER, USER_UFFI_ID FROM (
+    SELECT foo.User_ID FROM (
     SELECT TOP {1} User_ID
     FROM PGEO_UTENTIUFFICIO
     ORDER BY User_ID ASC) AS foo
-    ORDER BY User_ID DESC) AS bar
+    WHERE (SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO AS c WHERE c.User_ID < foo.User_ID) >= {2}) AS bar
     INNER JOIN PGEO_UTENTIUFFICIO AS t ON bar.User_ID = t.User_ID
-    ", offset, toIndex));
+    ORDER BY t.User_ID ASC
+    ", offset, toIndex, fromIndex));
             }
             else
             {
