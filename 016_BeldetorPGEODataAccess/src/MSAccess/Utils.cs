@@ -65,10 +65,10 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 return lockedBy;
             }
 
-            // CreateNew throws if the lock file still exists, even when it belongs to this same
-            // user. FileShare.Read lets others read the holder's name while the file is held.
+            // A lock file left by this same user, or an empty one, is overwritten; otherwise
+            // CreateNew is used. FileShare.Read lets others read the holder's name while the file is held.
             msAccessDbLockFileStream
-                = new FileStream(lockFileFullPath, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.Read);            
+                = new FileStream(lockFileFullPath, File.Exists(lockFileFullPath) ? FileMode.Create : FileMode.CreateNew, FileAccess.ReadWrite, FileShare.Read);            
             StreamWriter writer = new StreamWriter(msAccessDbLockFileStream);
 
             writer.WriteLine(userName);
