@@ -145,17 +145,20 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // Half-open range [fromIndex, toIndex). For example 10 and 15 gives toLoad 5: take
                 // the first 15 ids ascending, then the last 5 of them, which are rows 11 to 15.
                 long toLoad = toIndex.Value - fromIndex.Value;
-                // The join output is unordered, and a toLoad of zero or less produces an invalid
-                // TOP. Paging only happens when both indexes are given.
+                // Rows before fromIndex are filtered out by position, so a short last page keeps only
+                // its own rows, and the output is ordered by id. A toLoad of zero or less produces an
+                // invalid TOP. Paging only happens when both indexes are given.
                 selectCommand = new OleDbCommand(String.Format(@"
-    SELECT CAUS_DENOMINAZIONE_DE, CAUS_DENOMINAZIONE_IT, CAUS_ID, CAUS_RECORD_VER FROM (
+    SELECT CAUS_DENOMINAZIONE_DE, CAUS_DENOMINAZIONE_IT, t.CAUS_ID, CAUS_RECORD_VER FROM (
     SELECT TOP {0} Caus_ID FROM (
     SELECT TOP {1} Caus_ID
     FROM PGEO_CAUSALI
     ORDER BY Caus_ID ASC) AS foo
     ORDER BY Caus_ID DESC) AS bar
     INNER JOIN PGEO_CAUSALI AS t ON bar.Caus_ID = t.Caus_ID
-    ", toLoad, toIndex));
+    WHERE (SELECT COUNT (1) FROM PGEO_CAUSALI AS c WHERE c.Caus_ID < t.Caus_ID) >= {2}
+    ORDER BY t.Caus_ID ASC
+    ", toLoad, toIndex, fromIndex));
             }
             else
             {
