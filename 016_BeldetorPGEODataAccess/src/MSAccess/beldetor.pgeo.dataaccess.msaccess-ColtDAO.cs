@@ -26,14 +26,24 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
         #region ReadColturesByFilter
 
         /// <summary>
-        /// Filtered read: tipoParticella and flagRedditti are never applied to either query, so
-        /// this returns the same rows and count as an unfiltered read. count is the total row count
-        /// of PGEO_COLTURE, not the number of rows added to result.
+        /// Filtered read: a non-null tipoParticella or flagRedditti restricts both queries to rows
+        /// with that value. count is the total number of matching rows of PGEO_COLTURE, not the
+        /// number of rows added to result.
         /// </summary>
         public IList<TItem> ReadColturesByFilter<TItem>(String tipoParticella, String flagRedditti, Nullable<Int64> fromIndex, Nullable<Int64> toIndex, IList<TItem> result, out Int64 count, ConnectionString connectionString) where TItem : Colture, new()
         {
-            // Preparing the select query.
-            OleDbCommand countCommand = new OleDbCommand(@"SELECT COUNT (1) FROM PGEO_COLTURE;");
+            // Preparing the select query. A null filter value leaves its column unrestricted.
+            String filter = " WHERE 1 = 1";
+            if (tipoParticella != null)
+            {
+                filter += " AND COLT_TIPO_PARTICELLA = ?";
+            }
+            if (flagRedditti != null)
+            {
+                filter += " AND COLT_FLAG_REDDITI = ?";
+            }
+            OleDbCommand countCommand = new OleDbCommand(@"SELECT COUNT (1) FROM PGEO_COLTURE" + filter + ";");
+            AddFilterParameters(countCommand, tipoParticella, flagRedditti);
             OleDbCommand selectCommand;
             if (fromIndex.HasValue && toIndex.HasValue)
             {
@@ -42,19 +52,23 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // then the last 10 of those, which are rows 21 to 30.
                 long toLoad = toIndex.Value - fromIndex.Value;
                 // Nested TOP with opposite orderings is used for paging because the query offers
-                // no row offset. The outer join returns rows in no guaranteed order, and if
-                // toIndex exceeds the row count the last page overlaps the previous one. toLoad
-                // and toIndex are formatted straight into the SQL, and a TOP value of zero or less
-                // is rejected by the database.
+                // no row offset. Rows positioned before fromIndex among the matching rows are
+                // dropped, so a last page past the row count holds only the remaining rows, and the
+                // page is ordered by id. toLoad, toIndex and fromIndex are formatted straight into
+                // the SQL, and a TOP value of zero or less is rejected by the database.
                 selectCommand = new OleDbCommand(String.Format(@"
-    SELECT COLT_DENOMINAZIONE_DE, COLT_DENOMINAZIONE_IT, COLT_FLAG_REDDITI, COLT_ID, COLT_RECORD_VER, COLT_TIPO_PARTICELLA FROM (
+    SELECT COLT_DENOMINAZIONE_DE, COLT_DENOMINAZIONE_IT, COLT_FLAG_REDDITI, t.COLT_ID, COLT_RECORD_VER, COLT_TIPO_PARTICELLA FROM (
     SELECT TOP {0} Colt_ID FROM (
     SELECT TOP {1} Colt_ID
-    FROM PGEO_COLTURE
+    FROM PGEO_COLTURE{3}
     ORDER BY Colt_ID ASC) AS foo
     ORDER BY Colt_ID DESC) AS bar
     INNER JOIN PGEO_COLTURE AS t ON bar.Colt_ID = t.Colt_ID
-    ", toLoad, toIndex));
+    WHERE (SELECT COUNT (1) FROM PGEO_COLTURE AS r{3} AND r.Colt_ID < bar.Colt_ID) >= {2}
+    ORDER BY t.Colt_ID ASC
+    ", toLoad, toIndex, fromIndex, filter));
+                AddFilterParameters(selectCommand, tipoParticella, flagRedditti);
+                AddFilterParameters(selectCommand, tipoParticella, flagRedditti);
             }
             else
             {
@@ -63,7 +77,8 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 selectCommand = new OleDbCommand(@"
     SELECT
     COLT_DENOMINAZIONE_DE, COLT_DENOMINAZIONE_IT, COLT_FLAG_REDDITI, COLT_ID, COLT_RECORD_VER, COLT_TIPO_PARTICELLA
-    FROM PGEO_COLTURE");
+    FROM PGEO_COLTURE" + filter);
+                AddFilterParameters(selectCommand, tipoParticella, flagRedditti);
             }
             DataAccessHelper.LogDbCommand(selectCommand.CommandText, new string[] { "DataAccess" }, selectCommand);
 
@@ -149,6 +164,17 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
         private OleDbConnection GetConnection(ConnectionString connectionString)
         {
             return Utils.GetConnection(connectionString);
+        }
+        private static void AddFilterParameters(OleDbCommand command, String tipoParticella, String flagRedditti)
+        {
+            if (tipoParticella != null)
+            {
+                command.Parameters.AddWithValue("?", tipoParticella);
+            }
+            if (flagRedditti != null)
+            {
+                command.Parameters.AddWithValue("?", flagRedditti);
+            }
         }
         #endregion
 
@@ -265,17 +291,18 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             if (fromIndex.HasValue && toIndex.HasValue)
             {
                 // Same half-open paging as the filtered read. For example fromIndex 0 and toIndex
-                // 10 loads rows 1 to 10. Only this method's full read adds ORDER BY.
+                // 10 loads rows 1 to 10. Of the two full reads, only this method's adds ORDER BY.
                 long toLoad = toIndex.Value - fromIndex.Value;
                 selectCommand = new OleDbCommand(String.Format(@"
-    SELECT COLT_DENOMINAZIONE_DE, COLT_DENOMINAZIONE_IT, COLT_FLAG_REDDITI, COLT_ID, COLT_RECORD_VER, COLT_TIPO_PARTICELLA FROM (
+    SELECT COLT_DENOMINAZIONE_DE, COLT_DENOMINAZIONE_IT, COLT_FLAG_REDDITI, t.COLT_ID, COLT_RECORD_VER, COLT_TIPO_PARTICELLA FROM (
     SELECT TOP {0} Colt_ID FROM (
     SELECT TOP {1} Colt_ID
     FROM PGEO_COLTURE
     ORDER BY Colt_ID ASC) AS foo
     ORDER BY Colt_ID DESC) AS bar
     INNER JOIN PGEO_COLTURE AS t ON bar.Colt_ID = t.Colt_ID
-    ", toLoad, toIndex));
+    WHERE (SELECT COUNT (1) FROM PGEO_COLTURE AS r WHERE r.Colt_ID < bar.Colt_ID) >= {2}
+    ", toLoad, toIndex, fromIndex));
             }
             else
             {
