@@ -173,14 +173,14 @@ namespace Beldetor.PGEO.DataAccess.MSOracle
 				{
 					metodoUpdateModello.Connection = connection;
 					ConnectionProcessorConfigurationSection.Open(connection);
-					// The transaction is opened but neither committed nor rolled back here; what
-					// persists therefore depends on how closing the connection ends it.
+					// The transaction is opened here and committed once the function has run.
 					metodoUpdateModello.Transaction = connection.BeginTransaction();
 					metodoUpdateModello.ExecuteNonQuery();
 					mboResult = int.Parse(metodoUpdateModello.Parameters["RETURN_VALUE"].Value.ToString());
 					// O_MSG is declared with a size of 1000 characters; a longer message from the
 					// function will not fit.
 					errorMessage = metodoUpdateModello.Parameters["O_MSG"].Value.ToString();
+					metodoUpdateModello.Transaction.Commit();
 					connection.Close();
 				}
 			}
@@ -342,6 +342,7 @@ namespace Beldetor.PGEO.DataAccess.MSOracle
 					metodoSimulaInvioDaOpenKat.Transaction = connection.BeginTransaction();
 					metodoSimulaInvioDaOpenKat.ExecuteNonQuery();
 					mboResult = int.Parse(metodoSimulaInvioDaOpenKat.Parameters["RETURN_VALUE"].Value.ToString());
+					metodoSimulaInvioDaOpenKat.Transaction.Commit();
 					connection.Close();
 				}
 			}
