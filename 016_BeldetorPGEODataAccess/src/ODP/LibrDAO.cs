@@ -610,6 +610,7 @@ namespace Beldetor.PGEO.DataAccess.ODP
 						char? operationTypeChar = DataAccessHelper.GetOperationTypeChar(toPersist);
 						if (!operationTypeChar.HasValue)
 						{
+							scope.Complete();
 							return toPersist;
 						}
 						else
