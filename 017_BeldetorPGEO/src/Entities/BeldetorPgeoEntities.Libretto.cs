@@ -793,9 +793,9 @@ namespace Beldetor.PGEO.Entities
         {
             if (!_editing)
             {
-				// Storing the status without the Modified flag lets CancelEdit tell real status
-				// changes apart from the flag that property setters turn on during the edit.
-				statusOnBeginEdit = Status & ~EntityStatus.Modified;
+				// Storing the full status lets CancelEdit restore a Modified flag that was already
+				// set before the edit, while it masks that flag when comparing for StatusChanged.
+				statusOnBeginEdit = Status;
 				__Attendibilita = _Attendibilita;
 				__CausId = _CausId;
 				__ComuId = _ComuId;
@@ -840,7 +840,7 @@ namespace Beldetor.PGEO.Entities
 				// This must be computed before Status is reset below, because it compares the live
 				// status with the snapshot. The Modified flag is masked out, so a difference in
 				// that flag alone never raises StatusChanged.
-				bool statusChanged = (Status & ~EntityStatus.Modified) != statusOnBeginEdit;
+				bool statusChanged = (Status & ~EntityStatus.Modified) != (statusOnBeginEdit & ~EntityStatus.Modified);
 				_Attendibilita = __Attendibilita;
 				_CausId = __CausId;
 				_ComuId = __ComuId;
@@ -898,9 +898,8 @@ namespace Beldetor.PGEO.Entities
 				__UtenteModifica = null;
 				__DatValido = false;
                 _editing = false;
-				// The restored status is the pre-edit status with the Modified flag cleared, since
-				// BeginEdit stored it masked. It is therefore not necessarily the exact status
-				// held before BeginEdit.
+				// The restored status is exactly the status held before BeginEdit, including any
+				// Modified flag that was already set.
 				Status = statusOnBeginEdit;
 				if (statusChanged) RaiseStatusChanged();
 			}
