@@ -120,7 +120,7 @@ namespace Beldetor.PGEO.Entities
 			if ( _editing)
 				return;
 			// Backup original values.
-			statusOnBeginEdit = this.Status & ~(EntityStatus.Modified|EntityStatus.StatusChanged);
+			statusOnBeginEdit = this.Status;
 			__DenominazioneDe = _DenominazioneDe;
 			__DenominazioneIt = _DenominazioneIt;
 			__Id = _Id;
@@ -142,7 +142,7 @@ namespace Beldetor.PGEO.Entities
 			// This is computed before anything is restored; it compares the current status with
 			// the saved one, both with the same two bits masked, to decide whether a status
 			// notification is needed.
-			bool previouslyModified = ((this.Status & ~(EntityStatus.Modified|EntityStatus.StatusChanged)) != statusOnBeginEdit);
+			bool previouslyModified = ((this.Status & ~(EntityStatus.Modified|EntityStatus.StatusChanged)) != (statusOnBeginEdit & ~(EntityStatus.Modified|EntityStatus.StatusChanged)));
 			// Restore original values.
 			_DenominazioneDe = __DenominazioneDe;
 			_DenominazioneIt = __DenominazioneIt;
