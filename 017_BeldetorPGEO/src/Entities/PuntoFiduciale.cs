@@ -146,7 +146,7 @@ namespace Beldetor.PGEO.Entities {
         #region Editing
         #region Private members necessary for IEditableObject implementation
         /// <summary>
-        /// Mask applied to Status when saving and comparing it across an edit, so the bits it
+        /// Mask applied to Status when comparing it across an edit, so the bits it
         /// clears never count as a change made by the edit.
         /// </summary>
         private const EntityStatus EditStatusMask = (EntityStatus)247;
@@ -179,9 +179,9 @@ namespace Beldetor.PGEO.Entities {
         /// </summary>
         public void BeginEdit() {
             if (!_editing) {
-                // The masked status is kept so CancelEdit can restore it and tell whether the edit
-                // changed the status.
-                this.statusOnBeginEdit = this.Status & EditStatusMask;
+                // The status is kept so CancelEdit can restore it and tell whether the edit
+                // changed the masked status.
+                this.statusOnBeginEdit = this.Status;
                 __AtteId = _AtteId;
                 __CentinaiaPf = _CentinaiaPf;
                 __Commento = _Commento;
@@ -211,7 +211,7 @@ namespace Beldetor.PGEO.Entities {
             if (_editing) {
                 // Computed before any field is restored, while Status still shows the effect of
                 // the edit.
-                bool raiseChanged = (this.Status & EditStatusMask) != this.statusOnBeginEdit;
+                bool raiseChanged = (this.Status & EditStatusMask) != (this.statusOnBeginEdit & EditStatusMask);
                 _AtteId = __AtteId;
                 _CentinaiaPf = __CentinaiaPf;
                 _Commento = __Commento;
@@ -247,8 +247,8 @@ namespace Beldetor.PGEO.Entities {
                 this.__DataDemolizione = null;
                 this.__ZEllissoidica = null;
                 _editing = false;
-                // Status is assigned directly, so only the masked bits saved at BeginEdit survive
-                // a cancel.
+                // Status is assigned directly, so the whole status saved at BeginEdit is restored
+                // by a cancel.
                 this.Status = this.statusOnBeginEdit;
                 // The event fires only when the masked status differs, so cancelling an edit that
                 // changed nothing stays silent.
