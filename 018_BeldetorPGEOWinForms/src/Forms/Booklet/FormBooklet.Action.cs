@@ -710,13 +710,15 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             {
                 Riga2 r2sift = lastRow as Riga2;
                 // Next point number follows the previous row's id, e.g. point 104 proposes 105; a
-                // non-numeric id throws FormatException.
-                newForm2.PointAutoValue = (int)Convert.ToInt32(r2sift.IdentificativoPunto) + 1;
+                // non-numeric id falls back to the highest valid identifier.
+                int lastPointId;
+                newForm2.PointAutoValue = int.TryParse(Convert.ToString(r2sift.IdentificativoPunto), out lastPointId) ? lastPointId + 1 : this.ActualLoadedLibrettoDat.GetMaxValidIdentificativo() + 1;
             }
             else if (lastRow.IdTipoRiga == 1)
             {
                 Riga1 r1last = lastRow as Riga1;
-                newForm2.PointAutoValue = (int)Convert.ToInt32(r1last.NomeStazione) + 1;
+                int lastStationId;
+                newForm2.PointAutoValue = int.TryParse(Convert.ToString(r1last.NomeStazione), out lastStationId) ? lastStationId + 1 : this.ActualLoadedLibrettoDat.GetMaxValidIdentificativo() + 1;
             }
             else
             {
@@ -782,8 +784,9 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
             {
                 Riga5 tmptr5 = lastRow as Riga5;
                 // Row 5 numbering continues from the preceding row 5 point name, e.g. 12 proposes
-                // 13.
-                newform.PointAutoValue = (int)Convert.ToInt32(tmptr5.NomePunto) + 1;
+                // 13; a non-numeric name falls back to the highest valid identifier.
+                int lastPointId;
+                newform.PointAutoValue = int.TryParse(Convert.ToString(tmptr5.NomePunto), out lastPointId) ? lastPointId + 1 : this.ActualLoadedLibrettoDat.GetMaxValidIdentificativo() + 1;
             }
             else
             {
