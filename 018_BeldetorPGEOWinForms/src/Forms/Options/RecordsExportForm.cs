@@ -414,9 +414,15 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
                         // current. SetDb must restore the remote directory before the next booklet
                         // is copied.
                         MsAccessUtils.ResetDb();
-                        LibrettoBL.PersistLibretto(toCopy, true, out validationError);
-                        LibrettoBL.PersistBinary(binaryToCopy, true, out validationError);
-                        MsAccessUtils.SetDb(this.remoteMdbDirectory);
+                        try
+                        {
+                            LibrettoBL.PersistLibretto(toCopy, true, out validationError);
+                            LibrettoBL.PersistBinary(binaryToCopy, true, out validationError);
+                        }
+                        finally
+                        {
+                            MsAccessUtils.SetDb(this.remoteMdbDirectory);
+                        }
                     }
 
                     // Removing copied booklets keeps them out of the local and conflict lists on
@@ -424,6 +430,12 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
                     this.allLibrettiLocali.Remove(librettiToExport[i]);
 
                     this.backgroundWorkerCopyRecords.ReportProgress(i);
+
+                    if (this.backgroundWorkerCopyRecords.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        break;
+                    }
                 }
             }
             finally
@@ -449,6 +461,12 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
             RefreshLibrettiRemoti();
             RefreshLibrettiInConflict();
 
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Properties.Resources.MessageBoxCaptionError);
+                return;
+            }
+
             MessageBox.Show(string.Format(Beldetor.PGEO.WinForms.Properties.Resources.FinishCopyBookletsMessage,
                 this.inserted, this.updated),
                 Beldetor.PGEO.WinForms.Properties.Resources.FinishCopyBookletsWindowTitle);
@@ -467,7 +485,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
         private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.backgroundWorkerCopyRecords.CancelAsync();
-            if (!String.IsNullOrEmpty(lockFileFullPath))
+            if (!this.backgroundWorkerCopyRecords.IsBusy && !String.IsNullOrEmpty(lockFileFullPath))
             {
                 LibrettoBL.UnlockMsAccessDb(lockFileFullPath);
             }
@@ -491,7 +509,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Options
         {
             selectedRows = new List<DataGridViewRow>();
             DataGridView.HitTestInfo hti = gridView.HitTest(e.X, e.Y);
-            if (hti.ColumnIndex == EXPORT_COLUMN_INDEX)
+            if (hti.ColumnIndex == EXPORT_COLUMN_INDEX && hti.RowIndex >= 0)
             {
                 if (gridView.SelectedRows.Count > 1 &&
                     gridView.SelectedRows.Contains(gridView.Rows[hti.RowIndex]))
