@@ -33,19 +33,22 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.LibrettoCampagnaModel
             List<Paragraph> notMergedParagraphs, 
             Document document)
         {
-            // The cast throws if the object is not a Libretto, and the row lists below are read
-            // immediately, so a null booklet fails here despite the IsEmpty flag.
+            // The cast throws if the object is not a Libretto. The row lists below are read only
+            // for a booklet that is not empty.
             this.libretto = (Libretto)objectToPrint;
             IsEmpty = this.libretto == null;
             RecordIndex = -1;
             NotMergedParagraphs = notMergedParagraphs;
             this.reportPrintData = reportPrintData;
             this.document = document;
-            this.righe7Contorno = this.libretto.RigheLibretto.Where(x => x is Riga7_Contorno).Cast<Riga7_Contorno>().ToList();
-            this.righe8 = this.libretto.RigheLibretto.Where(x => x is Riga8).Cast<Riga8>().ToList();
-            // Alignments must be built before FillTablesToDeleteDictionary, which checks their
-            // count.
-            GetRigheAllineamento();
+            if (!IsEmpty)
+            {
+                this.righe7Contorno = this.libretto.RigheLibretto.Where(x => x is Riga7_Contorno).Cast<Riga7_Contorno>().ToList();
+                this.righe8 = this.libretto.RigheLibretto.Where(x => x is Riga8).Cast<Riga8>().ToList();
+                // Alignments must be built before FillTablesToDeleteDictionary, which checks their
+                // count.
+                GetRigheAllineamento();
+            }
             FillTablesToDeleteDictionary();
         }
 

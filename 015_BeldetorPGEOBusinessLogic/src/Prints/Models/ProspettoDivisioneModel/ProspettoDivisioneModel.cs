@@ -48,7 +48,8 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.ProspettoDivisioneModel
 
             // This must run after the booklet is assigned, because it decides from the booklet's
             // collections which template sections get removed.
-            this.FillTablesToDeleteDictionary();
+            if (!this.IsEmpty)
+                this.FillTablesToDeleteDictionary();
         }
 
         private void FillTablesToDeleteDictionary()

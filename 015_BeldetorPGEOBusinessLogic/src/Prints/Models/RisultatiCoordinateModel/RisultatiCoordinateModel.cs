@@ -28,9 +28,10 @@ namespace Beldetor.PGEO.BusinessLogic.Prints.Models.RisultatiCoordinateModel
             RecordIndex = -1;
             this.NotMergedParagraphs = notMergedParagraphs;
             this.reportPrintData = reportPrintData;
-            // FillTablesToDeleteDictionary dereferences libretto, so a null objectToPrint throws
-            // here.
-            this.FillTablesToDeleteDictionary();
+            // FillTablesToDeleteDictionary dereferences libretto, so it runs only for a source
+            // that is not empty.
+            if (!IsEmpty)
+                this.FillTablesToDeleteDictionary();
         }
 
         /// <summary>
