@@ -213,7 +213,7 @@ namespace Beldetor.PGEO.Entities
 			if (!this._editing)
 			{
 				//Set the new state
-				this.statusOnBeginEdit = (EntityStatus)(this.Status & ~EntityStatus.IsDirty);
+				this.statusOnBeginEdit = this.Status;
 				//Make a copy of all the fields
 				this.__AnnoDefPunto = this._AnnoDefPunto;
 				this.__Attendibilita = this._Attendibilita;
@@ -268,10 +268,10 @@ namespace Beldetor.PGEO.Entities
 			if (this._editing)
 			{
 				// This must be computed before Status is restored below. It compares the current
-				// status and the saved one with IsDirty masked off, because statusOnBeginEdit was
-				// saved without that bit. So an object that only became dirty during the edit
-				// gives false, and no StatusChanged event is raised for it.
-				bool changedStatus = ((int)this.Status & ~(int)EntityStatus.IsDirty) != (int)this.statusOnBeginEdit;
+				// status and the saved one with IsDirty masked off on both sides. So an object that
+				// only became dirty during the edit gives false, and no StatusChanged event is raised
+				// for it.
+				bool changedStatus = ((int)this.Status & ~(int)EntityStatus.IsDirty) != ((int)this.statusOnBeginEdit & ~(int)EntityStatus.IsDirty);
 				//Restore values
 				this._AnnoDefPunto = this.__AnnoDefPunto;
 				this._Attendibilita = this.__Attendibilita;
