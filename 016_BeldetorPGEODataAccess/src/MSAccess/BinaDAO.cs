@@ -345,18 +345,19 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 Int64 limit = toIndex.Value - fromIndex.Value;
 
                 // The inner TOP takes the first toIndex ids in ascending order. The outer TOP
-                // takes the last limit of those ids. With 20 and 30 this yields the ids ranked 21
-                // to 30. The join then fetches the full rows for those ids.
+                // takes the last limit of those ids whose position is at least fromIndex. With 20
+                // and 30 this yields the ids ranked 21 to 30, and a short last page holds only the
+                // rows that exist. The join then fetches the full rows for those ids.
                 command = new OleDbCommand(String.Format(@"
-    SELECT BINA_APR, BINA_DAT, BINA_ID, BINA_OUT, BINA_PDF_TECNICO, BINA_RECORD_VER FROM (
+    SELECT BINA_APR, BINA_DAT, t.BINA_ID, BINA_OUT, BINA_PDF_TECNICO, BINA_RECORD_VER FROM (
     SELECT TOP {0} Bina_ID FROM (
     SELECT TOP {1} Bina_ID
     FROM PGEO_BINARY
-    WHERE 
     ORDER BY Bina_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_BINARY AS x WHERE x.Bina_ID < foo.Bina_ID) >= {2}
     ORDER BY Bina_ID DESC) AS bar
     INNER JOIN PGEO_BINARY AS t ON bar.Bina_ID = t.Bina_ID
-    ", limit, toIndex));
+    ", limit, toIndex, fromIndex));
             }
             else
             {

@@ -73,7 +73,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                     // sorted by name. A page is therefore a range of ids, not a range of the name
                     // ordering.
                     command = new OleDbCommand(String.Format(@"
-    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
+    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, t.COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
         SELECT TOP {0} Comu_ID FROM 
             (
             SELECT TOP {1} Comu_ID
@@ -90,7 +90,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 {
     Int64 ntoreturn = toIndex.Value - fromIndex.Value;
                     command = new OleDbCommand(String.Format(@"
-    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
+    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, t.COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
         SELECT TOP {0} Comu_ID FROM 
             (
             SELECT TOP {1} Comu_ID
@@ -241,7 +241,7 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             {
                 Int64 ntoreturn = toIndex.Value - fromIndex.Value;
                 command = new OleDbCommand(String.Format(@"
-    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
+    SELECT COMU_CODICE_DISTRETTO_ESTIMO, COMU_DENOMINAZIONE_DE, COMU_DENOMINAZIONE_IT, t.COMU_ID, COMU_PROV_ID, COMU_RECORD_VER FROM (
     SELECT TOP {0} Comu_ID FROM (
     SELECT TOP {1} Comu_ID
     FROM PGEO_COMUNICATASTALI

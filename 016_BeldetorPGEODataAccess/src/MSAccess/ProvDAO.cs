@@ -125,17 +125,18 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                 // 20 out of the first 30 rows by Prov_ID, which are the rows after the first ten.
                 var approachStep = toIndex.Value - fromIndex.Value;
                 // The inner TOP takes the first toIndex rows ascending, the middle TOP keeps the
-                // last approachStep of them, and the join restores full columns; rows come back in
-                // descending Prov_ID order within the page.
+                // last approachStep of those with at least fromIndex rows before them, and the join
+                // restores full columns; rows come back in descending Prov_ID order within the page.
                 queryString = string.Format(@"
     SELECT t.PROV_DENOMINAZIONE_DE, t.PROV_DENOMINAZIONE_IT, t.PROV_ID, t.PROV_RECORD_VER FROM (
     SELECT TOP {0} Prov_ID FROM (
     SELECT TOP {1} Prov_ID
     FROM PGEO_PROVINCE
     ORDER BY Prov_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_PROVINCE AS x WHERE x.Prov_ID < foo.Prov_ID) >= {2}
     ORDER BY Prov_ID DESC) AS bar
     INNER JOIN PGEO_PROVINCE AS t ON bar.Prov_ID = t.Prov_ID
-    ", approachStep, toIndex);
+    ", approachStep, toIndex, fromIndex);
             }
 
             var command = new System.Data.OleDb.OleDbCommand(queryString);

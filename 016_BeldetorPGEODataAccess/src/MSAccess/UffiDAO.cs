@@ -125,14 +125,15 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
 
                 dataCommand
                     = new OleDbCommand(string.Format(@"
-    SELECT UFFI_DENOMINAZIONE_DE, UFFI_DENOMINAZIONE_IT, UFFI_ID, UFFI_RECORD_VER FROM (
+    SELECT UFFI_DENOMINAZIONE_DE, UFFI_DENOMINAZIONE_IT, t.UFFI_ID, UFFI_RECORD_VER FROM (
     SELECT TOP {0} Uffi_ID FROM (
     SELECT TOP {1} Uffi_ID
     FROM PGEO_UFFICI
     ORDER BY Uffi_ID ASC) AS foo
+    WHERE (SELECT COUNT(1) FROM PGEO_UFFICI AS x WHERE x.Uffi_ID < foo.Uffi_ID) >= {2}
     ORDER BY Uffi_ID DESC) AS bar
     INNER JOIN PGEO_UFFICI AS t ON bar.Uffi_ID = t.Uffi_ID
-    ", offset, toIndex));
+    ", offset, toIndex, fromIndex));
             }
             else
             {
