@@ -171,7 +171,7 @@ namespace Beldetor.PGEO.DataAccess.ODP
 				param.Value = toIndex.Value;
 			cmd.Parameters.Add(param);
 			
-			OracleParameter countParam = new OracleParameter("PNUM_COUNT", OracleDbType.Long);
+			OracleParameter countParam = new OracleParameter("PNUM_COUNT", OracleDbType.Decimal);
 			countParam.Direction = ParameterDirection.Output;
 			cmd.Parameters.Add(countParam);
 			
@@ -241,7 +241,7 @@ namespace Beldetor.PGEO.DataAccess.ODP
 			param.Value = id;
 			cmd.Parameters.Add(param);
 
-			param = new OracleParameter("PNUM_COUNT", OracleDbType.Long);
+			param = new OracleParameter("PNUM_COUNT", OracleDbType.Decimal);
 			param.Direction = ParameterDirection.Output;
 			cmd.Parameters.Add(param);
 
