@@ -318,10 +318,13 @@ namespace Beldetor.PGEO.DataAccess.ODP
 
                         char? operationTypeChar = DataAccessHelper.GetOperationTypeChar(toPersist);
                         // When the helper yields no operation type the entity is returned as
-                        // given, the procedure is never called, and the scope is disposed without
-                        // Complete.
+                        // given, the procedure is never called, and the scope is completed with
+                        // nothing written.
                         if (!operationTypeChar.HasValue)
+                        {
+                            scope.Complete();
                             return toPersist;
+                        }
                         
                         // Preparar el comando que llama al sp
                         

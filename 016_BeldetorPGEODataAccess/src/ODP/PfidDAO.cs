@@ -894,9 +894,12 @@ namespace Beldetor.PGEO.DataAccess.ODP
 						char? operationType = DataAccessHelper.GetOperationTypeChar(toPersist);
 						
 						// No operation means nothing to write. The input is returned as it is, and
-						// leaving early skips scope.Complete with nothing written.
+						// the scope is completed with nothing written.
 						if(!operationType.HasValue)				
+						{
+							scope.Complete();
 							return toPersist;
+						}
 						
 						OracleCommand cmd = new OracleCommand("PCK_PFID_W_ODP_GEN.SPC_P_PFID");
 						cmd.CommandType = CommandType.StoredProcedure;
