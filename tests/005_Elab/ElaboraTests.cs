@@ -169,6 +169,17 @@ namespace Beldetor.Tests
         }
 
         [Fact]
+        public void RepeatedStationWhoseForwardReadingsStraddleZeroStillCloses()
+        {
+            // station 1 is set up twice; its readings to 2 are 399.9999 and, turned into the first setup, 0.0002 gon
+            const string punti = "PF01,PF03,2,101,102,103,104";
+            double om = Az("1", "2") * Costanti.RGC + 0.0001;
+            Elaborazione el = Elabora(Libretto(Stazione("1", om + 50, "PF01,2", "1-2:0.0003:0")).Replace(Stazione("1", 37.1234, punti), Stazione("1", om, punti)), 1, 2, 3, 4);
+            Assert.DoesNotContain(el.Errori, x => x.LivelloErrore == EventLogEntryType.Error);
+            Assert.Contains(RM.GetString("POLINTOLL"), Assert.Single(el.Testi.tPoligonali).AfterTable);
+        }
+
+        [Fact]
         public void BlunderShowsAsTheLargestNormalisedResidual()
         {
             // 103 is seen from both stations with direction and distance: its distance from 2 is 0.5 m off

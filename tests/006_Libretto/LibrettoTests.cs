@@ -67,6 +67,17 @@ namespace Beldetor.Tests
         }
 
         [Fact]
+        public void DecimalHeightWithoutNoteAndUnknownReferenceSurviveSaveAndReload()
+        {
+            Libretto lib = Load(Sample.Replace("{V}", new Riga9().Versione).Replace("1|100|1.55|STAZIONE 1|", "1|100|1.55||").Replace("|9|?|", "|9|***|"));
+            byte[] saved = lib.SerializeLibrettoAsByteArray();
+            Assert.Contains("8|300|5100100|650100|9|***|", Text(saved));
+            Riga1_Celerimetrica station = (Riga1_Celerimetrica)new Libretto(saved).RigheLibrettoWithoutRow0andRow9[1];
+            Assert.Equal(1.55m, station.AltezzaStrumentale);
+            Assert.True(string.IsNullOrEmpty(station.Nota));
+        }
+
+        [Fact]
         public void BadRowIsReportedWithItsLineInTheFormatException()
         {
             string src = Sample.Replace("{V}", "1.0.0-RTAA").Replace("2|101|123.4567|45.678|SPIGOLO|", "2|101|12x.4|45.678|SPIGOLO|");
@@ -83,11 +94,17 @@ namespace Beldetor.Tests
             el.CoordinatePunti.Add(new CoordinatePunto { NomePunto = "PF01/0010/0021", CoordinataNord = 5100000.123, CoordinataEst = 650000.456 });
             el.CoordinatePunti.Add(new CoordinatePunto { NomePunto = "100", CoordinataNord = 5100010.5, CoordinataEst = 650020.25 });
             el.CoordinatePunti.Add(new CoordinatePunto { NomePunto = "101", CoordinataNord = 5100030, CoordinataEst = 650040 });
-            string[] lines = Text(new IT.JALNORIA.Libretto.APR.ArcInfo(lib, el).SerializeAsByteArray()).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            byte[] apr = new IT.JALNORIA.Libretto.APR.ArcInfo(lib, el).SerializeAsByteArray();
+            string[] lines = Text(apr).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(new[] { "0", "1", "2", "3", "6", "6", "7", "7", "7" }, lines.Select(l => l.Split('|')[0]));
             Assert.Contains("PF01/0010/0021", lines[1]);
             Assert.Contains("101", lines[2]);
             Assert.Contains("100", lines[3]);
+            // read back, the station keeps its name, coordinates and note, and the point its note
+            var back = new IT.JALNORIA.Libretto.APR.ArcInfo(apr);
+            Assert.Equal(new object[] { "100", 5100010.5, 650020.25, "STAZIONE 1" },
+                back.StazioniGrafiche.Select(r => new object[] { r.IdentificativoPunto, r.CoordNord, r.CoordEst, r.Nota }).Single());
+            Assert.Equal("SPIGOLO", back.PuntiOsservati.Single().Nota);
         }
 
         [Fact]

@@ -106,6 +106,10 @@ namespace Beldetor.Tests
                 Field<RadioButton>(f, "rbtNero").Checked = true;
                 Click(f, 1030, 2030); Click(f, 1010, 2030); Click(f, 1010, 2010);
                 Call(f, "butAcceptPoligonale_Click", f, EventArgs.Empty);
+                // a second polyline started and discarded leaves the first one to be saved
+                Call(f, "butNewVettorizzazione_Click", f, EventArgs.Empty);
+                Call(f, "butDiscardPoligonale_Click", f, EventArgs.Empty);
+                Assert.True(Field<MenuItem>(f, "menuItemSalva").Enabled);
                 // alignment 100 -> 200 (due east); point 10 at 5 m along it and 3 m to its right
                 Call(f, "btnAvviaAllineamento_Click", f, EventArgs.Empty);
                 Click(f, 1000, 2000); Click(f, 1040, 2000);

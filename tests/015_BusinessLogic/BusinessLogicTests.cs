@@ -54,6 +54,9 @@ namespace Beldetor.Tests
 
             Libretto loaded = BL.LoadBooklet(id, true);
             Assert.Equal(booklet.SerializeLibrettoAsByteArray(), loaded.SerializeLibrettoAsByteArray());
+            // a booklet validated without processing (dispensed) has no result to build the APR from
+            Assert.NotNull(BL.SetStateToValid(loaded));
+            Assert.Null(loaded.APRArcInfo);
             Assert.Equal(id, BL.ReadLibrettiByFilter("ROSSI", 2023, 123, null, null, 100, "TN", 101, null, null, null, false, false, false, null, null, null, out long count).Single().Id);
             Assert.Empty(BL.ReadLibrettiByFilter("ROSSI", 2023, 124, null, null, null, null, null, null, null, null, false, false, false, null, null, null, out count));
 
@@ -199,7 +202,8 @@ namespace Beldetor.Tests
                 return string.Format(CultureInfo.InvariantCulture, "2|1001|{0:0.0000},{1:0.0000},{2:0.0000}|0.001,0.001,0.001,0,0,0|PDOP=2|1.5|ROVER|\r\n", r.X - station.X, r.Y - station.Y, r.Z - station.Z);
             };
             string head = Survey.Substring(0, Survey.IndexOf("1|1|"));
-            Func<string, Libretto> gps = s => Booklet(head + "1|" + s + "|4300000,900000,4600000|1.5|BASE|\r\n6|L1|01022023-10.30|01022023-11.00|BAS|PDOP=3|\r\n" + rover(650010) + rover(650010.02));
+            Func<string, string> stazione = s => "1|" + s + "|4300000,900000,4600000|1.5|BASE|\r\n6|L1|01022023-10.30|01022023-11.00|BAS|PDOP=3|\r\n" + rover(650010) + rover(650010.02);
+            Func<string, Libretto> gps = s => Booklet(head + stazione(s));
 
             Libretto booklet = gps("PF02/0010/0500");
             BL.ValidateLibrettoCustom(booklet);
@@ -209,6 +213,12 @@ namespace Beldetor.Tests
             Assert.Equal(5100020.0, (double)point.CoordinataNord, 2);
             Assert.True(booklet.SoloGPS);
             Assert.Contains(notes, n => n.Errore.Contains("1001") && n.LivelloErrore == System.Diagnostics.EventLogEntryType.Information);
+
+            // a rover station listed before the primary station that measures it meets the requirements
+            booklet = Booklet(head + "1|1001|4300010,900010,4600010|1.5|ROVER|\r\n6|L1|01022023-11.10|01022023-11.40|BAS|PDOP=3|\r\n" + rover(650030).Replace("2|1001|", "2|1002|")
+                + stazione("PF02/0010/0500"));
+            BL.ValidateLibrettoCustom(booklet);
+            BL.GetLibrettoElaborazione(booklet, out notes);
 
             // a station tied to no primary point fails the requirements
             booklet = gps("PF02/0010/0100");

@@ -76,6 +76,8 @@ namespace Beldetor.Tests
             Assert.Equal(410000m, Dao.Get<IReddDAO>().ReadRedditoCatastaleById(4, m).RedditoDominicale);
             Assert.Equal("RT", Dao.Get<ITpliDAO>().ReadTipoLineaById(5, m).Codice);
             Assert.Equal(9, Dao.Get<ITpliDAO>().ReadAllTipoLinee(null, null, null, out count, m).Count);
+            // a short last page holds only the rows after the ones already shown
+            Assert.Equal(new long[] { 8, 9 }, Dao.Get<ITpliDAO>().ReadAllTipoLinee(7, 10, null, out count, m).Select(x => x.Id).OrderBy(i => i));
         }
 
         [Fact]
@@ -88,6 +90,8 @@ namespace Beldetor.Tests
             var redditi = Dao.Get<IReddDAO>().ReadRedditiCatastaliByFilter(null, 1, 1, null, null, null, out count, ConnectionString.Master);
             Assert.Equal(new long[] { 1, 2 }, redditi.Select(r => r.Id));
             Assert.Equal(2, count);
+            Assert.Equal(new long[] { 6, 7, 11 }, Dao.Get<IColtDAO>().ReadColturesByFilter("G", null, null, null, null, out count, ConnectionString.Master).Select(c => c.Id));
+            Assert.Equal(3, count);
         }
 
         [Fact]
@@ -104,6 +108,7 @@ namespace Beldetor.Tests
             long count;
             var found = dao.ReadLibrettiByFilter("bianchi", 2024, null, null, null, 100, "TN", null, null, null, null, false, false, false, null, null, null, out count, ConnectionString.Master);
             Assert.Equal(first.Id, found.Single().Id);
+            Assert.Equal(1, count);
 
             first.Locked = true;
             first.ProtocolloUffAnno = 2024;

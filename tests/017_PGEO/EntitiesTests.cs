@@ -22,6 +22,12 @@ namespace Beldetor.Tests
             Libretto n = new Libretto();
             n.TecnicoCompilatore = "Verdi";
             Assert.Equal(EntityStatus.New, n.Status);
+            // an edit cancelled on a changed entity keeps the change to be saved
+            l.BeginEdit();
+            l.TecnicoCompilatore = "Verdi";
+            l.CancelEdit();
+            Assert.Equal("Bianchi", l.TecnicoCompilatore);
+            Assert.Equal(EntityStatus.Modified, l.Status);
         }
 
         [Fact]
