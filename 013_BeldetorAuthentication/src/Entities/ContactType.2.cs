@@ -1,5 +1,0 @@
-using System.Xml.Serialization;
-
-namespace Beldetor.Authentication.Entities
-{
-}
