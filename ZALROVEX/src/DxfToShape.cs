@@ -226,9 +226,9 @@ namespace ZALROVEX
                         double y = m_ShapeFileText.get_Shape(i).get_Point(0).y;
                         // Field 2 (ANGLE, in degrees) is the label's rotation, the last argument
                         // of AddLabelEx.
-                        double fs = Convert.ToDouble(m_ShapeFileText.get_CellValue(2, i));
+                        double rotazione = Convert.ToDouble(m_ShapeFileText.get_CellValue(2, i));
                         
-                        Mappa.AddLabelEx(m_handle_Text, Testo, HtmlToUintNoWhite(m_ShapeFileText.get_CellValue(4, i).ToString()), x, y, tkHJustification.hjLeft, fs);                        
+                        Mappa.AddLabelEx(m_handle_Text, Testo, HtmlToUintNoWhite(m_ShapeFileText.get_CellValue(4, i).ToString()), x, y, tkHJustification.hjLeft, rotazione);                        
                         // The point marker of each text is hidden, so only its label shows on the
                         // map.
                         Mappa.set_ShapeVisible(m_handle_Text, i, false);

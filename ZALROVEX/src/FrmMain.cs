@@ -1093,13 +1093,13 @@ namespace ZALROVEX
 				// For these two nodes the layer at the next handle is toggled too, so the paired
 				// layer must sit right after the one the node names. Node names go through
 				// ToInt16, so handles must fit in a short.
-				if (e.Node.Text == ResourceManager.GetString("Poligonali") | e.Node.Text == ResourceManager.GetString("SchemaRilievoMisura")) { Mappa.MapMain.set_LayerVisible((int)System.Convert.ToInt16(e.Node.Name) + 1, e.Node.Checked); }
-				Mappa.MapMain.set_LayerVisible((int)System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
+				if (e.Node.Text == ResourceManager.GetString("Poligonali") | e.Node.Text == ResourceManager.GetString("SchemaRilievoMisura")) { Mappa.MapMain.set_LayerVisible(System.Convert.ToInt16(e.Node.Name) + 1, e.Node.Checked); }
+				Mappa.MapMain.set_LayerVisible(System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
 			}
 
 			if (((TagLegenda)e.Node.Tag).Tag == "P")
 			{
-				Mappa.MapMain.set_LayerVisible((int)System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
+				Mappa.MapMain.set_LayerVisible(System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
 				// The labels node shares its Name with the points node, so Find returns both, in
 				// child order, and index 1 is the labels node.
 				if (e.Node.Parent.GetNodeCount(true) > 2) { e.Node.Parent.Nodes.Find(e.Node.Name, false)[1].Checked = e.Node.Checked; }
@@ -1108,7 +1108,7 @@ namespace ZALROVEX
 
 			if (((TagLegenda)e.Node.Tag).Tag == "E")
 			{
-				Mappa.MapMain.set_LayerLabelsVisible((int)System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
+				Mappa.MapMain.set_LayerLabelsVisible(System.Convert.ToInt16(e.Node.Name), e.Node.Checked);
 			}
 			if (((TagLegenda)e.Node.Tag).Tag == "LI" | ((TagLegenda)e.Node.Tag).Tag == "L" | ((TagLegenda)e.Node.Tag).Tag == "S")
 			{
@@ -1129,7 +1129,7 @@ namespace ZALROVEX
 		/// </summary>
 		private void trwTOC_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			if (string.IsNullOrEmpty(((TagLegenda)e.Node.Tag).Tag) | ((TagLegenda)e.Node.Tag).Tag == "E" | ((TagLegenda)e.Node.Tag).Tag == "P") { layerSel = (int)System.Convert.ToInt16(e.Node.Name); }
+			if (string.IsNullOrEmpty(((TagLegenda)e.Node.Tag).Tag) | ((TagLegenda)e.Node.Tag).Tag == "E" | ((TagLegenda)e.Node.Tag).Tag == "P") { layerSel = System.Convert.ToInt16(e.Node.Name); }
 			if (((TagLegenda)e.Node.Tag).Tag == "LI" | ((TagLegenda)e.Node.Tag).Tag == "L" | ((TagLegenda)e.Node.Tag).Tag == "S") { layerSel = -1; }
 			if (((TagLegenda)e.Node.Tag).Tag == "X") { layerSel = -2; }
 		}
