@@ -194,8 +194,8 @@ namespace Beldetor.PGEO.BusinessLogic
 
         /// <summary>
         /// Saves every item in one ambient transaction and turns parent-link and child-link
-        /// failures into validation errors instead of exceptions. The outcome is all-or-nothing for
-        /// the caller. If any item failed, the return value is null and validationErrors lists the
+        /// failures into validation errors instead of exceptions; the items that did persist are
+        /// committed. If any item failed, the return value is null and validationErrors lists the
         /// failures. Otherwise validationErrors is null and the list of persisted items is
         /// returned. Any other exception thrown by the DAO leaves the scope without Complete, so
         /// the whole transaction rolls back.
