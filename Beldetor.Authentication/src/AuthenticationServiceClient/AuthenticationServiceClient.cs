@@ -36,7 +36,8 @@ namespace Beldetor.Authentication.AuthenticationServiceClient
 
         private AuthenticationService authService;
         /// <summary>
-        /// Keys are prefix plus the current thread identity's Name. With a BeldetorIdentity every
+        /// Keys are prefix, for principals and service access also the service's uid, plus the current
+        /// thread identity's Name. With a BeldetorIdentity every
         /// weak user gets the Name "Weak User", so weak users share one cache entry.
         /// </summary>
         private const String principalPrefix = "188FF4B8-80D1-43b3-BD38-B74254EECD8B-Principal-";
