@@ -331,6 +331,15 @@ namespace Beldetor.Tests
             using (new Script(Answer(DialogResult.Yes, "5|301|50.7608|9.0136||")))
                 Click(booklet, "menuItemDelete_Click");
             Assert.DoesNotContain("5|301|50.7608|9.0136||", Rows(booklet.ActualLoadedLibrettoDat));
+
+            // a row 5 after one on a reference point proposes the next free point number
+            SelectLast(booklet);
+            using (new Script(Fill<FormRow5>("NomePunto", "PF01/0010/0100", "DistanzaProgressiva", "10", "Squadro", "1")))
+                Click(booklet, "menuItemLine5_Click");
+            SelectLast(booklet);
+            string next = (booklet.ActualLoadedLibrettoDat.GetMaxValidIdentificativo() + 1).ToString();
+            using (new Script(form => { Assert.Equal(next, form.Controls.Find("NomePunto", true)[0].Text); form.DialogResult = DialogResult.Cancel; }))
+                Click(booklet, "menuItemLine5_Click");
         });
 
         [Fact]

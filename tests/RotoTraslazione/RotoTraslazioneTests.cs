@@ -63,5 +63,35 @@ namespace Beldetor.Tests
             }
             Assert.Contains(salvata.Testi.Esito, t => t.Contains("PF01/0010/0100") && t.Contains("PF02/0010/0100"));
         });
+
+        /// <summary>PF03 stands twice in the archive, so it has no unique reference point: choosing it as origin or orientation is ignored.</summary>
+        [Fact]
+        public void PointWithoutAUniqueArchiveMatchIsNotTaken() => Run(() =>
+        {
+            double[] s = { 664300, 5103600 };
+            var punti = new[] { ("PF01/0010/0100", 664210.35, 5103520.12), ("PF02/0010/0100", 664388.02, 5103701.55), ("PF03/0010/0100", 664250.0, 5103690.0) };
+            foreach (var (n, progressivo) in new[] { (1, 1), (2, 1), (3, 1), (3, 2) })
+                Assert.NotNull(BL.PersistPuntoFiducialeTE(new Beldetor.PGEO.Entities.PuntoFiduciale { AtteId = 3, ComuId = 100, CentinaiaPf = 10, Numero = n, ProgressivoPf = progressivo,
+                    DataInizio = new DateTime(2020, 1, 1), XUtm = punti[n - 1].Item2, YUtm = punti[n - 1].Item3, OrigineDato = Beldetor.PGEO.Entities.PuntoFiduciale.Origine.TAVOLARIO }, false, out var errore));
+            string righe = string.Concat(punti.Select(p =>
+                string.Format(CultureInfo.InvariantCulture, "2|{0}|{1:0.00000}|{2:0.0000}||\r\n", p.Item1, (Math.Atan2(p.Item2 - s[0], p.Item3 - s[1]) * 200 / Math.PI + 400) % 400,
+                    Math.Sqrt(Math.Pow(p.Item2 - s[0], 2) + Math.Pow(p.Item3 - s[1], 2)) / ElaboraTests.Scala())));
+            Libretto lib = LibrettoTests.Load("0|15032023|123|0100|0010|F123|ROSSI MARIO|GEOMETRA|TN|1234|\r\n9|500|10|20|650000|1.0-RTAA|FR||\r\n1|1|\r\n" + righe);
+            BL.ValidateLibrettoCustom(lib);
+            using (var form = new FormRotoTraslate(lib))
+            {
+                form.Show();
+                var grid = (DataGridView)form.Controls.Find("dgvReferncePoints", true)[0];
+                DataGridViewRow doppio = grid.Rows.Cast<DataGridViewRow>().Single(r => ((PuntoFiducialeRilevato)r.DataBoundItem).Nome == "PF03/0010/0100");
+                foreach (string b in new[] { "btnOrigin", "btnOrientation" })
+                {
+                    grid.ClearSelection();
+                    doppio.Selected = true;
+                    ((Button)form.Controls.Find(b, true)[0]).PerformClick();
+                }
+                Assert.Null(form.PFOrigine);
+                Assert.Null(form.PFOrientamento);
+            }
+        });
     }
 }
