@@ -60,6 +60,19 @@ namespace IT.JALNORIA.Elab
         }
 
         /// <summary>
+        /// Mean of two directions in gon. Values on either side of the 0/400 wrap are brought
+        /// together first, so 399.9 and 0.1 give 0.
+        /// </summary>
+        static double MediaDirezioni(double a, double b)
+        {
+            if (Math.Abs(a - b) > 200)
+            {
+                a += (a < b) ? 400 : -400;
+            }
+            return Util.Util.anomalia((a + b) / 2);
+        }
+
+        /// <summary>
         /// Records an error and updates errorLevel. An Error always sets the level to Error. A
         /// Warning replaces Information. Otherwise the new level is taken only when the current
         /// level is not Warning and the new one is not Error.
@@ -776,21 +789,7 @@ namespace IT.JALNORIA.Elab
                                                     direzz = direzz + 400;
                                                 }
                                                 direz = po2.vertici[1].azi;
-                                                // Values on either side of the 0/400 wrap are brought
-                                                // together before the mean.
-                                                if (Math.Abs(direzz - po2.vertici[1].aza) > 200)
-                                                {
-                                                    direzz += (direzz < po2.vertici[1].aza) ? 400 : -400;
-                                                }
-                                                direzz = (direzz + po2.vertici[1].aza) / 2;
-                                                if (direzz >= 400)
-                                                {
-                                                    direzz -= 400;
-                                                }
-                                                if (direzz < 0)
-                                                {
-                                                    direzz += 400;
-                                                }
+                                                direzz = MediaDirezioni(direzz, po2.vertici[1].aza);
 
                                             }
                                             po2.vertici[1].aza = direzz;
@@ -902,19 +901,7 @@ namespace IT.JALNORIA.Elab
                                                     direzz = direzz + 400;
                                                 }
                                                 direz = po2.vertici[nrVertici - 2].azi;
-                                                if (Math.Abs(direzz - po2.vertici[nrVertici - 2].aza) > 200)
-                                                {
-                                                    direzz += (direzz < po2.vertici[nrVertici - 2].aza) ? 400 : -400;
-                                                }
-                                                direzz = (direzz + po2.vertici[nrVertici - 2].aza) / 2;
-                                                if (direzz >= 400)
-                                                {
-                                                    direzz -= 400;
-                                                }
-                                                if (direzz < 0)
-                                                {
-                                                    direzz += 400;
-                                                }
+                                                direzz = MediaDirezioni(direzz, po2.vertici[nrVertici - 2].aza);
                                             }
                                             po2.vertici[nrVertici - 2].aza = direzz;
                                             po2.vertici[nrVertici - 2].azi = direz;
@@ -1121,19 +1108,7 @@ namespace IT.JALNORIA.Elab
                                         exx += 400;
                                     }
                                     cixx = vv.azi;
-                                    if (Math.Abs(exx - vv.aza) > 200)
-                                    {
-                                        exx += (exx < vv.aza) ? 400 : -400;
-                                    }
-                                    exx = (exx + vv.aza) / 2;
-                                    if (exx >= 400)
-                                    {
-                                        exx -= 400;
-                                    }
-                                    if (exx < 0)
-                                    {
-                                        exx += 400;
-                                    }
+                                    exx = MediaDirezioni(exx, vv.aza);
                                 }
                                 vv.aza = exx;
                                 vv.azi = cixx;
