@@ -162,7 +162,7 @@ namespace IT.JALNORIA.RotoTraslazione
             deltaVt = vettoreTaf - vettorePF;
             #region Verifiche scavalcamento meridiano centrale
             // determiniamo il valor medio di est 
-            m_elab.EstMedia = 0;
+            double estMedia = 0;
             #endregion
             // CoordinatePunti must hold at least NumeroStazioni + NumeroPuntiDettaglio entries,
             // because this loop indexes it directly.
@@ -182,20 +182,20 @@ namespace IT.JALNORIA.RotoTraslazione
                 m_elab.CoordinatePunti[i].CoordinataNord = lPuntoOri.CoordinataNord + modulo * Math.Cos(vettore);
 
                 // Correzione di scala
-                angdir(puntoOri.CoordinataEst, puntoOri.CoordinataNord, m_elab.CoordinatePunti[i].CoordinataEst, m_elab.CoordinatePunti[i].CoordinataNord, out estensione, out vettorePF, out Cx, out Sx, out mdz);
+                angdir(lPuntoOri.CoordinataEst, lPuntoOri.CoordinataNord, m_elab.CoordinatePunti[i].CoordinataEst, m_elab.CoordinatePunti[i].CoordinataNord, out estensione, out vettorePF, out Cx, out Sx, out mdz);
                 // This overwrites the position written just above, so the rotated point only
                 // serves to get the new scale factor mdz.
                 m_elab.CoordinatePunti[i].CoordinataEst = lPuntoOri.CoordinataEst + mdz * modulo * Math.Sin(vettore);
                 m_elab.CoordinatePunti[i].CoordinataNord = lPuntoOri.CoordinataNord + mdz * modulo * Math.Cos(vettore);
-                // EstMedia is reset to 0 before the loop and grows inside it. angdir reads it for
-                // the scale factor, so each point sees the partial sum of the earlier points.
-                m_elab.EstMedia += (float)m_elab.CoordinatePunti[i].CoordinataEst;
+                // The sum is kept apart from EstMedia, which angdir reads for the scale factor of
+                // every point, and becomes the new mean East after the loop.
+                estMedia += (float)m_elab.CoordinatePunti[i].CoordinataEst;
                 #endregion
             }
 
             // calcolo del valore medio delle coordinate Est
             // determiniamo il valor medio di est 
-            m_elab.EstMedia /= numeroPunti;
+            m_elab.EstMedia = estMedia / numeroPunti;
 
             // The caller's puntoOri object is moved onto the official coordinates.
             puntoOri.CoordinataEst = lPuntoOri.CoordinataEst;

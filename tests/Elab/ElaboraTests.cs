@@ -57,10 +57,10 @@ namespace Beldetor.Tests
             { "201", new[] { 650151.0, 5100107.5 } }, { "3", new[] { 650500.0, 5100500.0 } }, { "301", new[] { 650520.0, 5100530.0 } }
         };
 
-        internal static double Scala()
+        internal static double Scala(int estMedia = 650000)
         {
             double m = 1, dz = 0, cd = 0, sd = 0;
-            Util.angdor(0, 0, 0, 1, ref dz, ref cd, ref sd, ref m, 'G', 0, 650000);
+            Util.angdor(0, 0, 0, 1, ref dz, ref cd, ref sd, ref m, estMedia < 300000 ? 'C' : 'G', 0, estMedia);
             return m;
         }
 
