@@ -128,15 +128,15 @@ namespace ZALROVEX
                         model.Entities.Add(dxfPoly);
                     }
                 }
-                // SCHEMA DEL RILIEVO
-                DxfPolyline2D dxfSchema = new DxfPolyline2D();
-                dxfSchema.Layer = lyrSchemaRilievo;
-                // This colour is built with ColorTranslator from the same value the layer passes
-                // through UintToColor. The two conversions can read the byte order differently.
-                dxfSchema.Color = ColorTranslator.FromWin32((int)Geometry.ColorSchemaRilievo);
-                dxfSchema.LineType = model.LineTypes["lsDashed"];
+                // SCHEMA DEL RILIEVO: one polyline per scheme, as the map's layer draws them
                 foreach (SchemaRilievo Schema in dati.DatiElaborazione.SchemaRilievo)
                 {
+                    DxfPolyline2D dxfSchema = new DxfPolyline2D();
+                    dxfSchema.Layer = lyrSchemaRilievo;
+                    // This colour is built with ColorTranslator from the same value the layer passes
+                    // through UintToColor. The two conversions can read the byte order differently.
+                    dxfSchema.Color = ColorTranslator.FromWin32((int)Geometry.ColorSchemaRilievo);
+                    dxfSchema.LineType = model.LineTypes["lsDashed"];
                     foreach (string NomePunto in Schema.Punti)
                     {
                         // Find returns null when no point has this name, and the next line then
@@ -146,11 +146,11 @@ namespace ZALROVEX
                         DxfVertex2D Vertice = new DxfVertex2D(p.x, p.y);
                         dxfSchema.Vertices.Add(Vertice);
                     }
+                    // The polyline is added only if it has vertices, so an empty survey scheme writes
+                    // no entity.
+                    if (dxfSchema.Vertices.Count > 0)
+                        model.Entities.Add(dxfSchema);
                 }
-                // The polyline is added only if it has vertices, so an empty survey scheme writes
-                // no entity.
-                if (dxfSchema.Vertices.Count > 0)
-                    model.Entities.Add(dxfSchema);
                 // TRIANGOLAZIONI PUNTI FIDUCIALI
                 foreach (TriangoloPF Triangolo in dati.DatiElaborazione.TriangolazioniPF)
                 {

@@ -901,9 +901,8 @@ namespace ZALROVEX
 
             oField.Name = "ANGLE";
             oField.Type = FieldType.DOUBLE_FIELD;
-            // Width 5 with precision 4 leaves little room for the integer part, so large angles or
-            // heights may not fit in the DBF field.
-            oField.Width = 5;
+            // Wide enough for a signed angle in degrees, or a height, with four decimals.
+            oField.Width = 10;
             oField.Precision = 4;
 
             if (!shapeFile.EditInsertField(oField, ref fldIndex, null))
@@ -921,7 +920,7 @@ namespace ZALROVEX
 
             oField.Name = "FONTHEIGHT";
             oField.Type = FieldType.DOUBLE_FIELD;
-            oField.Width = 5;
+            oField.Width = 10;
             oField.Precision = 4;
 
             if (!shapeFile.EditInsertField(oField, ref fldIndex, null))

@@ -140,7 +140,9 @@ namespace Beldetor.Tests
         [Fact]
         public void DxfExportWritesWhatTheDxfImportReadsBack()
         {
-            using (var f = Open(Rilievo()))
+            var rilievo = Rilievo();
+            rilievo.SchemaRilievo.Add(new SchemaRilievo { Punti = new List<string> { "200", "3", "4" } });
+            using (var f = Open(rilievo))
             {
                 var geo = Field<Geometry>(f, "geometrie");
                 string file = Path.Combine(geo.ShpPath, "rilievo.dxf");
@@ -151,9 +153,10 @@ namespace Beldetor.Tests
                 Shapefile punti = Layer(f, "DxfPoint"), testi = Layer(f, "DxfFileText");
                 Assert.Equal(geo.Punti.Lista.Select(p => (p.x, p.y)), Enumerable.Range(0, punti.NumShapes).Select(i => (punti.get_Shape(i).get_Point(0).x, punti.get_Shape(i).get_Point(0).y)));
                 Assert.Equal(geo.Punti.Lista.Select(p => p.Nome), Enumerable.Range(0, testi.NumShapes).Select(i => testi.get_CellValue(1, i)));
-                // lines: the traverse segment, the survey scheme, two station links; closed: two vertex circles, three error ellipses
-                Assert.Equal(4, Layer(f, "DxfLine").NumShapes);
-                Assert.Equal(5, Layer(f, "DxfPoly").NumShapes);
+                // lines: the traverse segment, the two survey schemes, two station links; closed: two vertex circles, the error ellipses
+                // of the schemes' six points
+                Assert.Equal(5, Layer(f, "DxfLine").NumShapes);
+                Assert.Equal(8, Layer(f, "DxfPoly").NumShapes);
             }
         }
 
