@@ -68,6 +68,8 @@ namespace Beldetor.Tests
             Assert.True(Dao.Get<IComuDAO>().ExistsComuneCatastale(900, m));
             Assert.Equal(22, Dao.Get<IUffiDAO>().ReadAllUffici(null, null, null, out count, m).Count);
             Assert.Equal(201, Dao.Get<IUserDAO>().ReadUtenteUfficioById("fhofer", m).UffiId);
+            Assert.Equal(new[] { "fhofer" }, Dao.Get<IUserDAO>().ReadUtentiUfficioByFilter("%hof%", 201, null, null, null, out count, m).Select(u => u.Id));
+            Assert.Equal(1, count);
             Assert.False(Dao.Get<IUserDAO>().ExistsUtenteUfficio("nobody", m));
             Assert.Equal(6, Dao.Get<IQualDAO>().ReadAllQualificheTecnici(null, null, null, out count, m).Count);
             Assert.Equal("Rettifica", Dao.Get<ICausDAO>().ReadCausaleById(3, m).DenominazioneIt);
@@ -109,6 +111,8 @@ namespace Beldetor.Tests
             var found = dao.ReadLibrettiByFilter("bianchi", 2024, null, null, null, 100, "TN", null, null, null, null, false, false, false, null, null, null, out count, ConnectionString.Master);
             Assert.Equal(first.Id, found.Single().Id);
             Assert.Equal(1, count);
+            // a page past the last row holds only the rows after the ones already shown
+            Assert.Equal(new[] { second.Id }, dao.ReadLibrettiByFilter(null, null, null, null, null, null, null, null, null, null, null, false, false, false, 1, 10, null, out count, ConnectionString.Master).Select(l => l.Id));
 
             first.Locked = true;
             first.ProtocolloUffAnno = 2024;

@@ -18,9 +18,8 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
         #region IUserDAO Members
 
         /// <summary>
-        /// Despite its parameters, this method applies neither nominativo nor ufficio: both the
-        /// count and the rows cover the whole PGEO_UTENTIUFFICIO table, exactly as
-        /// ReadAllUtentiUfficio does.
+        /// The users of office ufficio whose name matches nominativo with LIKE, any case (a null
+        /// nominativo matches every name); the count covers every matching user.
         /// </summary>
         public IList<TItem> ReadUtentiUfficioByFilter<TItem>(string nominativo
             , long ufficio
@@ -30,10 +29,11 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
             , out long count
             , ConnectionString connectionString) where TItem : UtenteUfficio, new()
         {                        
-            // The count always covers the whole table, independent of paging, so callers can size
-            // a pager while receiving only one page of rows.
+            // The count always covers every matching row, independent of paging, so callers can
+            // size a pager while receiving only one page of rows.
+            const string filter = "((@PVAR_NOMINAT IS NULL) OR (UCase(USER_NOMINATIVO) LIKE UCase(@PVAR_NOMINAT))) AND (USER_UFFI_ID=@PVAR_UFFI_ID)";
             OleDbCommand countCommand
-                = new OleDbCommand("SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO;");
+                = new OleDbCommand("SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO WHERE " + filter + ";");
 
             OleDbCommand dataCommand;
 
@@ -52,11 +52,12 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
     SELECT foo.User_ID FROM (
     SELECT TOP {1} User_ID
     FROM PGEO_UTENTIUFFICIO
+    WHERE {3}
     ORDER BY User_ID ASC) AS foo
-    WHERE (SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO AS c WHERE c.User_ID < foo.User_ID) >= {2}) AS bar
+    WHERE (SELECT COUNT (1) FROM PGEO_UTENTIUFFICIO AS c WHERE c.User_ID < foo.User_ID AND {3}) >= {2}) AS bar
     INNER JOIN PGEO_UTENTIUFFICIO AS t ON bar.User_ID = t.User_ID
     ORDER BY t.User_ID ASC
-    ", offset, toIndex, fromIndex));
+    ", offset, toIndex, fromIndex, filter));
             }
             else
             {
@@ -64,7 +65,18 @@ namespace Beldetor.PGEO.DataAccess.MSAccess
                     = new OleDbCommand(@"
     SELECT
     USER_ID, USER_LAST_ACCESS, USER_NOMINATIVO, USER_PWD, USER_RECORD_VER, USER_UFFI_ID
-    FROM PGEO_UTENTIUFFICIO");
+    FROM PGEO_UTENTIUFFICIO WHERE " + filter);
+            }
+
+            // Each command gets its own parameters, in the order the placeholders first appear.
+            foreach (OleDbCommand command in new OleDbCommand[] { countCommand, dataCommand })
+            {
+                OleDbParameter p = new OleDbParameter("PVAR_NOMINAT", OleDbType.VarChar);
+                p.Value = nominativo == null ? (object)DBNull.Value : nominativo;
+                command.Parameters.Add(p);
+                p = new OleDbParameter("PVAR_UFFI_ID", OleDbType.BigInt);
+                p.Value = ufficio;
+                command.Parameters.Add(p);
             }
 
             DataAccessHelper.LogDbCommand(dataCommand.CommandText, new string[] { LoggingCategory.DataAccess.ToString() }, dataCommand);
