@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -51,9 +52,13 @@ namespace Beldetor.Tests
         [Fact]
         public void EveryRowTypeParsesAndWritesBack()
         {
-            string src = (Sample.Replace("{V}", new Riga9().Versione) + Prospetto).Replace("\r\n", Environment.NewLine);
+            string src = (Sample.Replace("{V}", new Riga9().Versione) + Prospetto.Replace("TNBZ_F", "TNBZ_M")).Replace("\r\n", Environment.NewLine);
             Libretto lib = Load(src);
             Assert.Equal(src, Text(lib.SerializeLibrettoAsByteArray()));
+            // the survey rows in the form of the computation, on a stream read from its start
+            Libretto survey = Load(Sample.Substring(0, Sample.IndexOf("1|1000|")).Replace("{V}", new Riga9().Versione));
+            using (var rows = new StreamReader(survey.SerializeLibrettoElaborazione(), Encoding.Default))
+                Assert.Equal(string.Concat(survey.RigheLibretto.Select(r => r.RigaElaborazione() + Environment.NewLine)), rows.ReadToEnd());
             Assert.Equal(new[] { typeof(Riga6), typeof(Riga1_Celerimetrica), typeof(Riga2_Celerimetrica_A), typeof(Riga2_Celerimetrica_A),
                 typeof(Riga2_Celerimetrica_B), typeof(Riga2_Celerimetrica_C), typeof(Riga1_Celerimetrica), typeof(Riga4), typeof(Riga2_Celerimetrica_A),
                 typeof(Riga5), typeof(Riga3), typeof(Riga7_Contorno), typeof(Riga7_PuntoIsolato), typeof(Riga8_PuntoFiduciale), typeof(Riga8_PuntoNoto),

@@ -1020,7 +1020,7 @@ namespace IT.JALNORIA.Libretto.DAT
 
         /// <summary>
         /// Only the rows are written, each in its RigaElaborazione form; the prospetto is not
-        /// included.
+        /// included. The stream is left open at its start.
         /// </summary>
         public Stream SerializeLibrettoElaborazione()
         {
@@ -1031,7 +1031,7 @@ namespace IT.JALNORIA.Libretto.DAT
             {
                 sw.WriteLine(riga.RigaElaborazione());
             }
-            sw.Flush(); sw.Close(); ms.Flush();
+            sw.Flush(); ms.Flush(); ms.Seek(0, SeekOrigin.Begin);
 
             return ms;
         }
@@ -1197,10 +1197,11 @@ namespace IT.JALNORIA.Libretto.DAT
 
             m_IdTipoRiga = Int32.Parse(values[0]);
 
-            // Fields 0 to 3 are required. Field 1 is not read here, so IdProspetto keeps its
-            // current value.
+            // Fields 0 to 3 are required.
             if (values.Length < 4)
                 throw new FormatException(string.Format(IT.JALNORIA.Libretto.Properties.Resources.LoadRowError, m_IdTipoRiga, string.Join("|", values), string.Format(IT.JALNORIA.Libretto.Properties.Resources.LoadRowIntestazione2LengthError, values.Length)));
+
+            IdProspetto = values[1];
 
             NumeroRighe = DataTypeConverter.ConvertToInt(values[2], m_IdTipoRiga, values);
 

@@ -42,7 +42,7 @@ namespace IT.JALNORIA.Libretto.DAT
 
 		/// <summary>
 		/// Type 6 carries several kinds of row. The order of the checks decides which one wins, so
-		/// a note beginning with "TNBZ_F", or a long row, never becomes a plain comment.
+		/// a note beginning with "TNBZ_F" or "TNBZ_M", or a long row, never becomes a plain comment.
 		/// </summary>
 		public override IRigaLibretto LoadRiga(string[] values, out bool needsMoreData)
 		{
@@ -56,7 +56,7 @@ namespace IT.JALNORIA.Libretto.DAT
 					return new Intestazione1().LoadRiga(values, out needsMoreData);
 				throw new FormatException(String.Format(Resources.LoadRowError, m_IdTipoRiga, string.Join("|", values), String.Format(Resources.LoadRowRiga6Value1Error, new Intestazione1().Intestazione)));
 			}
-			if (values[1].Equals("TNBZ_F"))
+			if (values[1].Equals("TNBZ_F") || values[1].Equals("TNBZ_M"))
 				return new Intestazione2().LoadRiga(values, out needsMoreData);
 			if (values.Length > 14)
 				return new DatiParticelle().LoadRiga(values, out needsMoreData);
