@@ -560,7 +560,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
 
                 // An out-of-range scroll position falls back to the top; zero is never written
                 // back to FirstDisplayedScrollingRowIndex.
-                if (firstRowIx > dataGridViewBooklet.Rows.Count)
+                if (firstRowIx >= dataGridViewBooklet.Rows.Count)
                     firstRowIx = 0;
 
                 CommonUtils.SelectRowWithIndex(dataGridViewBooklet, currRowIx);
@@ -579,7 +579,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                     currRowIx--;
 
                 CommonUtils.SelectRowWithIndex(dataGridViewMovimenti, currRowIx);
-                if (firstRowIx > 0)
+                if (firstRowIx > 0 && firstRowIx < dataGridViewMovimenti.Rows.Count)
                     dataGridViewMovimenti.FirstDisplayedScrollingRowIndex = firstRowIx;
 
                 // Cell setup is repeated for every row because the rebind discards any per-cell
@@ -601,7 +601,7 @@ namespace Beldetor.PGEO.WinForms.Forms.Booklet
                     currRowIx--;
 
                 CommonUtils.SelectRowWithIndex(dataGridViewDivisionOverview, currRowIx);
-                if (firstRowIx > 0)
+                if (firstRowIx > 0 && firstRowIx < dataGridViewDivisionOverview.Rows.Count)
                     dataGridViewDivisionOverview.FirstDisplayedScrollingRowIndex = firstRowIx;
 
                 foreach (DataGridViewRow row in dataGridViewDivisionOverview.Rows)
