@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Beldetor.Base.BusinessLogic.Rules;
 using Beldetor.Base.BusinessLogic.Rules.Manager;
 using Xunit;
@@ -51,9 +52,19 @@ namespace Beldetor.Tests
             Assert.False(ValidationError.HasErrors(null));
         }
 
+        [Fact]
+        public void PropertyAndContextKeepTheRulesOfTheirProperty()
+        {
+            var manager = Manager(new Required("Name_REQ", typeof(RuleTestPerson), "Name", Always),
+                new ComparePropertyToValue("Age_GT0", typeof(RuleTestPerson), "Age", Always, 0, CompareOperator.HigherThan));
+            Assert.Equal(new[] { "Age_GT0" }, manager.GetBusinessRulesForProperty<IBusinessRule>(typeof(RuleTestPerson), "Age", null, null, null).Select(r => r.Key));
+            Assert.Equal(new[] { "Age_GT0" }, manager.ValidateObject(new RuleTestPerson { Age = 0 }, new[] { "Age" }, false).GetViolatedRules(RuleType.Error).Select(r => r.Key));
+        }
+
         [Theory]
         [InlineData("fiscal", "RSSMRA85T10A562S", true)]
         [InlineData("fiscal", "RSSMRA85T10A562X", false)]
+        [InlineData("surname", "RSSMRA85T10A562S", false)]
         [InlineData("vat", "12345678903", true)]
         [InlineData("vat", "12345678901", false)]
         [InlineData("email", "mario.rossi@example.it", true)]
@@ -61,6 +72,7 @@ namespace Beldetor.Tests
         public void CodeRulesAcceptGoodAndRejectBadValues(string kind, string code, bool valid)
         {
             IValidatebleBusinessRule rule = kind == "fiscal" ? new FiscalCode("CF", typeof(RuleTestPerson), "Code", Always)
+                : kind == "surname" ? new FiscalCode("CF", typeof(RuleTestPerson), "Code", null, "Name", null, null, null, null, false, false, Always)
                 : kind == "vat" ? new VatCode("VAT", typeof(RuleTestPerson), "Code", Always)
                 : (IValidatebleBusinessRule)new Email("MAIL", typeof(RuleTestPerson), "Code", Always);
             Assert.Equal(valid, rule.Validate(new RuleTestPerson { Code = code }));

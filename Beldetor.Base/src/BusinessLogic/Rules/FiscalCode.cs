@@ -440,10 +440,16 @@ namespace Beldetor.Base.BusinessLogic.Rules
             }
 
             // Only the properties whose flags are set are read. The others are passed as null and
-            // ignored by CheckFiscalCode.
+            // ignored by CheckFiscalCode. A configured name shorter than two letters fails, as a
+            // missing gender or birth date does, since CheckFiscalCode cannot take it.
+            string lastName = ((this.ValidationOption & ValidationMode.Lastname) > 0) ? EntityHelper.GetPropertyValue<string>(entity, this.lastNameProperty) : null;
+            string firstName = ((this.ValidationOption & ValidationMode.Firstname) > 0) ? EntityHelper.GetPropertyValue<string>(entity, this.firstNameProperty) : null;
+            if (((this.ValidationOption & ValidationMode.Lastname) > 0 && (lastName == null || lastName.Length < 2))
+                || ((this.ValidationOption & ValidationMode.Firstname) > 0 && (firstName == null || firstName.Length < 2)))
+                return false;
             return CheckFiscalCode(
-                    ((this.ValidationOption & ValidationMode.Lastname) > 0) ? EntityHelper.GetPropertyValue<string>(entity, this.lastNameProperty) : null,
-                    ((this.ValidationOption & ValidationMode.Firstname) > 0) ? EntityHelper.GetPropertyValue<string>(entity, this.firstNameProperty) : null,
+                    lastName,
+                    firstName,
                     birthDate.Value,
                     ((this.ValidationOption & ValidationMode.Belfiore) > 0) ? EntityHelper.GetPropertyValue<string>(entity, this.belfioreProperty) : null,
                     gender.Value, fiscalCode,

@@ -125,8 +125,7 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
 
     public IList<TBusinessRule> GetBusinessRulesForType<TBusinessRule>(Type type, EntityStatus? statusFilter, IList<string> contextFilter, string currentContextPath) where TBusinessRule : IBusinessRule
     {
-      // contextFilter, currentContextPath and propertyFilter are passed along but are not used to
-      // filter in GetBusinessRules.
+      // currentContextPath is passed along but is not used to filter in GetBusinessRules.
       return GetBusinessRules<TBusinessRule>(type, false, null, statusFilter, contextFilter, currentContextPath);
     }
 
@@ -154,7 +153,9 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
       {
         if (businessRule is TBusinessRule)
         {
-          if (statusFilter == null || BusinessRuleBase.Matches(businessRule.ApplyTo, (EntityStatus)statusFilter))
+          if ((statusFilter == null || BusinessRuleBase.Matches(businessRule.ApplyTo, (EntityStatus)statusFilter))
+            && (!usePropertyFilter || businessRule.ContainedInContext(propertyFilter))
+            && (contextFilter == null || businessRule.MatchesContext(contextFilter)))
           {
             resultList.Add((TBusinessRule)businessRule);
           }
@@ -232,8 +233,10 @@ namespace Beldetor.Base.BusinessLogic.Rules.Manager
         if (validatableBusinessRule != null)
         {
           // An entity without ISupportStatus gives a null status, and the true flag is what
-          // decides how the rule matches in that case.
-          if (BusinessRuleBase.Matches(validatableBusinessRule.ApplyTo, status, true))
+          // decides how the rule matches in that case. A context, if given, keeps the rules
+          // that match it.
+          if (BusinessRuleBase.Matches(validatableBusinessRule.ApplyTo, status, true)
+            && (context == null || validatableBusinessRule.MatchesContext(context)))
           {
             if (validatableBusinessRule.ApplyRuleIf == null || validatableBusinessRule.ApplyRuleIf(entity))
             {
