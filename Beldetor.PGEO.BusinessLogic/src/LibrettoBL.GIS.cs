@@ -445,10 +445,12 @@ namespace Beldetor.PGEO.BusinessLogic
                 }
             }
 
-            // The closing section only adds a blank line. Its content is not printed.
+            // The closing section follows a blank line.
             if (librettoOut.Testi.CodaPoligonali != null)
             {
                 retSb.AppendLine(""); 
+                foreach (string codaEl in librettoOut.Testi.CodaPoligonali)
+                    retSb.AppendLine(codaEl.Replace("\n", "\r\n"));
             }
             return retSb.ToString();
         }

@@ -564,33 +564,36 @@ namespace Beldetor.PGEO.BusinessLogic
         /// <summary>
         /// Official reference points are read from the BeldetorGIS connection first; the ones
         /// digitised on field books come from the Local connection and are appended after them, so
-        /// callers see official points first.
+        /// callers see official points first. count is the total of both.
         /// </summary>
         public IList<PuntoFiduciale> ReadAllPuntiFiducialiTE(long? fromIndex, long? toIndex, IList<PuntoFiduciale> result, out long count)
         {
+            long localCount;
             //punti fiduciali istituzionali (Archivio punti fiduciali)
             IList<PuntoFiduciale> allPf = ReadAllPuntiFiduciali(fromIndex, toIndex, result, out count, ConnectionString.BeldetorGIS);
             // Every point from the Local connection is marked as Digitalizzazione before it is
             // added, so consumers can tell it apart from an official point in the same list.
-            foreach (PuntoFiduciale pf in ReadAllPuntiFiduciali(fromIndex, toIndex, result, out count, ConnectionString.Local))
+            foreach (PuntoFiduciale pf in ReadAllPuntiFiduciali(fromIndex, toIndex, result, out localCount, ConnectionString.Local))
             {
                 pf.OrigineDato = PuntoFiduciale.Origine.Digitalizzazione;
                 allPf.Add(pf);
             }
+            count += localCount;
             return allPf;
         }
 
         /// <summary>
         /// Merges three sources for one municipality, number and hundreds group: official points,
         /// points digitised on books, then hypothetical points kept in memory. The order of the
-        /// returned list follows that sequence.
+        /// returned list follows that sequence, and count is the total of the three.
         /// </summary>
         public IList<PuntoFiduciale> ReadPuntiFiducialiTE(long comuneId, int numero, short centinaiaPF, long? fromIndex, long? toIndex, IList<PuntoFiduciale> result, out long count)
         {
+            long localCount;
             //punti fiduciali istituzionali (Archivio punti fiduciali)
             IList<PuntoFiduciale> allPf = ReadPuntiFiduciali(comuneId, numero, centinaiaPF, fromIndex, toIndex, result, out count, ConnectionString.BeldetorGIS);
             //punti fiduciali digitalizzati su libretto
-            foreach (PuntoFiduciale pf in ReadPuntiFiduciali(comuneId, numero, centinaiaPF, fromIndex, toIndex, result, out count, ConnectionString.Local))
+            foreach (PuntoFiduciale pf in ReadPuntiFiduciali(comuneId, numero, centinaiaPF, fromIndex, toIndex, result, out localCount, ConnectionString.Local))
             {
                 // Points read from the Local connection are tagged as digitised, in the same way
                 // as in ReadAllPuntiFiducialiTE.
@@ -611,8 +614,10 @@ namespace Beldetor.PGEO.BusinessLogic
                     // the cached hypothetical point again as Ipotetico.
                     virtuale.OrigineDato = PuntoFiduciale.Origine.Ipotetico;
                     allPf.Add(virtuale);
+                    localCount++;
                 }
             }
+            count += localCount;
             return allPf;
         }
 

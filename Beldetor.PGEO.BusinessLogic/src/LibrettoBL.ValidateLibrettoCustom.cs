@@ -264,6 +264,11 @@ namespace Beldetor.PGEO.BusinessLogic
                     // Only the surface can change within a block
                     if (currentBlock != rigaLibretto.NumeroBlocco)
                     {
+                        // The block that has just ended is reported, on the first row of the next
+                        // one, when none of its rows cleared the flag.
+                        if (firstRowCorrectWithoutBlock && currentBlock != -1)
+                            violatedRules.AddViolatedRule(new ParticellaInProspettoDellaDivisioneRule("OnlySurfaceRightInBlock", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
+                                                            Resources.ResourceManager, "" + currentBlock));
                         // A new block starts with the flag set. Any row in the block whose old and
                         // new crop are both not 20 clears the flag, and it stays cleared until the
                         // next block starts.
@@ -277,12 +282,8 @@ namespace Beldetor.PGEO.BusinessLogic
 
                     if (firstRowCorrectWithoutBlock)
                     {
-                        // The error is raised on the first row of the next block, or on the last
-                        // row of the list. Either way it is reported against a row after the block
-                        // is finished. The message is given rigaLibretto.NumeroBlocco, so when the
-                        // error is raised on the first row of the next block, it names that new
-                        // block.
-                        if (((currentBlock != rigaLibretto.NumeroBlocco) && (currentBlock != -1)) || rigaLibretto == librettoDat.ProspettoDivisioneDatiParticelle[librettoDat.ProspettoDivisioneDatiParticelle.Count - 1])
+                        // The last block is reported on the last row of the list.
+                        if (rigaLibretto == librettoDat.ProspettoDivisioneDatiParticelle[librettoDat.ProspettoDivisioneDatiParticelle.Count - 1])
                         {
                             violatedRules.AddViolatedRule(new ParticellaInProspettoDellaDivisioneRule("OnlySurfaceRightInBlock", typeof(DatiParticelle), new string[] { }, EntityStatusCondition.Modified | EntityStatusCondition.New,
                                                             Resources.ResourceManager, "" + rigaLibretto.NumeroBlocco));

@@ -112,6 +112,8 @@ namespace Beldetor.Tests
             // the archive point PF01/0020/0100 of Trento: once locally (archive in the TAF file); the central test reads one database as archive and as digitised points
             var te = BL.ReadPuntiFiducialiTE(100, 1, 20, null, null, null, out long count);
             Assert.Equal(Local ? 1 : 2, te.Count(p => p.XUtm == 664210.35));
+            Assert.Equal(te.Count, count);
+            Assert.Equal(BL.ReadAllPuntiFiducialiTE(null, null, null, out count).Count, count);
 
             var pf = new PuntoFiduciale { AtteId = 2, ComuId = 100, CentinaiaPf = 3, Numero = 5, ProgressivoPf = 1, DataInizio = new DateTime(2021, 5, 1), XUtm = 664500.5, YUtm = 5103900.25, OrigineDato = PuntoFiduciale.Origine.UfficioLocale };
             PuntoFiduciale stored = BL.PersistPuntoFiducialeTE(pf, false, out ValidationError error);
@@ -167,6 +169,7 @@ namespace Beldetor.Tests
         [InlineData("|      0.04|      0.03|", "|          |          |", "", "DatiParticelle_ParticellaStatoNuovoRedditoDominicale_IsNotSet,DatiParticelle_ParticellaStatoNuovoRedditoAgrario_IsNotSet")]
         [InlineData("", "", Parcel, "ParcelOldInManyBlocks,ParcelNewInManyBlocks,CheckParcelColturClassNew,CheckParcelColturClassOld")]
         [InlineData("", "", "6|2|  1|F123       |1|F123       | 1000000|\r\n", "Particella1EqualParticella2AndType1")]
+        [InlineData("|01|1| 1000000|    |      |F123       |01      |", "|20|1| 1000000|    |      |F123       |20      |", "6|1|  2|F124       |01|1| 1000000|    |      |F124       |01      |1| 1000000|      0.04|      0.03| |\r\n", "OnlySurfaceRightInBlock")]
         public void ParcelDivisionAndSurfaceMovementsAreChecked(string text, string changed, string added, string errors) => Run("local", () =>
         {
             Func<string, string> arg = name => (string)AppDomain.CurrentDomain.GetData(name);
@@ -176,7 +179,18 @@ namespace Beldetor.Tests
             if (arg("added") == Parcel)
                 Assert.Equal("La particella Vecchia F123 non può appartenere a più di un blocco.\nBlocchi appartenenti:\n1",
                     result.Where(e => e != null).SelectMany(e => e.GetViolatedRules(RuleType.Error)).First().GetErrorMessage());
+            // a block of fixed-point rows only, told when the next block begins
+            if (arg("errors") == "OnlySurfaceRightInBlock")
+                Assert.StartsWith("Il blocco 1 ", result.Where(e => e != null).SelectMany(e => e.GetViolatedRules(RuleType.Error)).Single().GetErrorMessage());
         }, ("text", text), ("changed", changed), ("added", added), ("errors", errors));
+
+        [Fact]
+        public void ProcessedPolygonsEndWithTheirClosingSection() => Run("local", () =>
+        {
+            var processed = new IT.JALNORIA.Libretto.ELAB.Elaborazione();
+            processed.Testi.CodaPoligonali.Add("CODA");
+            Assert.EndsWith(Environment.NewLine + "CODA" + Environment.NewLine, BL.GetProcessedPolygons(processed));
+        });
 
         [Fact]
         public void FiducialPointNamesAreChecked() => Run("local", () =>
