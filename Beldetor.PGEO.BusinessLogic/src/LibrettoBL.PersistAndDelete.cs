@@ -600,6 +600,7 @@ namespace Beldetor.PGEO.BusinessLogic
                 pf.OrigineDato = PuntoFiduciale.Origine.Digitalizzazione;
                 allPf.Add(pf);
             }
+            count += localCount;
             //punto fiduciale virtuale
             foreach (PuntoFiduciale virtuale in virtualTAF.Values)
             {
@@ -614,10 +615,9 @@ namespace Beldetor.PGEO.BusinessLogic
                     // the cached hypothetical point again as Ipotetico.
                     virtuale.OrigineDato = PuntoFiduciale.Origine.Ipotetico;
                     allPf.Add(virtuale);
-                    localCount++;
+                    count++;
                 }
             }
-            count += localCount;
             return allPf;
         }
 
